@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CheckOS : MonoBehaviour {
+
+
+	void Start () {
+        Application.LoadLevel("SplashScene01");
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class InGameBGMPlayer : MonoBehaviour
+{
+	void OnEnable() {
+	}
+
+	void OnDisable() {
+
+	}
+}

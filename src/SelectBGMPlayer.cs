@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SelectBGMPlayer : MonoBehaviour
+{
+	void OnEnable() {
+        BGMManager.Instance.SetBGM("select");
+	}
+
+	void OnDisable() {
+
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+	
+public class SpeedModeTimeAniController : MonoBehaviour {
+
+
+	public UIHUD uihud;
+
+	void Start(){
+
+	}
+
+	void ChangeToRed() {
+		uihud.ChangeToRed ();
+	}
+
+	void ChangeToWhite() {
+		uihud.ChangeToWhite ();
+	}
+}

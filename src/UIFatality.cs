@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class UIFatality : MonoBehaviour
+{
+    public static UIFatality Instance;
+
+    public GameObject m_Overkill_Button_Right;
+    public GameObject m_Overkill_Button_Left;
+    public GameObject m_Overkill_top_obj;
+
+    public UISprite m_Overkill_Progress_Bar;
+
+    public UILabel AssaultCounter_Label;
+
+    public Animation m_Ani;
+
+    bool m_StartBar = false;
+    bool m_bProgressValueFlag_OverKill = false;
+
+    void Start()
+    {
+        Instance = this;
+    }
+
+    void Update()
+    {
+        if (m_bProgressValueFlag_OverKill == true)
+        {
+            if (GameManager.Instance.m_Hero.m_fFatalityTime > (0.0f))
+            {
+                m_Overkill_Progress_Bar.fillAmount = (GameManager.Instance.m_Hero.m_fFatalityTime / 2.0f);
+            }
+            else
+            {
+                m_bProgressValueFlag_OverKill = false;
+                m_Overkill_Progress_Bar.fillAmount = (0.0f);
+            }
+        }
+    }
+
+    public void SetAssaultUI(bool m_set)
+    {
+        m_Overkill_top_obj.SetActive(m_set);
+        m_StartBar = m_set;
+
+        if (m_set == true)
+        {
+            m_Overkill_Button_Right.SetActive(!GameManager.Instance.m_Hero.IsDirectionLeft);
+            m_Overkill_Button_Left.SetActive(GameManager.Instance.m_Hero.IsDirectionLeft);
+
+            m_Overkill_Progress_Bar.fillAmount = (1.0f);
+            m_bProgressValueFlag_OverKill = true;
+        }
+        else
+        {
+            m_Overkill_Button_Right.SetActive(m_set);
+            m_Overkill_Button_Left.SetActive(m_set);
+            AssaultCounter_Label.text = string.Empty;
+        }
+    }
+
+    public void PlayAssaultAni(string _HitCount)
+    {
+        AssaultCounter_Label.text = _HitCount;
+        m_Ani.Play("Fatality_combo");
+    }
+
+}
