@@ -298,7 +298,7 @@ public class BackgroundManager : MonoBehaviour
 			if (GameMode.m_Mode == GameMode.eMode.SmashRound)
 				DropObjManager.Instance.Add(20);
 			else if(GameMode.m_Mode != GameMode.eMode.DefenderRound && GameMode.m_Mode != GameMode.eMode.BossRound_Raid && GameMode.m_Mode != GameMode.eMode.BossRound)
-				DropObjManager.Instance.Add(DropObjManager.Item.Turret, true); 	// 포탑 생성
+				DropObjManager.Instance.Add(1, true); 	// 포탑 생성
 		}
 
 		StartCoroutine(SetMapChange());

@@ -266,7 +266,7 @@ public class Enemy : Character
 		m_fullLife = lifeCount;
 
 		vPos = new Vector3( vPos.x, 0f, vPos.z );
-		SetPosition( vPos, m_Hero.Position.x > vPos.x ? eDirection.RIGHT : eDirection.LEFT );
+		SetPosition( vPos, m_Hero.Position.x > vPos.x ? eDirection.Right : eDirection.Left );
 		InitStyle( (eStyle)( Random.Range( 0, 6 ) ) );
 
 		m_fHitTimerMax = fReactionFactor;
@@ -1253,7 +1253,7 @@ public class Enemy : Character
 			// add update
 			if( pcSkill != null )
 			{
-				if( pcSkill.m_Type == SkillUnit.eSuperType.Freeze )
+				if( pcSkill.m_Type == SkillUnit.eSuperType.Freezing )
 				{
 					FreezDeath();
 				}
@@ -1957,7 +1957,7 @@ public class Enemy : Character
 		m_vForceMove.x = IsDirectionLeft ? -0.26f : 0.26f;
 		m_fForceTime = 0.15f;
 
-		Flip( IsDirectionLeft ? eDirection.RIGHT : eDirection.LEFT, true );
+		Flip( IsDirectionLeft ? eDirection.Right : eDirection.Left, true );
 
 		// position
 		Vector3 position = c.Position;

@@ -211,7 +211,7 @@ public class TimeScaleManager : MonoBehaviour
         if (Util.Abs(m_CameraDistanceSize) > 0) m_bCameraZoom = true;
     }
 
-	public void TimeSlow( float fKeepTime )
+	public void TimeSlow( float fKeepTime = 0.5f )
 	{
         TimeSlow(m_fDefaultSlowFactor, fKeepTime);
 	}

@@ -40,6 +40,7 @@ public class TutorialUICustom : TutorialUISet
 		TutorialEnd,
 		AngelEnd,
 		TheOndEnd,
+		End, ReadySkill,
 	};
 	
 	public TutorialUICustom.eTutorialStep m_TutorialStep;
@@ -1550,6 +1551,7 @@ public class TutorialUICustom : TutorialUISet
 		Hit,
 	}
 	
+	public static class eSuvivalStepType { public const eSuvivalStep StartSuvival = eSuvivalStep.InGame1; }
 	public enum eSuvivalStep
 	{
 		Intro1,

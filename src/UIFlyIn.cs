@@ -115,7 +115,7 @@ public class UIFlyIn : MonoBehaviour
         }
     }
 
-    public void Fly_In_Streak(string text, float scale, params object[] parameters)
+    public void Fly_In_Streak(string text, float scale = 3f, params object[] parameters)
     {
         m_LabelType = eLabelType.Nomal;
 

@@ -9,8 +9,13 @@ public class Weapon : Unit {
         Club,
         LightSword,
         Nunchaku,
+        Axe,
+        Machete,
+        Spear,
+        Throw,
         Dagger,
         Bomb,
+        Pistol,
         Bow,
         Cannon_ball
     }

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+namespace Host
+{
+	// Does Unity's part: loads the scenes from the table, runs the frames at a fixed step, and carries out what a player does.
+	public class GameHost
+	{
+		public const float Step = 1f / 30f;
+		public bool RealTime = true;
+		readonly TextWriter m_Out;
+
+		public GameHost(TextWriter output)
+		{
+			m_Out = output;
+			Engine.SceneBuilder = Scenes.Build;
+		}
+
+		public void Start(string scene = Scenes.Boot)
+		{
+			Engine.LoadScene(scene);
+			Frame();
+		}
+
+		public void Frame()
+		{
+			Engine.Step(Step);
+			if (RealTime)
+				Thread.Sleep((int)(Step * 1000));
+			else
+				Thread.Sleep(1);
+		}
+
+		public void Wait(float seconds)
+		{
+			for (float t = 0f; t < seconds && !Engine.QuitRequested; t += Step)
+				Frame();
+		}
+
+		// Runs frames until the condition holds or the seconds have passed; true when it held.
+		public bool WaitUntil(Func<bool> condition, float seconds)
+		{
+			for (float t = 0f; t < seconds; t += Step)
+			{
+				if (condition())
+					return true;
+				Frame();
+			}
+			return condition();
+		}
+
+		public static GameObject Find(string name)
+		{
+			return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name)
+				?? Engine.Objects.FirstOrDefault(go => go.name == name);
+		}
+
+		static T Widget<T>(string name) where T : Component
+		{
+			GameObject go = Find(name);
+			if (go == null)
+				throw new ArgumentException("no object " + name);
+			return go.GetComponent<T>() ?? go.GetComponentInChildren<T>();
+		}
+
+		public static object Call(string target, params string[] args)
+		{
+			int dot = target.LastIndexOf('.');
+			Type type = SceneBuilder.FindType(target.Substring(0, dot));
+			string methodName = target.Substring(dot + 1);
+			MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+			if (method == null)
+				throw new ArgumentException("no handler " + target);
+			object instance = null;
+			if (!method.IsStatic)
+			{
+				instance = Engine.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null)
+					?? Engine.Objects.Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
+				if (instance == null)
+					throw new ArgumentException("no " + type.Name + " in the scene");
+			}
+			ParameterInfo[] parameters = method.GetParameters();
+			object[] values = new object[parameters.Length];
+			for (int i = 0; i < parameters.Length; i++)
+			{
+				Type p = parameters[i].ParameterType;
+				if (i >= args.Length)
+					values[i] = parameters[i].DefaultValue;
+				else
+					values[i] = p.IsEnum ? Enum.Parse(p, args[i]) : Convert.ChangeType(args[i], p, CultureInfo.InvariantCulture);
+			}
+			return method.Invoke(instance, values);
+		}
+
+		public void Tap(bool left)
+		{
+			Input.SetMousePosition(new Vector3(left ? Screen.width * 0.25f : Screen.width * 0.75f, Screen.height * 0.5f, 0f));
+			Input.SetMouseButton(0, true);
+			Frame();
+			Input.SetMouseButton(0, false);
+			Frame();
+		}
+
+		public void Key(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			Frame();
+			Input.SetKey(key, false);
+			Frame();
+		}
+
+		// A flick upward: NGUI hands the drag of the touch to the object under the finger.
+		public void Flick()
+		{
+			UICamera.currentTouch.totalDelta = new Vector2(0f, Screen.height * 0.3f);
+			foreach (GameObject go in Engine.Objects.Where(go => go.activeInHierarchy).ToList())
+				go.SendMessage("OnDrag", SendMessageOptions.DontRequireReceiver);
+			Frame();
+		}
+
+		public IEnumerable<string> Labels()
+		{
+			return Engine.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<UILabel>())
+				.Where(label => label != null && label.enabled && !string.IsNullOrEmpty(label.text)).Select(label => label.gameObject.name + ": " + label.text);
+		}
+
+		// One typed command; false when the player quits.
+		public bool Run(string line)
+		{
+			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return true;
+			string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : string.Empty;
+			try
+			{
+				switch (words[0])
+				{
+				case "call":
+					string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					Call(args[0], args.Skip(1).ToArray());
+					Frame();
+					break;
+				case "click":
+					Find(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					Frame();
+					break;
+				case "type":
+					Widget<UIInput>(words[1]).value = words.Length > 2 ? words[2] : string.Empty;
+					Frame();
+					break;
+				case "toggle":
+					Widget<UIToggle>(words[1]).value = words.Length < 3 || words[2] != "off";
+					Frame();
+					break;
+				case "tap":
+					Tap(rest == "left");
+					break;
+				case "flick":
+					Flick();
+					break;
+				case "esc":
+					Key(KeyCode.Escape);
+					break;
+				case "wait":
+					Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+					break;
+				case "labels":
+					m_Out.WriteLine("[" + Application.loadedLevelName + "]");
+					foreach (string label in Labels())
+						m_Out.WriteLine(label);
+					break;
+				case "quit":
+					return false;
+				default:
+					m_Out.WriteLine("commands: call Class.Method [args] | click NAME | type NAME TEXT | toggle NAME on|off | tap left|right | flick | esc | wait SECONDS | labels | quit");
+					break;
+				}
+			}
+			catch (Exception e)
+			{
+				m_Out.WriteLine("host: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+			}
+			return !Engine.QuitRequested;
+		}
+	}
+}

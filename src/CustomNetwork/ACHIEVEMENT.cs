@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class ACHIEVEMENT : USERINFO
+	{
+		public AchievementInfo[] achievements;
+	}
+}

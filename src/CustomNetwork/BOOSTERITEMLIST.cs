@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class BOOSTERITEMLIST : USERINFO
+	{
+		public BoosterItemInfo[] list;
+	}
+}

@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class BUYTREASUREINVEN : USERINFO
+	{
+		public int treasureInventory;
+	}
+}

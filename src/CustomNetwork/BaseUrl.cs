@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class BaseUrl : HttpNetwork.Packet
+	{
+		public string baseurl;
+	}
+}

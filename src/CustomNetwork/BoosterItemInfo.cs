@@ -1,0 +1,9 @@
+namespace CustomNetwork
+{
+	public class BoosterItemInfo
+	{
+		public int instantItemID;
+		public int randomItemID;
+		public int amount;
+	}
+}

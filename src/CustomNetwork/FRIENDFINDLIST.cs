@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class FRIENDFINDLIST : HttpNetwork.Packet
+	{
+		public FriendInfo[] users;
+	}
+}

@@ -1,0 +1,9 @@
+namespace CustomNetwork
+{
+	public class GAMERESULT : USERINFO
+	{
+		public GameResultGradeReward reward;
+		public GameResultGradeReward[] gradeReward;
+		public BoosterItemInfo[] items;
+	}
+}

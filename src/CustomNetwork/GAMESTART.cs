@@ -1,0 +1,8 @@
+namespace CustomNetwork
+{
+	public class GAMESTART : USERINFO
+	{
+		public int playCode;
+		public FriendInfo friend;
+	}
+}

@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class ITEMLIST : USERINFO
+	{
+		public ServerItemInfo[] list;
+	}
+}

@@ -1,0 +1,8 @@
+namespace CustomNetwork
+{
+	public class LOTTERY : USERINFO
+	{
+		public GameResultGradeReward reward;
+		public BoosterItemInfo[] items;
+	}
+}

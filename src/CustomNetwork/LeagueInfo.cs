@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class LeagueInfo
+	{
+		public int grade;
+	}
+}

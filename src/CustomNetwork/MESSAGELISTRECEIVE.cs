@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class MESSAGELISTRECEIVE : USERINFO
+	{
+		public BoosterItemInfo[] items;
+	}
+}

@@ -1,0 +1,9 @@
+namespace CustomNetwork
+{
+	public class MissionInfo
+	{
+		public int m;
+		public int i;
+		public int c;
+	}
+}

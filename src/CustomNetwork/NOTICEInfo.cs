@@ -1,0 +1,9 @@
+namespace CustomNetwork
+{
+	public class NOTICEInfo
+	{
+		public string title;
+		public string url;
+		public System.DateTime createDate;
+	}
+}

@@ -1,0 +1,8 @@
+namespace CustomNetwork
+{
+	public class TUTORIAL : USERINFO
+	{
+		public int tutorial;
+		public ServerItemInfo[] list;
+	}
+}

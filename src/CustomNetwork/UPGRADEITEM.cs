@@ -1,0 +1,8 @@
+namespace CustomNetwork
+{
+	public class UPGRADEITEM : USERINFO
+	{
+		public int upgrade;
+		public ServerItemInfo[] list;
+	}
+}

@@ -1,0 +1,7 @@
+namespace CustomNetwork
+{
+	public class USERDETAIL : HttpNetwork.Packet
+	{
+		public UserDetailInfo detail;
+	}
+}

@@ -1,0 +1,21 @@
+// Stand-in for the channel platform's SDK: its sign-in (nobody is signed in), channel id and music setting.
+using System;
+
+public static class PlatformSignIn
+{
+	public static bool Enabled;	// the game signs in through the platform; off unless a test turns it on
+	public static int ChannelId;
+	public static bool MusicEnabled = true;
+	public static bool LoggedOut;
+
+	public static void Login(Action<string, string> onSuccess, Action onFail)
+	{
+		LoggedOut = false;
+		onFail();
+	}
+
+	public static void Logout()
+	{
+		LoggedOut = true;
+	}
+}
