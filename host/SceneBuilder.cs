@@ -12,8 +12,10 @@ namespace Host
 	public class SceneBuilder
 	{
 		static readonly Assembly[] s_Assemblies = { typeof(CheckOS).Assembly, typeof(UILabel).Assembly, typeof(GameObject).Assembly };
+		const int BlankArrayLength = 8;
 		readonly List<Component> m_Built = new List<Component>();
 		readonly HashSet<GameObject> m_Prefabs = new HashSet<GameObject>();
+		readonly HashSet<(Component, string)> m_Set = new HashSet<(Component, string)>();
 
 		public static Type FindType(string name)
 		{
@@ -60,17 +62,49 @@ namespace Host
 			return type == null ? null : m_Built.FirstOrDefault(c => type.IsInstanceOfType(c));
 		}
 
+		// An inactive object under the parent that the code copies (a row or slot of a list).
+		public GameObject Template(GameObject parent, string name, params string[] components)
+		{
+			GameObject go = Child(parent, name, components);
+			go.SetActive(false);
+			return go;
+		}
+
+		// The component of that class on the object.
+		public Component Of(GameObject go, string typeName)
+		{
+			return go.GetComponent(FindType(typeName));
+		}
+
+		// Components of that class on new children, for an Inspector array.
+		public Array Children(GameObject parent, string name, string typeName, int count)
+		{
+			Type type = FindType(typeName);
+			Array array = Array.CreateInstance(type == typeof(Transform) ? typeof(GameObject) : type, count);
+			for (int i = 0; i < count; i++)
+			{
+				GameObject go = Child(parent, name + i, typeName);
+				array.SetValue(type == typeof(Transform) ? go : Of(go, typeName), i);
+			}
+			return array;
+		}
+
 		// Sets an Inspector value on the first component of that type the scene holds.
 		public void Set(string typeName, string field, object value)
 		{
-			Component component = Get(typeName);
+			Set(Get(typeName), field, value);
+		}
+
+		public void Set(Component component, string field, object value)
+		{
 			if (component == null)
 				return;
 			FieldInfo info = component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (info == null)
-				Console.WriteLine("host: no field " + typeName + "." + field);
+				Console.WriteLine("host: no field " + component.GetType().Name + "." + field);
 			else
 				info.SetValue(component, value);
+			m_Set.Add((component, field));
 		}
 
 		// Called after the table's part: fills the blank Inspector fields, then marks the prefabs as assets.
@@ -95,7 +129,7 @@ namespace Host
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!IsInspectorField(field) || field.GetValue(component) is object current && !(current is UnityEngine.Object o && o == null))
+					if (!IsInspectorField(field) || m_Set.Contains((component, field.Name)) || field.GetValue(component) is object current && !(current is UnityEngine.Object o && o == null))
 						continue;
 					object blank = Blank(field.FieldType, field.Name, component, depth);
 					if (blank != null)
@@ -109,9 +143,26 @@ namespace Host
 			if (type == typeof(string))
 				return string.Empty;
 			if (type.IsArray)
-				return Array.CreateInstance(type.GetElementType(), 0);
+			{
+				// A list of objects in the Inspector holds a few; other arrays start empty.
+				Type element = type.GetElementType();
+				int count = typeof(UnityEngine.Object).IsAssignableFrom(element) ? BlankArrayLength : 0;
+				Array array = Array.CreateInstance(element, count);
+				for (int i = 0; i < count; i++)
+					array.SetValue(BlankObject(element, name + i, owner, depth), i);
+				return array;
+			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 				return Activator.CreateInstance(type);
+			if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+				return BlankObject(type, name, owner, depth);
+			if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+				return Activator.CreateInstance(type);
+			return null;
+		}
+
+		object BlankObject(Type type, string name, Component owner, int depth)
+		{
 			if (type == typeof(GameObject))
 				return Child(owner.gameObject, name);
 			if (type == typeof(Transform))
@@ -129,7 +180,8 @@ namespace Host
 				FillBlankFields(added, depth + 1);
 				return added;
 			}
-			if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+			// Missing art and sound: a blank asset.
+			if (!typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
 				return Activator.CreateInstance(type);
 			return null;
 		}

@@ -86,12 +86,12 @@ public static class AchieveManager
 		Changed(key, before, bCheck);
 	}
 
-	public static void SetAchievementStep(eType type, int iValue, bool bCheck = true)
+	public static void SetAchievementStep(eType type, int iValue)
 	{
 		string key = type.ToString();
 		int before = GetStep(key);
 		if (PlayerInfo.Instance.SetAchievementInfo(key, iValue) && GetStep(key) != before)
-			Changed(key, before, bCheck);
+			Changed(key, before, true);
 	}
 
 	// Achievements read from the player's state (stages, inventories, slots, stances) take their value again.

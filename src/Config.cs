@@ -87,6 +87,7 @@ public class Config
 		Instance = config;
 		m_Stages = GameInfo.ReadTable<StageInfo>("Stage");
 		m_HardStages = GameInfo.ReadTable<StageInfo>("HardStage");
+		config.SetStageInfo();
 		IsLoaded = true;
 	}
 

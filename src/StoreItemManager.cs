@@ -1,7 +1,8 @@
+using UnityEngine;
 using System.Collections.Generic;
 
 // Boosters (survival items): the one picked in the pre-game store, and the ones spent on the game being started.
-public class StoreItemManager
+public class StoreItemManager : MonoBehaviour
 {
 	// Values are the booster ids of the server and the rows of GameInfo.m_SuvivalItemTable (0: the random booster).
 	public enum eItemType
@@ -15,21 +16,16 @@ public class StoreItemManager
 		MoneyUp,
 	}
 
-	static StoreItemManager _Instance;
+	public static StoreItemManager Instance;
 
 	public eItemType m_ItemType = eItemType.HPUp;			// picked in the store
 	public List<eItemType> m_UseingItem = new List<eItemType>();	// spent on this game
 	public bool m_bHpUpItemUse;
 	public float m_fHpUpValue;
 
-	public static StoreItemManager Instance
+	void Awake()
 	{
-		get
-		{
-			if (_Instance == null)
-				_Instance = new StoreItemManager();
-			return _Instance;
-		}
+		Instance = this;
 	}
 
 	// Before a game: every booster the player holds is used up (a drawn random booster counts as the one it drew).
@@ -60,7 +56,7 @@ public class StoreItemManager
 		PlayerInfo.SyncPlayerInfo(false);
 	}
 
-	// What a booster in use adds to the stat it raises (0 when not in use).
+	// What a booster in use adds to the stat it raises (0 when not in use): life as is, the rest in percent, as passive skills do.
 	public float GetItemValue(eItemType eType)
 	{
 		float value = 0f;
@@ -69,7 +65,7 @@ public class StoreItemManager
 			if (type == eType)
 				value += GameInfo.m_SuvivalItemTable[(int)eType].value;
 		}
-		return value;
+		return (eType == eItemType.HPUp || eType == eItemType.Revival) ? value : value / 100f;
 	}
 
 	// The booster ids sent with GameStart.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine scheduler and yield instructions, and the Invoke timers.
+// Stand-in for Unity's coroutine scheduler and yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,10 +33,7 @@ namespace UnityEngine
 	{
 		static List<Coroutine> s_Running = new List<Coroutine>();
 
-		class Timer { public MonoBehaviour owner; public string method; public float due; }
-		static List<Timer> s_Timers = new List<Timer>();
-
-		public static void Reset() { s_Running.Clear(); s_Timers.Clear(); }
+		public static void Reset() { s_Running.Clear(); }
 
 		public static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
 		{
@@ -99,22 +96,7 @@ namespace UnityEngine
 				if (c.m_Owner == (object)owner && which(c)) c.m_Done = true;
 		}
 
-		public static void AddInvoke(MonoBehaviour owner, string method, float time)
-		{
-			s_Timers.Add(new Timer { owner = owner, method = method, due = Time.time + time });
-		}
-		public static void RunTimers()
-		{
-			foreach (Timer t in s_Timers.ToArray())
-				if (t.owner.m_Destroyed) s_Timers.Remove(t);
-				else if (Time.time >= t.due) { s_Timers.Remove(t); Messages.Invoke(t.owner, t.method); }
-		}
-
-		// Coroutines and timers end with their object (destroyed, or for coroutines deactivated).
-		public static void Drop(MonoBehaviour owner, bool timersToo)
-		{
-			Stop(owner, c => true);
-			if (timersToo) s_Timers.RemoveAll(t => t.owner == (object)owner);
-		}
+		// Coroutines end with their object (destroyed or deactivated).
+		public static void Drop(MonoBehaviour owner) { Stop(owner, c => true); }
 	}
 }

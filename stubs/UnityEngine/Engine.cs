@@ -55,7 +55,7 @@ namespace UnityEngine
 		{
 			if (b.m_Destroyed || b.m_Deferred || b.m_GameObject.m_IsAsset) return;
 			bool active = b.m_GameObject.activeInHierarchy;
-			if (!active) Scheduler.Drop(b, false);
+			if (!active) Scheduler.Drop(b);
 			if (!b.m_Awoken)
 			{
 				if (!active) return;
@@ -107,7 +107,7 @@ namespace UnityEngine
 			if (b.m_Live) { b.m_Live = false; Messages.Invoke(b, "OnDisable"); }
 			if (b.m_Awoken) Messages.Invoke(b, "OnDestroy");
 			b.m_Destroyed = true;
-			Scheduler.Drop(b, true);
+			Scheduler.Drop(b);
 		}
 
 		// Same as Application.LoadLevel(name), done now.
@@ -156,7 +156,6 @@ namespace UnityEngine
 				Scheduler.Resume(Phase.Fixed);
 			}
 			Call("Update");
-			Scheduler.RunTimers();
 			Scheduler.Resume(Phase.Normal);
 			Call("LateUpdate");
 			Scheduler.Resume(Phase.EndOfFrame);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's GameObject: components, active state, tag/layer, Find.
+// Stand-in for Unity's GameObject: components, active state, tag and layer.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour: coroutines, Invoke, and the messages sent by name.
+// Stand-in for Unity's MonoBehaviour: coroutines and the messages sent by name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +21,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => c.m_Routine == routine); }
 		public void StopAllCoroutines() { Scheduler.Stop(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time); }
 	}
 
 	// Calls methods by name, public or not, as Unity does for its messages.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Object: identity, == null after Destroy, Instantiate, Destroy, Find.
+// Stand-in for Unity's Object: identity, == null after Destroy, Instantiate, Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,7 +104,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					object v = f.GetValue(src);
 					if (Copyable(f.FieldType, v)) f.SetValue(dst, Map(v, map));
 				}
@@ -116,7 +116,7 @@ namespace UnityEngine
 		{
 			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (v == null) return !typeof(Delegate).IsAssignableFrom(t) && !(v is IDictionary);
-			return v is Array || v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>) || v.GetType().IsSerializable && v.GetType().Assembly != typeof(object).Assembly && !(v is Delegate);
+			return v is Array || v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>) || v.GetType().IsDefined(typeof(SerializableAttribute), false) && v.GetType().Assembly != typeof(object).Assembly && !(v is Delegate);
 		}
 
 		static object Map(object v, Dictionary<Object, Object> map)

@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float angularVelocity, inertia;
-		public float drag;
+		public float drag, gravityScale = 1f;
 		public bool isKinematic, fixedAngle;
 		public RigidbodyInterpolation2D interpolation;
 		// Taken as an impulse on a unit mass.
