@@ -28,7 +28,7 @@ namespace Host
 			{
 				GameObject root = s.Root("UI Root", "UIRoot");
 				s.Child(root, "Camera", "UnityEngine.Camera", "UICamera");
-				foreach (string manager in new[] { "UIManager", "TutorialUICustom", "UIAtlasManager", "SoundManager", "MissionManager", "StoreItemManager", "DaliyEventManager", "RewardManager", "PresentManager" })
+				foreach (string manager in new[] { "UIManager", "TutorialUICustom", "UIAtlasManager", "SoundManager", "MissionManager", "StoreItemManager", "DaliyEventManager", "RewardManager", "PresentManager", "DebugMode" })
 					s.Child(root, manager, manager);
 				GameObject lobby = s.Child(root, "m_Lobby");
 				s.Set("UIManager", "m_Lobby", lobby);

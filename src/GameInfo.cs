@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -24,15 +25,10 @@ public class GameInfo
 		public int price;
 		public int sellPrice;
 
-		// 이 아이템을 가지고 있는지
+		// 가지고 있기만 해도 효과가 있는 아이템 (스킬이 Have 타입), 장착하지 않는다
 		public bool IsHaveType
 		{
-			get
-			{
-				PlayerInfo p = PlayerInfo.Instance;
-				List<PlayerInfo.ItemUserInfo> list = itemType == "Mystique" ? p.m_MystiqueInfos : itemType == "Artifact" ? p.m_ArtifactInfos : p.m_StanceInfos;
-				return list.Exists(e => e.itemIndex == index);
-			}
+			get { return Util.SplitForParsing(abiliity).Any(skill => m_SkillTable[skill].activeType == "Have"); }
 		}
 	}
 

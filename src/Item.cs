@@ -27,10 +27,9 @@ public class Item
 		get { return m_Info.itemType == "Hat"; }
 	}
 
-	// Works by being owned (its skills are of the Have type), so it is never equipped.
 	public bool IsHaveType
 	{
-		get { return m_AbilityList.Exists(skill => skill.ActiveType == Skill.eActiveType.Have); }
+		get { return m_Info.IsHaveType; }
 	}
 
 	public bool IsFullEnchant

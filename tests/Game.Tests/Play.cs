@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	// Starts the game as the host does, on fresh saved state, against a server stand-in of the test's own.
+	public sealed class Play : IDisposable
+	{
+		public readonly GameHost Host = new GameHost(TextWriter.Null) { RealTime = false };
+		public readonly GameServer.Server Server = new GameServer.Server();
+
+		public Play()
+		{
+			Engine.Reset();
+			PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+			PlayerInfo.Instance.Reset();
+			HttpNetwork.offlineMode = false;
+			Server.Start(0);
+			ServerManager.m_NewDomain = Server.Url;
+			ServerManager.ResetBaseUrl();
+		}
+
+		// From the boot scene into the lobby as a guest, with GameScene01_test2 loaded.
+		public Play AsGuestInLobby()
+		{
+			Host.Start();
+			Host.Wait(1f);
+			Host.Run("call UILogin.GuestLogin");
+			Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 10f);
+			return this;
+		}
+
+		public void Dispose()
+		{
+			Server.Stop();
+			File.Delete(PlayerPrefs.path);
+		}
+	}
+}
