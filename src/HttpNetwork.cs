@@ -170,8 +170,8 @@ public class HttpNetwork : MonoBehaviour
 	public void EquipMystique(int userID, int itemID, int slot, Action<Packet> cb) { Send<ITEMLIST>("EquipMystique", cb, "userID", userID, "itemID", itemID, "slot", slot); }
 	public void EquipArtifact(int userID, int itemID, int slot, Action<Packet> cb) { Send<ITEMLIST>("EquipArtifact", cb, "userID", userID, "itemID", itemID, "slot", slot); }
 	public void UpgradeStance(int userID, int itemID, Action<Packet> cb) { Send<ITEMLIST>("UpgradeStance", cb, "userID", userID, "itemID", itemID); }
-	public void UpgradeMystique(int userID, int itemID, int priceType, string factor, Action<Packet> cb) { Send<UPGRADEITEM>("UpgradeMystique", cb, "userID", userID, "itemID", itemID, "priceType", priceType, "factor", factor); }
-	public void UpgradeArtifact(int userID, int itemID, int priceType, string factor, Action<Packet> cb) { Send<UPGRADEITEM>("UpgradeArtifact", cb, "userID", userID, "itemID", itemID, "priceType", priceType, "factor", factor); }
+	public void UpgradeMystique(int userID, int itemID, int priceType, string factor, Action<Packet> cb) { Send<UPGRADEITEM>("UpgradeMystique", cb, "userID", userID, "itemID", itemID, "priceType", priceType, "factor", factor, "price", ItemManager.GetItem(itemID).EnchantPrice); }
+	public void UpgradeArtifact(int userID, int itemID, int priceType, string factor, Action<Packet> cb) { Send<UPGRADEITEM>("UpgradeArtifact", cb, "userID", userID, "itemID", itemID, "priceType", priceType, "factor", factor, "price", ItemManager.GetItem(itemID).EnchantPrice); }
 	public void SellArtifact(int userID, int itemID, Action<Packet> cb) { Send<ITEMLIST>("SellArtifact", cb, "userID", userID, "itemID", itemID); }
 	public void BuyMystiqueSlot(int userID, int slot, Action<Packet> cb) { Send<USERINFO>("BuyMystiqueSlot", cb, "userID", userID, "slot", slot); }
 	public void BuyArtifactSlot(int userID, int slot, Action<Packet> cb) { Send<USERINFO>("BuyArtifactSlot", cb, "userID", userID, "slot", slot); }

@@ -73,10 +73,14 @@ namespace GameServer
 					answer = Err(-1, "Bad request: " + e.Message);
 				}
 				byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer, s_Json));
-				ctx.Response.ContentType = "application/json";
-				ctx.Response.ContentLength64 = bytes.Length;
-				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				ctx.Response.Close();
+				try
+				{
+					ctx.Response.ContentType = "application/json";
+					ctx.Response.ContentLength64 = bytes.Length;
+					ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					ctx.Response.Close();
+				}
+				catch (Exception) when (!m_Listener.IsListening) { return; }	// stopped while answering
 			}
 		}
 
@@ -311,8 +315,9 @@ namespace GameServer
 					Item item = list.Find(e => e.i == I(req, "itemID"));
 					if (item == null) return Err(-203, "No such item");
 					if (item.l >= 8) return Err(-205, "Fully enchanted");
-					float factor = command == "UpgradeStance" ? 1f : F(req, "factor");
-					if (!Pay(me, 0, (long)(UpgradePrice * item.l * factor))) return Err(-201, "Not enough money");
+					// a mystique's or artifact's enchant price comes from the game's item table, with the request
+					long price = command == "UpgradeStance" ? UpgradePrice * item.l : (long)(I(req, "price") * F(req, "factor"));
+					if (!Pay(me, 0, price)) return Err(-201, "Not enough money");
 					item.l++;
 					return With(State(me), "list", list, "upgrade", 1);
 				}

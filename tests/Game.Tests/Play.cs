@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 
@@ -15,7 +16,7 @@ namespace Game.Tests
 		{
 			Engine.Reset();
 			PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-			PlayerInfo.Instance.Reset();
+			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			HttpNetwork.offlineMode = false;
 			Server.Start(0);
 			ServerManager.m_NewDomain = Server.Url;
