@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -68,6 +69,8 @@ namespace Host
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
 				s.Template(root, "StoreItem", "StoreItem");
+				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
+				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");
 				s.Set("UIAttendCheck", "m_Slots", s.Children(attend, "Day", "UIAttendReward", 7));
@@ -101,7 +104,8 @@ namespace Host
 				GameObject enemy = Fighter(s, s.Prefab("Enemy", "Enemy", "CharAnimationController", "UnityEngine.CircleCollider2D", "UnityEngine.Rigidbody2D"), "Enemy");
 				s.Set(s.Of(enemy, "Enemy"), "m_Boss_Cannon_Weapon", s.Of(s.Child(enemy, "m_Boss_Cannon_Weapon", "InGameBoss_Hand"), "InGameBoss_Hand"));
 				s.Set("StreamManager", "m_EnemyPrefab", enemy);
-				s.Set("StreamManager", "m_Boss_RaidPrefab", Fighter(s, s.Prefab("Boss_Raid", "Enemy", "CharAnimationController", "UnityEngine.Rigidbody2D"), "Enemy"));
+				GameObject boss = Fighter(s, s.Prefab("Boss_Raid", "Enemy", "CharAnimationController", "UnityEngine.Rigidbody2D"), "Enemy");
+				s.Set("StreamManager", "m_Boss_RaidPrefab", boss);
 				s.Set("StreamManager", "m_BallObject", s.Prefab("Ball", "Ball", "UnityEngine.Rigidbody2D", "UnityEngine.SpriteRenderer"));
 				GameObject weapon = s.Prefab("Weapon", "Weapon", "UnityEngine.Rigidbody2D");
 				s.Child(weapon, "Sprite", "UnityEngine.SpriteRenderer");
@@ -115,6 +119,18 @@ namespace Host
 				foreach (string effect in s_Effects)
 					effects.Add(s.Prefab(effect, "UnityEngine.Animation", "UnityEngine.ParticleSystem", effect == "Ghost" || effect == "GhostAura" || effect == "Split" ? effect : "UnityEngine.Transform"));
 				s.Set("EffectManager", "m_EffectPrefebs", effects.ToArray());
+				foreach (GameObject fighter in new[] { enemy, boss })
+					s.Set(s.Of(fighter, "Enemy"), "m_AniController", s.Of(fighter, "CharAnimationController"));
+				foreach (string drops in new[] { "m_DropObject_Ground_Public", "m_DropObject_Map1", "m_DropObject_Map2", "m_DropObject_Map3", "m_DropObject_Map4", "m_DropObject_Map5", "m_DropObject_Map6", "m_DropObject_Map7" })
+				{
+					GameObject drop = s.Prefab(drops, "DropObject_List");
+					s.Set(s.Of(drop, "DropObject_List"), "m_Style", Enum.ToObject(SceneBuilder.FindType("DropObject_List+eType"), 1)); // DropObj
+					s.Set("DropObjManager", drops, new[] { drop });
+				}
+				s.Set("UIGuide", "m_Heal", s.Child(s.Get("UIGuide").gameObject, "m_Heal", "UnityEngine.Animation", "UnityEngine.SpriteRenderer"));
+				GameObject slots = s.Get("UIInGame_SlotManager").gameObject;
+				foreach (string kind in new[] { "Mystique", "Artifact" })
+					s.Set("UIInGame_SlotManager", "m_" + kind + "_Slot", new[] { 0, 1, 2 }.Select(i => s.Child(slots, kind + i, "UIInGame_SlotItem_" + kind)).ToArray());
 			},
 		};
 
@@ -126,7 +142,9 @@ namespace Host
 			+ "Effect_Frozen_parts Effect_Ghost Effect_Glow_Pow Effect_Guilloutine Effect_Heal Effect_Heart Effect_House_destroy_smoke Effect_IceExplosion Effect_Ironfist "
 			+ "Effect_Juggler Effect_LastHit Effect_LeafExplosion Effect_LeafStorm Effect_LightUp Effect_Lightning Effect_Object_Set Effect_Paradise Effect_PickBow "
 			+ "Effect_PickUpWeapon Effect_Rib Effect_Shock Effect_Shrub_Obj Effect_SkillRecall Effect_Skull Effect_SlowAssult Effect_Smoke Effect_SwordHell "
-			+ "Effect_Unarmedmaster Effect_Wind Effect_bow Effect_bow_hit Effect_hero_downsmoke Effect_weapon_light Effect_weapon_throw FirePillar Ghost GhostAura Split").Split(' ');
+			+ "Effect_Unarmedmaster Effect_Wind Effect_bow Effect_bow_hit Effect_hero_downsmoke Effect_weapon_light Effect_weapon_throw FirePillar Ghost GhostAura Split "
+			+ "Effect_Fist_G Effect_Blood_Hero Effect_Blood Effect_LightningFist Effect_Fist_Tiger Effect_CapoeiraFist Effect_PowerSmash Effect_Fist_TheOne Effect_FireExplosion "
+			+ "Effect_Fist Effect_Sword Effect_Staff Effect_Club Effect_LightSword Effect_Nunchaku Effect_Tiger Effect_Mantis Effect_Crane Effect_Drunken Effect_Eagle Effect_Capoeira").Split(' ');
 
 		static Sprite[] Sprites(int count)
 		{

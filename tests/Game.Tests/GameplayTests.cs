@@ -1,31 +1,77 @@
-using System;
-using System.Linq;
-using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class GameplayTests
 	{
-		readonly ITestOutputHelper o;
-		public GameplayTests(ITestOutputHelper o) { this.o = o; }
+		// A new guest is put into a first stage; wait until it runs and an enemy stands in the guide on one side only.
+		static Play InStage()
+		{
+			Play play = new Play().AsGuestInLobby();
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart, 10f), "the stage did not start");
+			// the first stage opens the tutorial: its OK button, then its Skip button
+			play.Host.Run("call TutorialUICustom.NextStep");
+			play.Host.Run("call TutorialUICustom.SkipInGameStage");
+			return play;
+		}
+
+		static bool WaitOneSide(Play play)
+		{
+			GameManager gm = GameManager.Instance;
+			Assert.True(play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn, 8f), "no enemy came in range");
+			return gm.IsBlueOn;
+		}
 
 		[Fact]
-		public void Explore()
+		public void TapHitsTheEnemyOnThatSideAndMissesOnAnEmptySide()
 		{
-			using (Play play = new Play().AsGuestInLobby())
+			using (Play play = InStage())
 			{
 				GameManager gm = GameManager.Instance;
-				o.WriteLine("start " + gm.m_IsGameStart + " tut " + TutorialUICustom.Instance.m_InGameActive + " style " + GameMode.m_Style + " mode " + GameMode.m_Mode);
-				bool ok = play.Host.WaitUntil(() => gm.m_IsGameStart, 10f);
-				o.WriteLine("started " + ok + " hero " + gm.m_Hero.Position + " life " + gm.m_Hero.Life + " tut " + TutorialUICustom.Instance.m_InGameActive);
-				for (int i = 0; i < 20; i++)
+				bool left = WaitOneSide(play);
+				Unit enemy = gm.GetTagetEnemy(left ? Unit.eDirection.Left : Unit.eDirection.Right);
+				float life = enemy.Life;
+				play.Host.Run(left ? "tap left" : "tap right");
+				Assert.True(enemy.IsDeath || enemy.Life < life);
+				Assert.Equal(0, gm.m_Hero.MissCount);
+
+				play.Host.Wait(0.3f);
+				Assert.Null(gm.GetTagetEnemy(left ? Unit.eDirection.Right : Unit.eDirection.Left));
+				play.Host.Run(left ? "tap right" : "tap left");
+				Assert.Equal(1, gm.m_Hero.MissCount);
+			}
+		}
+
+		[Fact]
+		public void KillingAnEnemyRaisesKillCountAndScore()
+		{
+			using (Play play = InStage())
+			{
+				GameManager gm = GameManager.Instance;
+				for (int i = 0; i < 20 && gm.KillCount == 0; i++)
 				{
-					play.Host.Wait(0.5f);
-					var list = StreamManager.Instance.GetEnemyList();
-					o.WriteLine(i + ": enemies " + list.Count + " " + string.Join(",", list.Select(u => u.GetType().Name + "@" + u.Position.x.ToString("0.0"))) + " blue " + gm.IsBlueOn + " red " + gm.IsRedOn + " life " + gm.m_Hero.Life + " kill " + gm.KillCount + " start " + gm.m_IsGameStart + " lvl " + Application.loadedLevelName);
+					bool left = WaitOneSide(play);
+					play.Host.Run(left ? "tap left" : "tap right");
+					play.Host.Wait(0.3f);
 				}
+				Assert.True(gm.KillCount > 0, "no kill counted");
+				Assert.True(RewardManager.Instance.RewardScore > 0, "no score");
+			}
+		}
+
+		[Fact]
+		public void HeroAtZeroLifeDiesAndTheResultShows()
+		{
+			using (Play play = InStage())
+			{
+				GameManager gm = GameManager.Instance;
+				gm.m_Hero.Life = 0.01f; // the stage's life drain takes the rest
+				// ProcessDeath stops the stage (m_IsGameStart) and plays the death
+				Assert.True(play.Host.WaitUntil(() => !gm.m_IsGameStart, 3f), "the hero did not die");
+				Assert.Equal(Character.eAction.Death, gm.m_Hero.m_Action);
+				// ProcessDeath's Die routine hands over to GameManager.GameEnd(false), which opens the result screen
+				Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, 5f), "no result screen");
+				Assert.False(gm.GameWin);
 			}
 		}
 	}
