@@ -60,7 +60,9 @@ namespace GameServer
 				HttpListenerContext ctx;
 				try { ctx = m_Listener.GetContext(); }
 				catch (Exception) { return; }
-				string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+				string body;
+				try { body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd(); }
+				catch (ObjectDisposedException) { return; }
 				Dictionary<string, object> answer;
 				try
 				{
@@ -80,7 +82,8 @@ namespace GameServer
 					ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 					ctx.Response.Close();
 				}
-				catch (Exception) when (!m_Listener.IsListening) { return; }	// stopped while answering
+				catch (ObjectDisposedException) { return; }	// stopped while answering
+				catch (HttpListenerException) { }	// the client went away
 			}
 		}
 
