@@ -48,37 +48,9 @@ public class UISlotMystique : UISlot
 
 	public void OnClickBuy()
 	{
-		int price = GameInfo.m_ItemTable[m_Index].price;
-
-		if( PlayerInfo.Instance.m_Money < price )
-		{
-			UIManager.Instance.Open_GoldShop(GameInfo.PriceType.Money);
-			return;
-		}
-
-		UIManager.PopupDialog.OpenTwoBtnPopup(Locale.Get("BuyConfirm"), (bOk) => {
-			if( !bOk )
-				return;
-
-			PlayerInfo.Instance.BuyMysticque(m_Index, (p, success) => {
-				if( success )
-				{
-					if( !PlayerInfo.Instance.IsOnLine )
-					{
-						PlayerInfo.Instance.PayMoney(price);
-						PlayerInfo.Instance.m_MystiqueInfos.Add(PlayerInfo.Instance.NewItem(m_Index));
-						ItemManager.CreateInven();
-					}
-
-					SoundManager.Instance.SoundPlay("Money_Get");
-					UIManager.Instance.OpenCompletePopUp(Locale.Get("BuyOk"), true);
-
-					UI_SkillStore.Instance.SetHaveCountLable();
-					m_ParentUI.RefreshUI();
-				}
-				else
-					UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
-			});
+		UI_ShopItem.BuyWithMoney(m_Index, PlayerInfo.Instance.BuyMysticque, () => PlayerInfo.Instance.m_MystiqueInfos, () => {
+			UI_SkillStore.Instance.SetHaveCountLable();
+			m_ParentUI.RefreshUI();
 		});
 	}
 

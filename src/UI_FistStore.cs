@@ -113,37 +113,7 @@ public class UI_FistStore : MonoBehaviour
 
 	public void OnClickBuy()
 	{
-		string	index	= m_Indexes[m_iSelect];
-		int		price	= GameInfo.m_ItemTable[index].price;
-
-		if( PlayerInfo.Instance.m_Money < price )
-		{
-			UIManager.Instance.Open_GoldShop(GameInfo.PriceType.Money);
-			return;
-		}
-
-		UIManager.PopupDialog.OpenTwoBtnPopup(Locale.Get("BuyConfirm"), (bOk) => {
-			if( !bOk )
-				return;
-
-			PlayerInfo.Instance.BuyStance(index, (p, success) => {
-				if( success )
-				{
-					if( !PlayerInfo.Instance.IsOnLine )
-					{
-						PlayerInfo.Instance.PayMoney(price);
-						PlayerInfo.Instance.m_StanceInfos.Add(PlayerInfo.Instance.NewItem(index));
-						ItemManager.CreateInven();
-					}
-
-					SoundManager.Instance.SoundPlay("Money_Get");
-					UIManager.Instance.OpenCompletePopUp(Locale.Get("BuyOk"), true);
-					RebuildUI();
-				}
-				else
-					UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
-			});
-		});
+		UI_ShopItem.BuyWithMoney(m_Indexes[m_iSelect], PlayerInfo.Instance.BuyStance, () => PlayerInfo.Instance.m_StanceInfos, RebuildUI);
 	}
 
 	public void OnClickEquip()
