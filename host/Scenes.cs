@@ -70,6 +70,7 @@ namespace Host
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
 				s.Template(root, "StoreItem", "StoreItem");
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
+				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");
