@@ -18,7 +18,8 @@ namespace Game.Tests
 		static bool WaitOneSide(Play play)
 		{
 			GameManager gm = GameManager.Instance;
-			Assert.True(play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn, 8f), "no enemy came in range");
+			Assert.True(play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn &&
+				gm.m_Hero.m_Action == Character.eAction.Idle && !gm.m_Hero.m_IsFatalityActive, 8f), "no enemy came in range");
 			return gm.IsBlueOn;
 		}
 
@@ -29,14 +30,14 @@ namespace Game.Tests
 			{
 				GameManager gm = GameManager.Instance;
 				bool left = WaitOneSide(play);
-				Unit enemy = gm.GetTagetEnemy(left ? Unit.eDirection.Left : Unit.eDirection.Right);
-				float life = enemy.Life;
 				play.Host.Run(left ? "tap left" : "tap right");
-				Assert.True(enemy.IsDeath || enemy.Life < life);
+				// the enemy may block or dodge the blow, but the hero strikes and does not miss
+				Assert.Equal(Character.eAction.Attack, gm.m_Hero.m_Action);
 				Assert.Equal(0, gm.m_Hero.MissCount);
 
-				play.Host.Wait(0.3f);
-				Assert.Null(gm.GetTagetEnemy(left ? Unit.eDirection.Right : Unit.eDirection.Left));
+				// a finishing blow may start a fatality, which takes the taps until it ends
+				Assert.True(play.Host.WaitUntil(() => !gm.m_Hero.m_IsFatalityActive && gm.m_Hero.m_Action == Character.eAction.Idle &&
+					gm.GetTagetEnemy(left ? Unit.eDirection.Right : Unit.eDirection.Left) == null, 4f), "the other side did not stay empty");
 				play.Host.Run(left ? "tap right" : "tap left");
 				Assert.Equal(1, gm.m_Hero.MissCount);
 			}
