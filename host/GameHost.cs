@@ -55,10 +55,22 @@ namespace Host
 			return condition();
 		}
 
+		// NAME, or NAME[N] for the N-th active one (a row of a list), counting from 1.
 		public static GameObject Find(string name)
 		{
-			return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name)
-				?? Engine.Objects.FirstOrDefault(go => go.name == name);
+			int n = Nth(ref name);
+			return Engine.Objects.Where(go => go.activeInHierarchy && go.name == name).Skip(n - 1).FirstOrDefault()
+				?? (n == 1 ? Engine.Objects.FirstOrDefault(go => go.name == name) : null);
+		}
+
+		static int Nth(ref string name)
+		{
+			int open = name.LastIndexOf('[');
+			if (open < 0 || !name.EndsWith("]"))
+				return 1;
+			int n = int.Parse(name.Substring(open + 1, name.Length - open - 2), CultureInfo.InvariantCulture);
+			name = name.Substring(0, open);
+			return n;
 		}
 
 		static T Widget<T>(string name) where T : Component
@@ -72,19 +84,30 @@ namespace Host
 		public static object Call(string target, params string[] args)
 		{
 			int dot = target.LastIndexOf('.');
-			Type type = SceneBuilder.FindType(target.Substring(0, dot));
+			string className = target.Substring(0, dot);
+			int n = Nth(ref className);
+			Type type = SceneBuilder.FindType(className);
 			string methodName = target.Substring(dot + 1);
+			// A callback the player has no way to pass is left out.
+			Func<ParameterInfo, bool> required = p => !p.IsOptional && !typeof(Delegate).IsAssignableFrom(p.ParameterType);
 			MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(required) <= args.Length && m.GetParameters().Length >= args.Length);
 			if (method == null)
 				throw new ArgumentException("no handler " + target);
 			object instance = null;
-			if (!method.IsStatic)
+			if (!method.IsStatic && typeof(Component).IsAssignableFrom(type))
 			{
-				instance = Engine.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null)
-					?? Engine.Objects.Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
+				instance = Engine.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent(type)).Where(c => c != null).Skip(n - 1).FirstOrDefault()
+					?? (n == 1 ? Engine.Objects.Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null) : null);
 				if (instance == null)
 					throw new ArgumentException("no " + type.Name + " in the scene");
+			}
+			else if (!method.IsStatic)
+			{
+				// A plain class of the game's, reached through its static Instance.
+				instance = type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public)?.GetValue(null);
+				if (instance == null)
+					throw new ArgumentException("no " + type.Name + ".Instance");
 			}
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] values = new object[parameters.Length];
@@ -92,7 +115,7 @@ namespace Host
 			{
 				Type p = parameters[i].ParameterType;
 				if (i >= args.Length)
-					values[i] = parameters[i].DefaultValue;
+					values[i] = parameters[i].IsOptional ? parameters[i].DefaultValue : null;
 				else
 					values[i] = p.IsEnum ? Enum.Parse(p, args[i]) : Convert.ChangeType(args[i], p, CultureInfo.InvariantCulture);
 			}

@@ -16,7 +16,7 @@ public class CharAnimationLobby : MonoBehaviour
 
     private bool bStart = true;
 
-    Hero m_Hero { get { return GameManager.Instance.m_Hero; } }
+    Hero m_Hero { get { return GameManager.Instance == null ? null : GameManager.Instance.m_Hero; } }
 
     void OnEnable()
     {

@@ -67,7 +67,7 @@ public class UIManager : MonoBehaviour {
 	#endregion
 
 	public Hero m_Hero {
-		get { return GameManager.Instance.m_Hero; }
+		get { return GameManager.Instance == null ? null : GameManager.Instance.m_Hero; }
     }
 
 	public bool m_SceneLoad = false;
