@@ -19,7 +19,18 @@ namespace Host
 				GameObject root = s.Root("UI Root", "UIRoot");
 				s.Child(root, "Camera", "UnityEngine.Camera", "UICamera");
 				s.Child(root, "PopupDialog", "UI_Popup");
-				s.Child(root, "UILogin", "UILogin");
+				GameObject login = s.Child(root, "UILogin", "UILogin");
+				// Terms: shown first; checking both toggles (wired to CheckProvision) gives the login panel
+				GameObject provision = s.Child(login, "m_PanelProvision");
+				s.Set("UILogin", "m_PanelProvision", provision);
+				s.Set("UILogin", "m_PanelLogin", s.Template(login, "m_PanelLogin"));
+				Label(s, provision, "Provision", "Terms of service and privacy policy");
+				foreach (string toggle in new[] { "m_ToggleProv1", "m_ToggleProv2" })
+				{
+					UIToggle agree = Label(s, provision, toggle, toggle == "m_ToggleProv1" ? "I agree to the terms of service" : "I agree to the privacy policy", "UIToggle").GetComponent<UIToggle>();
+					s.Set("UILogin", toggle, agree);
+					agree.onChange.Add(new EventDelegate(login.GetComponent<UILogin>().CheckProvision));
+				}
 				s.Root("LocalizationLoader", "LocalizationLoader");
 				s.Set("LocalizationLoader", "googleDriveSheetKey", "Localization");
 				s.Root("BGMManager", "BGMManager");
@@ -75,6 +86,20 @@ namespace Host
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");
 				s.Set("UIAttendCheck", "m_Slots", s.Children(attend, "Day", "UIAttendReward", 7));
+				// Notices: the lobby's notice panel, then the image notice, special offer and daily event popups; Escape closes each
+				GameObject notice = s.Template(lobby, "m_PanelNotice", "UIEscUnit");
+				s.Set("UIMainLobbyBG", "m_PanelNotice", notice);
+				s.Set("UIMainLobbyBG", "m_LabelNotice", s.Of(s.Child(notice, "m_LabelNotice", "UILabel"), "UILabel"));
+				notice.GetComponent<UIEscUnit>().onEsc.Add(new EventDelegate(() => notice.SetActive(false)));
+				notice.GetComponent<UIEscUnit>().onEsc.Add(new EventDelegate(s.Get("UIMainLobbyBG").GetComponent<UIMainLobbyBG>().OnclickHideNotice));
+				attend.AddComponent<UIEscUnit>();
+				foreach (string popup in new[] { "m_UIImageNotice UIImageNotice", "m_SpecialPopup UISpecialItemPopUp", "m_DailyEventPopup UIDailyEventPopUp" })
+					s.Set("UIManager", popup.Split(' ')[0], s.Template(root, popup.Split(' ')[0], popup.Split(' ')[1], "UIEscUnit"));
+				// Nickname and options, each opened by its lobby button, and the debug mode button
+				Opener(s, lobby, "NickNameBtn", s.Template(root, "UINickName", "UINickName", "UIEscUnit"));
+				Opener(s, lobby, "OptionBtn", s.Template(root, "UIOption", "UIOption", "UIEscUnit"));
+				GameObject debug = s.Child(lobby, "DebugModeBtn", "DebugModeBtn", "UIButton");
+				debug.GetComponent<UIButton>().onClick.Add(new EventDelegate(debug.GetComponent<DebugModeBtn>().SetBtn));
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
 			},
@@ -153,6 +178,20 @@ namespace Host
 			for (int i = 0; i < count; i++)
 				sprites[i] = new Sprite();
 			return sprites;
+		}
+
+		// A label showing that text, as the scene's Inspector sets it.
+		static GameObject Label(SceneBuilder s, GameObject parent, string name, string text, params string[] components)
+		{
+			GameObject go = s.Child(parent, name, components.Append("UILabel").ToArray());
+			go.GetComponent<UILabel>().text = text;
+			return go;
+		}
+
+		// A button that shows the screen, as an NGUI button wired to its SetActive.
+		static void Opener(SceneBuilder s, GameObject parent, string name, GameObject screen)
+		{
+			s.Child(parent, name, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(() => screen.SetActive(true)));
 		}
 
 		// A fighter: the body's animator and sprite on a child named "Character", as Enemy and Hero look for it.

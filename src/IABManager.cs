@@ -132,9 +132,14 @@ public class IABManager
 		return PlatformSignIn.ChannelId;
 	}
 
+	// asks first: OK quits, Cancel stays
 	public void ExitGame()
 	{
-		Application.Quit();
+		UIManager.EXIT_Popup.OpenTwoBtnPopup(Locale.Get("~AppQuit"), isOk =>
+		{
+			if (isOk)
+				Application.Quit();
+		});
 	}
 	#endregion
 

@@ -26,6 +26,12 @@ namespace GameServer
 		readonly List<User> m_Users = new List<User>();
 		readonly HashSet<string> m_Transactions = new HashSet<string>();
 		readonly Random m_Random = new Random();
+		// What the server sends at login and its maintenance, from the settings read at start (README).
+		string m_Notice, m_BannerURL, m_BannerLink;
+		int[] m_Special;	// a shop item's id, more amount and more percent
+		bool m_DailyEvent;
+		DateTime m_MaintenanceEnd;
+		public int Days;	// how many days the server's calendar is ahead of today (a test moves it on)
 
 		public string Url { get; private set; }
 
@@ -40,12 +46,20 @@ namespace GameServer
 				probe.Stop();
 			}
 			Url = "http://127.0.0.1:" + port + "/";
+			m_Notice = Setting("NOTICE");
+			m_BannerURL = Setting("BANNER");
+			m_BannerLink = Setting("BANNER_LINK");
+			m_Special = Setting("SPECIAL").Split(':').Select(e => int.TryParse(e, out int n) ? n : 0).Concat(new int[3]).Take(3).ToArray();
+			m_DailyEvent = Setting("DAILY_EVENT") == "1";
+			m_MaintenanceEnd = DateTime.Now.AddSeconds(int.TryParse(Setting("MAINTENANCE"), out int seconds) ? seconds : 0);
 			m_Listener = new HttpListener();
 			m_Listener.Prefixes.Add(Url);
 			m_Listener.Start();
 			m_Thread = new Thread(Loop) { IsBackground = true };
 			m_Thread.Start();
 		}
+
+		static string Setting(string name) { return Environment.GetEnvironmentVariable("GAME_SERVER_" + name) ?? string.Empty; }
 
 		public void Stop()
 		{
@@ -209,6 +223,9 @@ namespace GameServer
 
 		Dictionary<string, object> Handle(string command, JsonElement req)
 		{
+			int maintenance = (int)Math.Ceiling((m_MaintenanceEnd - DateTime.Now).TotalSeconds);
+			if (maintenance > 0)
+				return With(Err(-10000, "Server maintenance"), "maintenanceTime", maintenance);
 			switch (command)
 			{
 				case "CheckVersion":
@@ -252,14 +269,28 @@ namespace GameServer
 						}
 					}
 					u.loginTime = DateTime.Now;
-					bool attend = u.attendanceDay != DateTime.Today;
-					if (attend) { u.attendanceDay = DateTime.Today; u.attendanceCount++; }
-					return With(State(u), "userID", u.id, "nickname", u.nickname, "notice", string.Empty, "bannerID", 0, "tutorial", u.tutorial,
+					bool attend = u.attendanceDay != DateTime.Today.AddDays(Days);
+					if (attend)
+					{
+						u.attendanceDay = DateTime.Today.AddDays(Days);
+						u.attendanceCount++;
+						// the day's reward of the game's attendance table
+						List<Dictionary<string, string>> days = Tables.Rows("Attend");
+						Dictionary<string, string> day = days[(u.attendanceCount - 1) % days.Count];
+						string type = day["type"];
+						int value = int.Parse(day["value"]);
+						if (type.StartsWith("Booster")) u.boosters[int.Parse(type.Substring(7))] = u.boosters.GetValueOrDefault(int.Parse(type.Substring(7))) + value;
+						else Give(u, Array.IndexOf(RewardTypes, type), value);
+					}
+					object[] shop = u.shopCounts.Keys.Union(m_Special[0] == 0 ? new int[0] : new[] { m_Special[0] }).Select(i => new { i = i,
+						ma = i == m_Special[0] ? m_Special[1] : 0, mp = i == m_Special[0] ? m_Special[2] : 0, c = u.shopCounts.GetValueOrDefault(i), p = Tables.Row("Shop", i)?["productID"] ?? string.Empty }).ToArray();
+					return With(State(u), "userID", u.id, "nickname", u.nickname, "notice", m_Notice, "bannerImageURL", m_BannerURL, "bannerLinkURL", m_BannerLink,
+						"bannerID", m_BannerURL.Length == 0 ? 0 : 1, "tutorial", u.tutorial,
 						"messsagecount", u.messages.Count, "skillSlot", u.skillSlot, "treasureSlot", u.treasureSlot, "treasureInventory", u.treasureInventory,
-						"development", 0, "daliyEventActive", false, "attendanceReward", attend ? 1 : 0, "attendanceCount", u.attendanceCount,
+						"development", 0, "daliyEventActive", m_DailyEvent, "attendanceReward", attend ? 1 : 0, "attendanceCount", u.attendanceCount,
 						"attendanceDays", 7 - (u.attendanceCount - 1) % 7 - 1, "league", new { grade = 1 }, "characters", u.characters, "skills", u.skills,
 						"treasures", u.treasures, "missions", new object[0], "stages", u.stages.Values.ToArray(), "items", Boosters(u),
-						"shop", u.shopCounts.Select(s => new { i = s.Key, ma = 0, mp = 0, c = s.Value, p = string.Empty }).ToArray());
+						"shop", shop);
 				}
 			}
 

@@ -3,7 +3,11 @@ using System;
 
 public static class PlatformSignIn
 {
-	public static bool Enabled;	// the game signs in through the platform; off unless a test turns it on
+	// the game signs in through the platform: the setting GAME_PLATFORM_SIGNIN=1
+	public static bool Enabled
+	{
+		get { return Environment.GetEnvironmentVariable("GAME_PLATFORM_SIGNIN") == "1"; }
+	}
 	public static int ChannelId;
 	public static bool MusicEnabled = true;
 	public static bool LoggedOut;
