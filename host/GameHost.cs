@@ -182,6 +182,10 @@ namespace Host
 					Widget<UIToggle>(words[1]).value = words.Length < 3 || words[2] != "off";
 					Frame();
 					break;
+				case "slide":
+					Widget<UISlider>(words[1]).value = float.Parse(words[2], CultureInfo.InvariantCulture);
+					Frame();
+					break;
 				case "tap":
 					Tap(rest == "left");
 					break;
@@ -202,7 +206,7 @@ namespace Host
 				case "quit":
 					return false;
 				default:
-					m_Out.WriteLine("commands: call Class.Method [args] | click NAME | type NAME TEXT | toggle NAME on|off | tap left|right | flick | esc | wait SECONDS | labels | quit");
+					m_Out.WriteLine("commands: call Class.Method [args] | click NAME | type NAME TEXT | toggle NAME on|off | slide NAME 0..1 | tap left|right | flick | esc | wait SECONDS | labels | quit");
 					break;
 				}
 			}

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -10,9 +12,9 @@ namespace Game.Tests
 	{
 		// A user who joins on the login screen, whose tutorial the server then holds as done (the request the tutorial's
 		// last step sends), and who starts the game again (on the server's next day when asked) into the lobby.
-		static Play Veteran(bool nextDay = false)
+		static Play Veteran(Play play = null, bool nextDay = false)
 		{
-			Play play = new Play();
+			play = play ?? new Play();
 			play.Host.Start();
 			play.Host.Wait(1f);
 			foreach (string line in new[] { "type m_JoinID lobby@test", "type m_JoinPW pw1234", "type m_JoinConfirmPW pw1234", "call UILogin.Join" })
@@ -55,6 +57,118 @@ namespace Game.Tests
 			play.Host.Run("esc");
 			play.Host.Run("call UI_Popup.OnClickOk");
 			Assert.True(Engine.QuitRequested);
+		}
+
+		// A new Play whose server starts with that setting (README), which is then cleared.
+		static Play WithServerSetting(string name, string value)
+		{
+			Environment.SetEnvironmentVariable(name, value);
+			try { return new Play(); }
+			finally { Environment.SetEnvironmentVariable(name, null); }
+		}
+
+		[Fact]
+		public void TermsGiveTheLoginPanelOnceBothAreChecked()
+		{
+			using Play play = new Play();
+			play.Host.Start();
+			Assert.True(play.Host.WaitUntil(() => PlayerPrefs.GetInt("First_Access") == 1, 60f));	// the version is checked
+			Assert.True(Shows(play, "I agree to the terms of service"));
+			play.Host.Run("toggle m_ToggleProv1 on");
+			Assert.True(UILogin.Instance.m_PanelProvision.activeSelf);
+			play.Host.Run("toggle m_ToggleProv2 on");
+			Assert.False(UILogin.Instance.m_PanelProvision.activeSelf);
+			Assert.True(UILogin.Instance.m_PanelLogin.activeSelf);
+		}
+
+		[Fact]
+		public void NicknameIsSetAndATakenOneRefused()
+		{
+			using Play play = Veteran();
+			using HttpClient http = new HttpClient();
+			Func<string, string, JsonElement> post = (command, json) => JsonDocument.Parse(http.PostAsync(play.Server.Url + command, new StringContent(json)).Result.Content.ReadAsStringAsync().Result).RootElement;
+			int other = post("Join", "{\"email\":\"other@test\",\"password\":\"pw\"}").GetProperty("userID").GetInt32();
+			post("ChangeNickname", "{\"userID\":" + other + ",\"nickname\":\"Taken\"}");	// another player's name
+
+			play.Host.Run("click NickNameBtn");
+			play.Host.Run("type m_Nick");
+			play.Host.Run("call UINickName.OnClickNickName");
+			Assert.True(Shows(play, "Enter a nickname."));
+			play.Host.Run("call UI_Popup.OnClickOk");
+			play.Host.Run("type m_Nick Taken");
+			play.Host.Run("call UINickName.OnClickNickName");
+			Assert.True(play.Host.WaitUntil(() => Shows(play, "Nickname is taken"), 60f));
+			play.Host.Run("call UI_Popup.OnClickOk");
+			play.Host.Run("type m_Nick Brawler");
+			play.Host.Run("call UINickName.OnClickNickName");
+			Assert.True(play.Host.WaitUntil(() => Shows(play, "m_LabelNickName: Brawler"), 60f));
+		}
+
+		[Fact]
+		public void PlatformSignInFailsAndLeavesTheLoginPanelClosed()
+		{
+			Environment.SetEnvironmentVariable("GAME_PLATFORM_SIGNIN", "1");
+			try
+			{
+				using Play play = new Play();
+				play.Host.Start();
+				Assert.True(play.Host.WaitUntil(() => PlayerPrefs.GetInt("First_Access") == 1, 60f));
+				play.Host.Frame();
+				Assert.False(UILogin.Instance.m_LoadingIcon.activeSelf);	// OnPlatformLoginFail
+				Assert.False(UILogin.Instance.m_PanelLogin.activeSelf);
+			}
+			finally { Environment.SetEnvironmentVariable("GAME_PLATFORM_SIGNIN", null); }
+		}
+
+		[Fact]
+		public void MaintenanceShowsItsPopup()
+		{
+			using Play play = WithServerSetting("GAME_SERVER_MAINTENANCE", "600");
+			play.Host.Start();
+			Assert.True(play.Host.WaitUntil(() => Shows(play, "Server maintenance: "), 60f));
+			Assert.False(UILogin.Instance.m_PanelLogin.activeSelf);
+		}
+
+		[Fact]
+		public void NoticeThenAttendanceBoardWithTheDaysRewardPaid()
+		{
+			using Play play = WithServerSetting("GAME_SERVER_NOTICE", "Double gold today");
+			Veteran(play, true);
+			Assert.True(Shows(play, "m_LabelNotice: Double gold today"));
+			Assert.Equal(Config.Instance.startGold + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);	// day 1, at the join
+			play.Host.Run("esc");
+			Assert.True(UIManager.Instance.m_AttendCheck.gameObject.activeSelf);	// day 2
+			Assert.Equal(2, PlayerInfo.Instance.m_AttendCount);
+		}
+
+		[Fact]
+		public void OptionsSwitchSoundAndVibrationAndAreSaved()
+		{
+			using Play play = Veteran();
+			play.Host.Run("click OptionBtn");
+			play.Host.Run("call UIOption.ClickBgSoundButton");
+			play.Host.Run("call UIOption.ClickEffSoundButton");
+			play.Host.Run("slide m_vibrateSlider 0.5");
+			play.Host.Run("call UIOption.SetVibrate");
+			Assert.True(Shows(play, "bgSoundLabel: 关"));
+			Assert.Equal(0f, BGMManager.Instance.m_BGMAudioSource.volume);
+			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Assert.False(PlayerInfo.Instance.isBGSoundOn);
+			Assert.False(PlayerInfo.Instance.isEffectSoundOn);
+			Assert.Equal(25, PlayerInfo.Instance.m_iVibrateValue);
+		}
+
+		[Fact]
+		public void DebugModeLiftsTheStageGate()
+		{
+			using Play play = Veteran();
+			Assert.True(Shows(play, "debugLabel: not debug"));
+			GameMode.IsSuvival = false;
+			Config.Instance.wave = 5;	// a stage not open yet
+			Assert.False(PlayerInfo.Instance.EnterGame(null));
+			play.Host.Run("click DebugModeBtn");
+			Assert.True(Shows(play, "debugLabel: debug"));
+			Assert.True(PlayerInfo.Instance.EnterGame(null));
 		}
 	}
 }
