@@ -94,7 +94,11 @@ namespace Host
 				notice.GetComponent<UIEscUnit>().onEsc.Add(new EventDelegate(s.Get("UIMainLobbyBG").GetComponent<UIMainLobbyBG>().OnclickHideNotice));
 				attend.AddComponent<UIEscUnit>();
 				foreach (string popup in new[] { "m_UIImageNotice UIImageNotice", "m_SpecialPopup UISpecialItemPopUp", "m_DailyEventPopup UIDailyEventPopUp" })
-					s.Set("UIManager", popup.Split(' ')[0], s.Template(root, popup.Split(' ')[0], popup.Split(' ')[1], "UIEscUnit"));
+				{
+					GameObject go = s.Template(root, popup.Split(' ')[0], popup.Split(' ')[1], "UIEscUnit");
+					s.Set("UIManager", popup.Split(' ')[0], go);
+					s.Set(s.Of(go, popup.Split(' ')[1]), "m_UIToggle", Label(s, go, "m_UIToggle", "Don't show again today", "UIToggle").GetComponent<UIToggle>());
+				}
 				// Nickname and options, each opened by its lobby button, and the debug mode button
 				Opener(s, lobby, "NickNameBtn", s.Template(root, "UINickName", "UINickName", "UIEscUnit"));
 				Opener(s, lobby, "OptionBtn", s.Template(root, "UIOption", "UIOption", "UIEscUnit"));
