@@ -15,6 +15,7 @@ public static class PlatformSignIn
 	public static void Login(Action<string, string> onSuccess, Action onFail)
 	{
 		LoggedOut = false;
+		UnityEngine.Debug.Log("platform sign-in: not signed in");
 		onFail();
 	}
 
