@@ -40,7 +40,7 @@ namespace Game.Tests
 				CustomNetwork.LOGIN login = Assert.IsType<CustomNetwork.LOGIN>(p);
 				Assert.True(login.userID > 0);
 				Assert.Equal(login.userID, PlayerInfo.Instance.m_PlayerID);
-				Assert.Equal((long)Config.Instance.startGold, PlayerInfo.Instance.m_Money);
+				Assert.Equal((long)Config.Instance.startGold + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);	// with the first day's attendance
 				Assert.True(PlayerInfo.Instance.m_bIsLogined);
 			}
 		}
