@@ -47,7 +47,7 @@ namespace Game.Tests
 		public void EscapeInTheLobbyAsksBeforeQuitting()
 		{
 			using Play play = Veteran();
-			while (UIEscUnit.ListEscControll.Count > 0)	// the lobby's popups close first
+			for (int i = 0; i < 10 && UIEscUnit.ListEscControll.Count > 0; i++)	// the lobby's popups close first
 				play.Host.Run("esc");
 			play.Host.Run("esc");
 			Assert.True(Shows(play, "Quit the game?"));
