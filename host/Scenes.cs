@@ -53,6 +53,9 @@ namespace Host
 				GameObject enchant = s.Child(store, "m_Enchant", "UI_ShopItem_Enchant");
 				s.Set("UI_ShopItem_Enchant", "m_EnchantWait", s.Template(enchant, "m_EnchantWait", "AutoCloseUI", "UI_ShopItem_EnchantWait"));
 				s.Set("AutoCloseUI", "m_fCloseTime", 1f);
+				// the inventories' grids (GetComponentInChildren<UIGrid>; the mystiques' cells go under m_Item_Panel)
+				s.Set("UIInventoryMystique", "m_Item_Panel", s.Child(mystiques, "m_Item_Panel", "UIGrid"));
+				s.Child(artifacts, "Grid", "UIGrid");
 
 				GameObject stance = s.Template(root, "m_Lobby_Stance", "UI_FistStore");
 				s.Set("UIManager", "m_Lobby_Stance", stance);

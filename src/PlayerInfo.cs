@@ -1340,7 +1340,7 @@ public class PlayerInfo
                 login.stages = new CustomNetwork.ClearedStageInfo[0];
                 login.nickname = "Guest";
                 
-                uniqueSkillIndex = 3;
+                uniqueSkillIndex = 4;
             }
 
             Instance.LoginSync(email, pw, login);

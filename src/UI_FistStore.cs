@@ -35,8 +35,13 @@ public class UI_FistStore : MonoBehaviour
 
 	public void RebuildUI()
 	{
-		for( int i = 0; i < m_Grid.transform.childCount; i++ )
-			Destroy(m_Grid.transform.GetChild(i).gameObject);
+		while( m_Grid.transform.childCount > 0 )
+		{
+			// out of the grid now: Destroy takes them only at the frame's end
+			Transform cell = m_Grid.transform.GetChild(0);
+			cell.parent = null;
+			Destroy(cell.gameObject);
+		}
 
 		m_Indexes.Clear();
 		foreach( GameInfo.ItemInfo info in GameInfo.m_ItemTable.Values )
