@@ -69,6 +69,21 @@ namespace Host
 				s.Set("UI_Mission", "m_Item", s.Template(mission, "m_Item", "UI_MissionInfo"));
 				GameObject books = s.Template(root, "BookList", "UI_ShopItem_BookList");
 				s.Set("UI_ShopItem_BookList", "m_Item", s.Template(books, "m_Item", "UI_ShopItem_SelectAritifact"));
+				// the gacha (UI_ShopItem_Buy) behind its button in the item store, its result, and the item book with its grid and info
+				GameObject gacha = s.Template(store, "m_ShopItemBuy", "UI_ShopItem_Buy");
+				((UIButton)s.Of(s.Child(store, "BtnDraw", "UIButton"), "UIButton")).onClick.Add(new EventDelegate(() => gacha.SetActive(true)));
+				GameObject draw = s.Child(gacha, "m_ResultEffect");
+				s.Set("UI_ShopItem_Buy", "m_ResultEffect", draw);
+				foreach (string effect in new[] { "m_Normaleffect", "m_RareEffect" })
+					s.Set("UI_ShopItem_Buy", effect, s.Child(draw, effect, "UnityEngine.Animation"));
+				foreach (string slot in new[] { "m_NormalEffectSlot", "m_RareEffectSlot" })
+					s.Set("UI_ShopItem_Buy", slot, s.Of(s.Child(draw, slot, "UISlot"), "UISlot"));
+				s.Set("UI_ShopItem_Buy", "m_UIItemBookList", books);
+				GameObject result = s.Template(gacha, "m_UIBuyResult", "UI_ShopItem_BuyResult");
+				s.Set("UI_ShopItem_Buy", "m_UIBuyResult", s.Of(result, "UI_ShopItem_BuyResult"));
+				((UIButton)s.Of(s.Child(result, "BtnRetry", "UIButton"), "UIButton")).onClick.AddRange(new[] { new EventDelegate(() => result.SetActive(false)), new EventDelegate(((UI_ShopItem_BuyResult)s.Of(result, "UI_ShopItem_BuyResult")).RetryBuy) });
+				s.Set("UI_ShopItem_BookList", "m_Item_Panel", s.Child(books, "m_Item_Panel", "UIGrid"));
+				s.Set("UI_ShopItem_BookList", "m_Info_Panel", s.Template(root, "m_Info_Panel", "UI_ShopItem_BookInfo"));
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
 				s.Template(root, "StoreItem", "StoreItem");

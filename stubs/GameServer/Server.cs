@@ -205,6 +205,16 @@ namespace GameServer
 			return list;
 		}
 
+		// The gacha's pick from the game's item table: mystiques and artifacts weighted by their gatchaRate (0: never drawn);
+		// the advanced draw (grade 2) gives grade A and S only.
+		public static Dictionary<string, string> Draw(int grade, Random random)
+		{
+			List<Dictionary<string, string>> pool = Tables.Rows("Item").Where(r => (r["itemType"] == "Mystique" || r["itemType"] == "Artifact")
+				&& int.Parse(r["gatchaRate"]) > 0 && (grade != 2 || r["grade"] == "A" || r["grade"] == "S")).ToList();
+			int pick = random.Next(pool.Sum(r => int.Parse(r["gatchaRate"])));
+			return pool.FirstOrDefault(r => (pick -= int.Parse(r["gatchaRate"])) < 0);
+		}
+
 		object Boosters(User u) { return u.boosters.Where(b => b.Value > 0).Select(b => new { instantItemID = b.Key, randomItemID = 0, amount = b.Value }).ToArray(); }
 
 		Dictionary<string, object> Handle(string command, JsonElement req)
@@ -349,16 +359,19 @@ namespace GameServer
 				case "BuyArtifact":
 				{
 					int grade = I(req, "grade");
-					JsonElement[] skills = Arr(req, "skills"), treasures = Arr(req, "treasures");
-					if (skills.Length + treasures.Length == 0) return Err(-206, "Nothing to draw");
-					int pick = m_Random.Next(skills.Length + treasures.Length);
-					bool isSkill = pick < skills.Length;
-					JsonElement picked = isSkill ? skills[pick] : treasures[pick - skills.Length];
-					string index = picked.ValueKind == JsonValueKind.String ? picked.GetString() : picked.GetRawText();
+					Dictionary<string, string> row = Draw(grade, m_Random);
+					if (row == null) return Err(-206, "Nothing to draw");
+					string index = row["index"];
+					bool isSkill = row["itemType"] == "Mystique";
 					if (!isSkill && me.treasures.Count >= me.treasureInventory) return Err(-207, "Artifact inventory is full");
-					if (!Pay(me, grade == 1 ? 0 : grade == 2 ? 1 : 2, (long)(I(req, "price") * F(req, "factor")))) return Err(-201, "Not enough money");
+					// a draw again right after one (the result's retry) is 20% off, as UI_ShopItem_Buy.GetBuyMoney says
+					float factor = grade != 10 && me.buyID != 0 && I(req, "buyID") == me.buyID ? F(req, "factor") + 0.8f - 1 : F(req, "factor");
+					if (!Pay(me, grade == 1 ? 0 : grade == 2 ? 1 : 2, (long)(I(req, "price") * factor))) return Err(-201, "Not enough money");
 					int itemID = 0;
-					if (!isSkill || !me.skills.Exists(e => e.o == index))
+					Item owned = isSkill ? me.skills.Find(e => e.o == index) : null;
+					if (owned != null)
+						owned.l = Math.Min(owned.l + 1, 8);	// "~ExistedSkillLevelUpCompleted"
+					else
 						itemID = me.AddItem(isSkill ? me.skills : me.treasures, index).i;
 					me.buyID++;
 					return With(State(me), "buyID", me.buyID, "itemID", itemID, "itemOriginalID", int.Parse(index));
