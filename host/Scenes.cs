@@ -89,6 +89,7 @@ namespace Host
 				s.Template(root, "StoreItem", "StoreItem");
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
+				s.Get("UI_Complete").gameObject.AddComponent(typeof(UIPanel));	// the tutorial raises the purchase's completion popup (TutorialUISet.SetButton)
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");

@@ -329,7 +329,7 @@ namespace GameServer
 					if (item == null) return Err(-203, "No such item");
 					if (item.l >= 8) return Err(-205, "Fully enchanted");
 					// a mystique's or artifact's enchant price comes from the game's item table, with the request
-					long price = command == "UpgradeStance" ? UpgradePrice * item.l : (long)(I(req, "price") * F(req, "factor"));
+					long price = command == "UpgradeStance" ? long.Parse(Tables.Row("Item", int.Parse(item.o))["price"]) * item.l : (long)(I(req, "price") * F(req, "factor"));
 					if (!Pay(me, 0, price)) return Err(-201, "Not enough money");
 					item.l++;
 					return With(State(me), "list", list, "upgrade", 1);
@@ -339,7 +339,7 @@ namespace GameServer
 					Item item = me.treasures.Find(e => e.i == I(req, "itemID"));
 					if (item == null) return Err(-203, "No such item");
 					me.treasures.Remove(item);
-					me.money += SellPrice * item.l;
+					me.money += int.Parse(Tables.Row("Item", int.Parse(item.o))["sellPrice"]);
 					return With(State(me), "list", me.treasures);
 				}
 				case "BuyMystiqueSlot":

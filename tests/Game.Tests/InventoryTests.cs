@@ -1,3 +1,4 @@
+
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,6 +7,78 @@ namespace Game.Tests
 {
 	public class InventoryTests
 	{
+		// Joined through the login screen, so the server keeps the items (selling and the gacha are online only).
+		static Play Joined(string email)
+		{
+			Play play = new Play();
+			play.Host.Start();
+			play.Host.Wait(1f);
+			foreach (string field in new[] { "m_JoinID " + email, "m_JoinPW pw1234", "m_JoinConfirmPW pw1234" })
+				play.Host.Run("type " + field);
+			play.Host.Run("call UILogin.Join");
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 120f));
+			return play;
+		}
+
+		static UISlot[] ArtifactCells(Play play)
+		{
+			play.Host.Run("call UIManager.UISet_ArtifactStore");
+			play.Host.Run("call UI_SkillStore.OnClickSlot1");
+			return UIInventoryArtifact.Instance.GetComponentsInChildren<UISlot>().Where(c => c.m_LableName.text != string.Empty).ToArray();
+		}
+
+		[Fact]
+		public void ArtifactIsShownInTheInventoryAndEquippedAndSwappedThroughItemInfo()
+		{
+			using (Play play = new Play().AsGuestInLobby())
+			{
+				ItemManager.AddItem(PlayerInfo.Instance.NewItem("202"));
+				UISlot[] cells = ArtifactCells(play);
+				Assert.Equal(new[] { "Artifact 202", "Artifact 201" }, cells.Select(c => c.m_LableName.text));
+				foreach (UISlot cell in cells)
+				{
+					cell.OnClickArtifactInvenSlot();
+					play.Host.Run("call UIItemInfo.OnClickEquip");
+					Assert.Equal(Locale.Get("EquipOK"), UIManager.PopupDialog.textLabel.text);
+					Assert.Equal(cell.m_LableName.text, UI_SkillStore.Instance.m_Slots[0].m_LableName.text);
+					play.Host.Run("call UI_SkillStore.OnClickSlot1");
+				}
+				Assert.Single(PlayerInfo.Instance.m_EquipedArtifacts);
+			}
+		}
+
+		[Fact]
+		public void ArtifactIsSoldThroughItemInfoAtTheTablesPrice()
+		{
+			using (Play play = Joined("sell@test"))
+			{
+				long money = PlayerInfo.Instance.m_Money;
+				ArtifactCells(play).Single().OnClickArtifactInvenSlot();
+				play.Host.Run("call UIItemInfo.OnClickSell");
+				play.Host.Run("call UI_Popup.OnClickOk");
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0, 60f));
+				Assert.Equal(money + 200, PlayerInfo.Instance.m_Money);	// Item.csv: 201 sells for 200
+				Assert.Equal("0/15", UI_SkillStore.Instance.m_PlayerBookCountLable.text);
+			}
+		}
+
+		[Fact]
+		public void StanceEnchantWithTooLittleMoneyIsRefused()
+		{
+			using (Play play = new Play().AsGuestInLobby())
+			{
+				play.Host.Run("call UI_OPMainLobby_Character.OnClickStance");
+				play.Host.Run("call UI_FistStore.OnClickInfo");
+				play.Host.Run("call UIItemInfo.OnClickEnchant");
+				play.Host.Run("call UI_Popup.OnClickOk");
+				Assert.Equal(500, PlayerInfo.Instance.m_Money);	// 1000 less the Tiger's 500 a level
+				play.Host.Run("call UIItemInfo.OnClickEnchant");	// 1000 at level 2
+				Assert.Equal(2, ItemManager.m_Stances["1"].m_UserInfo.level);
+				Assert.Equal(500, PlayerInfo.Instance.m_Money);
+				Assert.Equal(Locale.Get("LackOfMoney"), UIManager.Instance.m_Complete.GetComponentInChildren<UILabel>().text);
+			}
+		}
+
 		[Fact]
 		public void StanceStoreRedrawsAfterAPurchaseAndEquips()
 		{
@@ -26,6 +99,43 @@ namespace Game.Tests
 				Assert.True(UI_FistStore.Instance.m_EquipMark.activeSelf);
 				Assert.Equal(Locale.Get("EquipOK"), UIManager.PopupDialog.textLabel.text);
 			}
+		}
+
+		[Fact]
+		public void GachaDrawAndItsRetryGiveTheDrawnItemAndTheBookOpens()
+		{
+			using (Play play = Joined("gacha@test"))
+			{
+				play.Host.Run("call UIManager.UISet_ArtifactStore");
+				play.Host.Run("click BtnDraw");
+				play.Host.Run("call UI_ShopItem_Buy.RareBuyItem");
+				play.Host.Run("call UI_Popup.OnClickOk");
+				UI_ShopItem_BuyResult result = UI_ShopItem_Buy.Instance.m_UIBuyResult;
+				Assert.True(play.Host.WaitUntil(() => result.gameObject.activeSelf, 60f));
+				Assert.Equal(50, PlayerInfo.Instance.m_Cash);	// 100 less the advanced draw's 50
+				Assert.Contains(result.m_ItemName.text, new[] { "Physical 102", "Illusion 103", "Magic 104", "Artifact 202", "Artifact 203", "Artifact 204" });
+
+				play.Host.Run("click BtnRetry");
+				play.Host.Run("call UI_Popup.OnClickOk");
+				Assert.True(play.Host.WaitUntil(() => result.gameObject.activeSelf, 60f));
+				Assert.Equal(11, PlayerInfo.Instance.m_Cash);	// the retry: (int)(50 * 0.8f) as the game reckons it, 39
+
+				play.Host.Run("call UI_ShopItem_Buy.OpenBookObj");
+				Assert.Equal(Locale.Get("ArtifactBookList"), UI_ShopItem_BookList.Instance.m_TitleLable.text);
+				Assert.Equal(4, UI_ShopItem_BookList.Instance.m_Item_Panel.GetComponentsInChildren<UI_ShopItem_SelectAritifact>().Length);
+			}
+		}
+
+		[Fact]
+		public void GachaDrawsByTheItemTablesRateAndTheAdvancedDrawGivesGradeAOrS()
+		{
+			System.Random random = new System.Random(1);
+			string[] normal = Enumerable.Range(0, 500).Select(i => GameServer.Server.Draw(1, random)["index"]).ToArray();
+			string[] advanced = Enumerable.Range(0, 500).Select(i => GameServer.Server.Draw(2, random)["index"]).ToArray();
+			Assert.DoesNotContain("201", normal);	// gatchaRate 0
+			Assert.Contains("101", normal);
+			Assert.DoesNotContain("101", advanced);	// grade B
+			Assert.True(advanced.Count(i => i == "204") < advanced.Count(i => i == "202"));	// rate 5 against 10
 		}
 	}
 }
