@@ -64,6 +64,18 @@ namespace Host
 				s.Set("UIFriend", "m_ItemPrefab", s.Template(friend, "m_ItemPrefab", "UIUserInfoPanel", "UIFriendButtonControl"));
 				GameObject mission = s.Template(root, "m_Mission", "UI_Mission");
 				s.Set("UI_Mission", "m_Item", s.Template(mission, "m_Item", "UI_MissionInfo"));
+				// missions: the lobby's button opens the screen, its two tabs fill the list, the notice shows what was reached; the lobby's new-mail mark
+				((UIButton)s.Of(s.Child(lobby, "MissionButton", "UIButton"), "UIButton")).onClick.Add(new EventDelegate(() => mission.SetActive(true)));
+				UI_Mission missions = (UI_Mission)s.Of(mission, "UI_Mission");
+				foreach (string tab in new[] { "m_MissionToggle", "m_ToggleAchieve" })
+				{
+					UIToggle toggle = (UIToggle)s.Of(s.Child(mission, tab, "UIToggle"), "UIToggle");
+					toggle.group = 1;
+					toggle.onChange.Add(new EventDelegate(tab == "m_MissionToggle" ? missions.SetMissionList : missions.SetAchieveList));
+					s.Set(missions, tab, toggle);
+				}
+				s.Child(root, "UI_Mission_Notice", "UI_Mission_Notice");
+				s.Child(lobby, "UI_MailCheck", "UI_MailCheck");
 				GameObject books = s.Template(root, "BookList", "UI_ShopItem_BookList");
 				s.Set("UI_ShopItem_BookList", "m_Item", s.Template(books, "m_Item", "UI_ShopItem_SelectAritifact"));
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");

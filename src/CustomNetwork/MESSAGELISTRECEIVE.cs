@@ -3,5 +3,6 @@ namespace CustomNetwork
 	public class MESSAGELISTRECEIVE : USERINFO
 	{
 		public BoosterItemInfo[] items;
+		public MessageInfo[] messages;
 	}
 }

@@ -205,6 +205,34 @@ namespace GameServer
 			return list;
 		}
 
+		// The day's missions: every mission row (no platform id) of the game's achievement table, handed out anew each day.
+		static object Missions(User u)
+		{
+			if (u.missionDay != DateTime.Today)
+			{
+				u.missionDay = DateTime.Today;
+				u.missions = Tables.Rows("Achievement").Where(r => r["id"].Length == 0).Select(r => new Mission() { m = u.nextItem++, i = int.Parse(r["index"]) }).ToList();
+			}
+			return u.missions;
+		}
+
+		// What a stage played offline paid by the game's Stage table: each new clear its rewards, each fail half, each new grade its grade reward.
+		static void PayOfflineStage(User u, Stage st, JsonElement c)
+		{
+			Dictionary<string, string> row = Tables.Row("Stage", st.i);
+			if (row == null) return;
+			int clears = Math.Max(0, I(c, "clearCount") - st.cc), fails = I(c, "failCount");
+			u.money += clears * int.Parse(row["rewardValue1"]) + fails * (int.Parse(row["rewardValue1"]) / 2);
+			u.AddExp(clears * int.Parse(row["rewardValue2"]) + fails * (int.Parse(row["rewardValue2"]) / 2));
+			for (int g = st.c + 1; g <= I(c, "isClear") && g <= 3; g++)
+			{
+				string type = row["gradeRewardType" + g];
+				int value = int.Parse(row["gradeRewardValue" + g]);
+				if (type == "Gold") u.money += value;
+				else if (type == "LotteryPoint") u.lotteryPoint += value;
+			}
+		}
+
 		object Boosters(User u) { return u.boosters.Where(b => b.Value > 0).Select(b => new { instantItemID = b.Key, randomItemID = 0, amount = b.Value }).ToArray(); }
 
 		Dictionary<string, object> Handle(string command, JsonElement req)
@@ -245,6 +273,7 @@ namespace GameServer
 							int id = I(c, "stageID");
 							Stage st;
 							if (!u.stages.TryGetValue(id, out st)) u.stages[id] = st = new Stage() { i = id };
+							PayOfflineStage(u, st, c);
 							st.c = Math.Max(st.c, I(c, "isClear"));
 							st.cc = Math.Max(st.cc, I(c, "clearCount"));
 							st.s = Math.Max(st.s, I(c, "bestScore"));
@@ -258,7 +287,7 @@ namespace GameServer
 						"messsagecount", u.messages.Count, "skillSlot", u.skillSlot, "treasureSlot", u.treasureSlot, "treasureInventory", u.treasureInventory,
 						"development", 0, "daliyEventActive", false, "attendanceReward", attend ? 1 : 0, "attendanceCount", u.attendanceCount,
 						"attendanceDays", 7 - (u.attendanceCount - 1) % 7 - 1, "league", new { grade = 1 }, "characters", u.characters, "skills", u.skills,
-						"treasures", u.treasures, "missions", new object[0], "stages", u.stages.Values.ToArray(), "items", Boosters(u),
+						"treasures", u.treasures, "missions", Missions(u), "stages", u.stages.Values.ToArray(), "items", Boosters(u),
 						"shop", u.shopCounts.Select(s => new { i = s.Key, ma = 0, mp = 0, c = s.Value, p = string.Empty }).ToArray());
 				}
 			}
@@ -268,7 +297,7 @@ namespace GameServer
 			switch (command)
 			{
 				case "Lobby":
-					return With(State(me), "messageCount", me.messages.Count, "friendRequestCount", me.waitings.Count, "missions", new object[0]);
+					return With(State(me), "messageCount", me.messages.Count, "friendRequestCount", me.waitings.Count, "missions", Missions(me));
 				case "PushID":
 					me.pushID = S(req, "pushID");
 					return State(me);
@@ -450,8 +479,15 @@ namespace GameServer
 					return With(State(me), "reward", reward, "gradeReward", gradeReward, "items", Boosters(me));
 				}
 				case "Mission":
-					me.money += (long)(100 * F(req, "factor"));
+				{
+					Mission mission = me.missions.Find(e => e.m == I(req, "mission"));
+					if (mission == null) return Err(-213, "No such mission");
+					if (mission.c != 0) return Err(-212, "Already rewarded");
+					Dictionary<string, string> row = Tables.Row("Achievement", mission.i);
+					Give(me, Array.IndexOf(RewardTypes, row["rewardType"]), (int)(int.Parse(row["rewardValue"]) * F(req, "factor")));
+					mission.c = 1;
 					return State(me);
+				}
 				case "Achievement":
 				{
 					JsonElement progress;
@@ -482,7 +518,7 @@ namespace GameServer
 					return With(State(me), "achievements", Achievements(me, req));
 				}
 				case "MessageList":
-					return With(State(me), "items", Boosters(me));
+					return With(State(me), "items", Boosters(me), "messages", me.messages);
 				case "MessageReceive":
 				case "MessageReceiveAll":
 				{

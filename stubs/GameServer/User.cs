@@ -7,6 +7,7 @@ namespace GameServer
 	public class Item { public int i; public int l = 1; public string o; public int s; }
 	public class Stage { public int i; public int c; public int cc; public int s; public int p; }
 	public class Message { public int id; public int type; public int amount; public int fromID; }
+	public class Mission { public int m; public int i; public int c; }
 
 	public class User
 	{
@@ -23,6 +24,8 @@ namespace GameServer
 		public HashSet<int> achieveRewarded = new HashSet<int>(), friends = new HashSet<int>(), waitings = new HashSet<int>();
 		public Dictionary<int, DateTime> giftTimes = new Dictionary<int, DateTime>();
 		public List<Message> messages = new List<Message>();
+		public List<Mission> missions = new List<Mission>();
+		public DateTime missionDay = DateTime.MinValue;
 
 		public const int MaxHeart = 5, HeartSeconds = 600;
 

@@ -1,0 +1,159 @@
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MissionMailTests
+	{
+		const float Budget = 120f;	// frames run faster than real time; HTTP round trips do not
+
+		// From the boot scene through the join screen into the lobby, as a player would.
+		static Play Joined(Play play, string email)
+		{
+			play.Host.Start();
+			play.Host.Wait(1f);
+			play.Host.Run("type m_JoinID " + email);
+			play.Host.Run("type m_JoinPW pw1234");
+			play.Host.Run("type m_JoinConfirmPW pw1234");
+			play.Host.Run("call UILogin.Join");
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, Budget));
+			return play;
+		}
+
+		// Another player's device: a request straight to the server.
+		static JsonElement Post(Play play, string command, object body)
+		{
+			using (HttpClient http = new HttpClient())
+			{
+				string answer = http.PostAsync(play.Server.Url + command, new StringContent(JsonSerializer.Serialize(body), Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result;
+				return JsonDocument.Parse(answer).RootElement;
+			}
+		}
+
+		static HttpNetwork.Packet Ask(Play play, System.Action<PlayerInfo.OnResult> call)
+		{
+			HttpNetwork.Packet answer = null;
+			call((p, ok) => answer = p);
+			Assert.True(play.Host.WaitUntil(() => answer != null, Budget), "no answer");
+			return answer;
+		}
+
+		// The tutorial stage a new player is put into, with one enemy killed.
+		static void KillOneInStage(Play play)
+		{
+			GameManager gm = null;
+			Assert.True(play.Host.WaitUntil(() => (gm = GameManager.Instance) != null && gm.m_IsGameStart, Budget), "the stage did not start");
+			play.Host.Run("call TutorialUICustom.NextStep");
+			play.Host.Run("call TutorialUICustom.SkipInGameStage");
+			for (int i = 0; i < 40 && gm.KillCount == 0; i++)
+			{
+				play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn && gm.m_Hero.m_Action == Character.eAction.Idle, 8f);
+				play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
+				play.Host.Wait(0.3f);
+			}
+			Assert.True(gm.KillCount > 0, "no kill");
+		}
+
+		[Fact]
+		public void DailyMissionProgressesFromPlayAndItsRewardIsClaimed()
+		{
+			using (Play play = Joined(new Play(), "mission@test"))
+			{
+				// the lobby: the stage clears the game reports reach the Clear mission (step 3 in the table), with the notice
+				for (int i = 0; i < 3; i++)
+					MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Clear);
+				Assert.Equal("Clear 3", UI_Mission_Notice.Instance.m_Text.text);
+				play.Host.Run("click MissionButton");
+				play.Host.Run("click m_MissionToggle");
+				long money = PlayerInfo.Instance.m_Money;
+				play.Host.Run("call UI_MissionInfo.OnClickReward");	// finished missions are listed first
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Money == money + 500, Budget), "the table's reward was not paid");
+				Assert.Equal(1, MissionManager.Instance.m_MissionList.Find(m => m.m_Type == MissionManager.eMissionType2.Clear).m_Info.isClear);
+
+				// the new player's first stage: a kill counts toward the Enemy mission
+				MissionManager.Mission enemy = MissionManager.Instance.m_MissionList.Find(m => m.m_Type == MissionManager.eMissionType2.Enemy);
+				KillOneInStage(play);
+				Assert.True(enemy.m_iCount > 0);
+				Assert.Equal(enemy.m_iCount, PlayerInfo.Instance.m_MissionInfos[enemy.m_Info.missionID]);
+			}
+		}
+
+		// A friend (another device) sends gifts to the joined player; returns the player's id.
+		static int GiftsFromAFriend(Play play, int count)
+		{
+			int me = PlayerInfo.Instance.m_PlayerID;
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart, Budget));	// the first stage takes its stamina
+			int friend = Post(play, "Join", new { email = "friend@test", password = "pw" }).GetProperty("userID").GetInt32();
+			Post(play, "FriendRequest", new { userID = friend, friendID = me });
+			Assert.Equal(0, Ask(play, cb => PlayerInfo.Instance.FriendRequestAdmit(friend, cb)).ERROR);
+			for (int i = 0; i < count; i++)
+				Post(play, "FriendGift", new { userID = friend, friendID = me });
+			return me;
+		}
+
+		static CustomNetwork.MessageInfo[] Mailbox(Play play)
+		{
+			return Assert.IsType<CustomNetwork.MESSAGELISTRECEIVE>(Ask(play, PlayerInfo.Instance.MessageList)).messages;
+		}
+
+		[Fact]
+		public void FriendsGiftArrivesAsMailAndIsReceived()
+		{
+			using (Play play = Joined(new Play(), "mail@test"))
+			{
+				GiftsFromAFriend(play, 1);
+				CustomNetwork.MessageInfo gift = Assert.Single(Mailbox(play));
+				int stamina = PlayerInfo.Instance.m_Stamina;
+
+				Assert.Equal(-401, Ask(play, cb => PlayerInfo.Instance.MessageReceive(gift.id + 1, cb)).ERROR);
+				Assert.Equal(0, Ask(play, cb => PlayerInfo.Instance.MessageReceive(gift.id, cb)).ERROR);
+				Assert.Equal(stamina + gift.amount, PlayerInfo.Instance.m_Stamina);
+				Assert.Empty(Mailbox(play));
+			}
+		}
+
+		[Fact]
+		public void ReceivingAllTakesEveryGift()
+		{
+			using (Play play = Joined(new Play(), "mailall@test"))
+			{
+				GiftsFromAFriend(play, 2);
+				int stamina = PlayerInfo.Instance.m_Stamina;
+				Assert.Equal(0, Ask(play, PlayerInfo.Instance.MessageReceiveAll).ERROR);
+				Assert.Equal(stamina + 2, PlayerInfo.Instance.m_Stamina);
+				Assert.Empty(Mailbox(play));
+			}
+		}
+
+		[Fact]
+		public void OfflineStageReachesTheAccountJoinedOnTheNextStart()
+		{
+			using (Play play = new Play().AsGuestInLobby())
+			{
+				GameManager gm = null;
+				Assert.True(play.Host.WaitUntil(() => (gm = GameManager.Instance) != null && gm.m_IsGameStart, 10f), "the stage did not start");
+				play.Host.Run("call TutorialUICustom.NextStep");
+				play.Host.Run("call TutorialUICustom.SkipInGameStage");
+				gm.m_Hero.Life = 0.01f;	// a lost stage 1 pays half its rewards
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Money > 1000 && !gm.m_IsGameStart, 20f), "the offline stage paid nothing");
+				long money = PlayerInfo.Instance.m_Money;
+				int exp = PlayerInfo.Instance.m_Exp;
+
+				// the next start: the same saved game, a new run
+				string prefs = PlayerPrefs.path;
+				Engine.Reset();
+				PlayerPrefs.path = prefs;
+				typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				HttpNetwork.offlineMode = false;
+				Joined(play, "offline@test");
+				Assert.True(PlayerInfo.Instance.IsOnLine);
+				Assert.Equal(money, PlayerInfo.Instance.m_Money);
+				Assert.Equal(exp, PlayerInfo.Instance.m_Exp);
+			}
+		}
+	}
+}
