@@ -16,6 +16,7 @@ namespace Host
 		readonly List<Component> m_Built = new List<Component>();
 		readonly HashSet<GameObject> m_Prefabs = new HashSet<GameObject>();
 		readonly HashSet<(Component, string)> m_Set = new HashSet<(Component, string)>();
+		readonly HashSet<Component> m_Owned = new HashSet<Component>();	// the blank objects made for a field and the table's arrays: each field's own
 
 		public static Type FindType(string name)
 		{
@@ -85,6 +86,7 @@ namespace Host
 			{
 				GameObject go = Child(parent, name + i, typeName);
 				array.SetValue(type == typeof(Transform) ? go : Of(go, typeName), i);
+				m_Owned.Add(Of(go, typeName));
 			}
 			return array;
 		}
@@ -169,14 +171,15 @@ namespace Host
 				return Child(owner.gameObject, name).transform;
 			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 			{
-				// A field of one of the game's own classes points at the scene's object of that class; a widget is the field's own object.
+				// A field of one of the game's own classes points at the scene's object of that class that no other field owns; a widget is the field's own object.
 				Component existing = type.Assembly == typeof(CheckOS).Assembly && InPrefab(owner.gameObject) == null
-					? m_Built.FirstOrDefault(c => type.IsInstanceOfType(c) && InPrefab(c.gameObject) == null) : null;
+					? m_Built.FirstOrDefault(c => c.GetType() == type && !m_Owned.Contains(c) && InPrefab(c.gameObject) == null) : null;
 				if (existing != null || depth > 3)
 					return existing;
 				GameObject go = Child(owner.gameObject, name);
 				Component added = go.GetComponent(type) ?? go.AddComponent(type);
 				m_Built.Add(added);
+				m_Owned.Add(added);
 				FillBlankFields(added, depth + 1);
 				return added;
 			}

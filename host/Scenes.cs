@@ -59,9 +59,18 @@ namespace Host
 				s.Set("UI_FistStore", "m_SlotPrefab", s.Template(stance, "m_SlotPrefab", "UISlot"));
 				GameObject rank = s.Child(root, "m_TotalRank", "UI_TotalRank");
 				s.Set("UI_TotalRank", "m_RankInfos", s.Children(rank, "RankInfo", "UI_RankInfo", 3));
-				GameObject friend = s.Template(root, "m_Lobby_Friend", "UIFriend");
+				// Leaderboard: the panel a rank info opens, with its list of players
+				GameObject board = s.Template(rank, "m_LeaderboardPanel");
+				s.Set("UI_TotalRank", "m_LeaderboardPanel", board);
+				s.Set("UI_TotalRank", "m_RankList", RankList(s, board));
+				GameObject friend = s.Template(root, "m_Lobby_Friend", "UIFriend", "UIEscUnit");
 				s.Set("UIManager", "m_Lobby_Friend", friend);
-				s.Set("UIFriend", "m_ItemPrefab", s.Template(friend, "m_ItemPrefab", "UIUserInfoPanel", "UIFriendButtonControl"));
+				s.Set("UIFriend", "m_ItemPrefab", s.Template(friend, "m_ItemPrefab", "UIUserInfoPanel", "UIFriendButtonControl", "UIFriendSelectBtnControl"));
+				// Friends: the tabs, and the profile a row's button opens
+				Component friends = s.Of(friend, "UIFriend");
+				foreach (string[] tab in new[] { new[] { "m_ToggleFriend", "SetUIStateFriend" }, new[] { "m_ToggleWait", "SetUIStateWaitRequest" }, new[] { "m_ToggleFind", "SetUIStateStranger" } })
+					s.Set(friends, tab[0], Toggle(s, friend, tab[0], friends, tab[1]));
+				s.Set("UIManager", "m_UserPopup", s.Of(s.Template(root, "m_UserPopup", "UIUserDetailInfo"), "UIUserDetailInfo"));
 				GameObject mission = s.Template(root, "m_Mission", "UI_Mission");
 				s.Set("UI_Mission", "m_Item", s.Template(mission, "m_Item", "UI_MissionInfo"));
 				GameObject books = s.Template(root, "BookList", "UI_ShopItem_BookList");
@@ -69,6 +78,10 @@ namespace Host
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
 				s.Template(root, "StoreItem", "StoreItem");
+				// Survival store: the league's ranking and the reward for the player's place
+				GameObject ranking = s.Child(s.Get("StoreItem").gameObject, "m_UIRanking", "UIRanking");
+				s.Set("StoreItem", "m_UIRanking", s.Of(ranking, "UIRanking"));
+				s.Set("UIRanking", "m_RankList", RankList(s, ranking));
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
@@ -153,6 +166,23 @@ namespace Host
 			for (int i = 0; i < count; i++)
 				sprites[i] = new Sprite();
 			return sprites;
+		}
+
+		// A list of players (DListViewController): a row for each, with its rank, name, level and score.
+		static Component RankList(SceneBuilder s, GameObject parent)
+		{
+			Component list = s.Of(s.Child(parent, "m_RankList", "DListViewController"), "DListViewController");
+			s.Set(list, "m_ItemPrefab", s.Template(list.gameObject, "m_ItemPrefab", "UIUserInfoPanel"));
+			return list;
+		}
+
+		// A tab: a toggle of the screen's group whose onChange calls the screen's handler, as NGUI's Inspector wires it.
+		static UIToggle Toggle(SceneBuilder s, GameObject parent, string name, Component target, string handler)
+		{
+			UIToggle toggle = (UIToggle)s.Of(s.Child(parent, name, "UIToggle"), "UIToggle");
+			toggle.group = 1;
+			toggle.onChange.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), target, handler)));
+			return toggle;
 		}
 
 		// A fighter: the body's animator and sprite on a child named "Character", as Enemy and Hero look for it.
