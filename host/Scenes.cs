@@ -82,6 +82,10 @@ namespace Host
 				GameObject ranking = s.Child(s.Get("StoreItem").gameObject, "m_UIRanking", "UIRanking");
 				s.Set("StoreItem", "m_UIRanking", s.Of(ranking, "UIRanking"));
 				s.Set("UIRanking", "m_RankList", RankList(s, ranking));
+				s.Set("UIManager", "m_Lobby_GameStore", s.Get("StoreItem").gameObject);
+				foreach (string labels in new[] { "m_PlayerItemCount", "m_PlayerItemName" }) // the store's booster rows that StoreItem.OnEnable fills
+					s.Set("StoreItem", labels, s.Children(s.Get("StoreItem").gameObject, labels, "UILabel", 6));
+				s.Set("StoreItem", "m_BuyItemButton", ((UIToggle[])s.Children(s.Get("StoreItem").gameObject, "m_BuyItemButton", "UIToggle", 6)).Select(t => t.gameObject).ToArray());
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
