@@ -96,5 +96,20 @@ namespace Game.Tests
 				Assert.Equal(new[] { "bob 8,000", "carol 5,000", " 0" }, Rows(rank.m_RankList));
 			}
 		}
+
+		[Fact]
+		public void TheSurvivalStoreShowsTheRewardOfThePlayersPlace()
+		{
+			using (Play play = new Play())
+			{
+				OtherPlayer(play, "bob", 8000);
+				JoinedInLobby(play);
+				play.Host.Run("call UIManager.SetStoreType_Survival");
+				UIRankResult result = StoreItem.Instance.m_UIRanking.m_RankResult;
+				Assert.True(play.Host.WaitUntil(() => result.gameObject.activeInHierarchy, 60f));
+				Assert.Equal("Bronze League #2", result.m_LabelOrder.text);
+				Assert.Equal("30", result.m_LabelValue.text); // RankReward.csv: Bronze, second place, Cash 30
+			}
+		}
 	}
 }
