@@ -73,28 +73,32 @@ namespace Host
 				s.Set("UI_FistStore", "m_SlotPrefab", s.Template(stance, "m_SlotPrefab", "UISlot"));
 				GameObject rank = s.Child(root, "m_TotalRank", "UI_TotalRank");
 				s.Set("UI_TotalRank", "m_RankInfos", s.Children(rank, "RankInfo", "UI_RankInfo", 3));
-				GameObject friend = s.Template(root, "m_Lobby_Friend", "UIFriend");
+				// Leaderboard: the panel a rank info opens, with its list of players
+				GameObject board = s.Template(rank, "m_LeaderboardPanel");
+				s.Set("UI_TotalRank", "m_LeaderboardPanel", board);
+				s.Set("UI_TotalRank", "m_RankList", RankList(s, board));
+				GameObject friend = s.Template(root, "m_Lobby_Friend", "UIFriend", "UIEscUnit");
 				s.Set("UIManager", "m_Lobby_Friend", friend);
-				s.Set("UIFriend", "m_ItemPrefab", s.Template(friend, "m_ItemPrefab", "UIUserInfoPanel", "UIFriendButtonControl"));
+				s.Set("UIFriend", "m_ItemPrefab", s.Template(friend, "m_ItemPrefab", "UIUserInfoPanel", "UIFriendButtonControl", "UIFriendSelectBtnControl"));
+				// Friends: the tabs, and the profile a row's button opens
+				Component friends = s.Of(friend, "UIFriend");
+				foreach (string[] tab in new[] { new[] { "m_ToggleFriend", "SetUIStateFriend" }, new[] { "m_ToggleWait", "SetUIStateWaitRequest" }, new[] { "m_ToggleFind", "SetUIStateStranger" } })
+					s.Set(friends, tab[0], Toggle(s, friend, tab[0], friends, tab[1], 1));
+				s.Set("UIManager", "m_UserPopup", s.Of(s.Template(root, "m_UserPopup", "UIUserDetailInfo"), "UIUserDetailInfo"));
 				GameObject mission = s.Template(root, "m_Mission", "UI_Mission");
 				s.Set("UI_Mission", "m_Item", s.Template(mission, "m_Item", "UI_MissionInfo"));
 				// missions: the lobby's button opens the screen, its two tabs fill the list, the notice shows what was reached; the lobby's new-mail mark
-				((UIButton)s.Of(s.Child(lobby, "MissionButton", "UIButton"), "UIButton")).onClick.Add(new EventDelegate(() => mission.SetActive(true)));
-				UI_Mission missions = (UI_Mission)s.Of(mission, "UI_Mission");
-				foreach (string tab in new[] { "m_MissionToggle", "m_ToggleAchieve" })
-				{
-					UIToggle toggle = (UIToggle)s.Of(s.Child(mission, tab, "UIToggle"), "UIToggle");
-					toggle.group = 1;
-					toggle.onChange.Add(new EventDelegate(tab == "m_MissionToggle" ? missions.SetMissionList : missions.SetAchieveList));
-					s.Set(missions, tab, toggle);
-				}
+				Opener(s, lobby, "MissionButton", mission);
+				Component missions = s.Of(mission, "UI_Mission");
+				foreach (string[] tab in new[] { new[] { "m_MissionToggle", "SetMissionList" }, new[] { "m_ToggleAchieve", "SetAchieveList" } })
+					s.Set(missions, tab[0], Toggle(s, mission, tab[0], missions, tab[1], 2));
 				s.Child(root, "UI_Mission_Notice", "UI_Mission_Notice");
 				s.Child(lobby, "UI_MailCheck", "UI_MailCheck");
 				GameObject books = s.Template(root, "BookList", "UI_ShopItem_BookList");
 				s.Set("UI_ShopItem_BookList", "m_Item", s.Template(books, "m_Item", "UI_ShopItem_SelectAritifact"));
 				// the gacha (UI_ShopItem_Buy) behind its button in the item store, its result, and the item book with its grid and info
 				GameObject gacha = s.Template(store, "m_ShopItemBuy", "UI_ShopItem_Buy");
-				((UIButton)s.Of(s.Child(store, "BtnDraw", "UIButton"), "UIButton")).onClick.Add(new EventDelegate(() => gacha.SetActive(true)));
+				Opener(s, store, "BtnDraw", gacha);
 				GameObject draw = s.Child(gacha, "m_ResultEffect");
 				s.Set("UI_ShopItem_Buy", "m_ResultEffect", draw);
 				foreach (string effect in new[] { "m_Normaleffect", "m_RareEffect" })
@@ -110,6 +114,14 @@ namespace Host
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
 				s.Template(root, "StoreItem", "StoreItem");
+				// Survival store: the league's ranking and the reward for the player's place
+				GameObject ranking = s.Child(s.Get("StoreItem").gameObject, "m_UIRanking", "UIRanking");
+				s.Set("StoreItem", "m_UIRanking", s.Of(ranking, "UIRanking"));
+				s.Set("UIRanking", "m_RankList", RankList(s, ranking));
+				s.Set("UIManager", "m_Lobby_GameStore", s.Get("StoreItem").gameObject);
+				foreach (string labels in new[] { "m_PlayerItemCount", "m_PlayerItemName" }) // the store's booster rows that StoreItem.OnEnable fills
+					s.Set("StoreItem", labels, s.Children(s.Get("StoreItem").gameObject, labels, "UILabel", 6));
+				s.Set("StoreItem", "m_BuyItemButton", ((UIToggle[])s.Children(s.Get("StoreItem").gameObject, "m_BuyItemButton", "UIToggle", 6)).Select(t => t.gameObject).ToArray());
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
 				s.Get("UI_Complete").gameObject.AddComponent(typeof(UIPanel));	// the tutorial raises the purchase's completion popup (TutorialUISet.SetButton)
@@ -227,6 +239,23 @@ namespace Host
 		static void Opener(SceneBuilder s, GameObject parent, string name, GameObject screen)
 		{
 			s.Child(parent, name, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(() => screen.SetActive(true)));
+		}
+
+		// A list of players (DListViewController): a row for each, with its rank, name, level and score.
+		static Component RankList(SceneBuilder s, GameObject parent)
+		{
+			Component list = s.Of(s.Child(parent, "m_RankList", "DListViewController"), "DListViewController");
+			s.Set(list, "m_ItemPrefab", s.Template(list.gameObject, "m_ItemPrefab", "UIUserInfoPanel"));
+			return list;
+		}
+
+		// A tab: a toggle of the screen's group whose onChange calls the screen's handler, as NGUI's Inspector wires it.
+		static UIToggle Toggle(SceneBuilder s, GameObject parent, string name, Component target, string handler, int group)
+		{
+			UIToggle toggle = (UIToggle)s.Of(s.Child(parent, name, "UIToggle"), "UIToggle");
+			toggle.group = group;
+			toggle.onChange.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), target, handler)));
+			return toggle;
 		}
 
 		// A fighter: the body's animator and sprite on a child named "Character", as Enemy and Hero look for it.

@@ -151,7 +151,7 @@ namespace Game.Tests
 				HttpNetwork.offlineMode = false;
 				Joined(play, "offline@test");
 				Assert.True(PlayerInfo.Instance.IsOnLine);
-				Assert.Equal(money, PlayerInfo.Instance.m_Money);
+				Assert.Equal(money + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);	// with the first day's attendance
 				Assert.Equal(exp, PlayerInfo.Instance.m_Exp);
 			}
 		}
