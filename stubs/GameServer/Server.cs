@@ -1,6 +1,6 @@
 // Stand-in for the game's HTTP server: keeps accounts and each user's state in memory and answers the client's requests
-// (POST <base>/<Command> with a JSON body) with the JSON its packets read. Prices and rewards are the stand-in's own,
-// except where the request carries the game's tables (start kit, draw pools, achievements).
+// (POST <base>/<Command> with a JSON body) with the JSON its packets read. Prices and rewards are the game's tables' (Tables),
+// or those the request carries (start kit, draw pools, achievements).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,6 @@ namespace GameServer
 	public class Server
 	{
 		public const int Version = 20;
-		public const int ItemPrice = 1000, UpgradePrice = 500, SellPrice = 100, SlotPrice = 50, InvenPrice = 30, BoosterPrice = 100, ContinuePrice = 5;
 		static readonly string[] RewardTypes = { "Money", "Cash", "Stamina", "Mystique", "Stance", "Artifact" };
 		static readonly JsonSerializerOptions s_Json = new JsonSerializerOptions { IncludeFields = true };
 
@@ -173,12 +172,67 @@ namespace GameServer
 			return d;
 		}
 
-		// Applies a reward of the game's reward types (UIAtlasManager's Money, Cash, Stamina ...).
-		static void Give(User u, int type, int amount)
+		// A price from the game's tables: that column of the item's row (Item.csv by index), or of the booster's row (SuvivalItem.csv by position).
+		static int Price(string table, int index, string column)
+		{
+			Dictionary<string, string> row = table == "SuvivalItem" ? Tables.Rows(table).ElementAtOrDefault(index) : Tables.Row(table, index);
+			int price;
+			return row != null && int.TryParse(row[column], out price) ? price : 0;
+		}
+
+		// Applies a reward of the game's reward types (UIAtlasManager's Money, Cash, Stamina, Mystique, Stance, Artifact, PresentPoint);
+		// an item reward is one of the item table's items of that type the user may still get. Returns the item's index, or 0.
+		int Give(User u, int type, int amount)
 		{
 			if (type == 0) u.money += amount;
 			else if (type == 1) u.cash += amount;
 			else if (type == 2) u.heart += amount;
+			else if (type == 6) u.lotteryPoint += amount;
+			else if (type >= 3 && type <= 5)
+			{
+				string[] items = Tables.Rows("Item").Where(r => r["itemType"] == RewardTypes[type] && !Owned(u, r["index"])).Select(r => r["index"]).ToArray();
+				if (items.Length > 0)
+					return int.Parse(AddOwned(u, items[m_Random.Next(items.Length)]).o);
+			}
+			return 0;
+		}
+
+		// A stance or mystique is had once; artifacts may repeat.
+		static bool Owned(User u, string index)
+		{
+			return Tables.Row("Item", int.Parse(index))["itemType"] != "Artifact" && u.characters.Concat(u.skills).Any(e => e.o == index);
+		}
+
+		// Adds the item of that index to the user's list of its type.
+		static Item AddOwned(User u, string index)
+		{
+			string type = Tables.Row("Item", int.Parse(index))["itemType"];
+			return u.AddItem(type == "Stance" ? u.characters : type == "Mystique" ? u.skills : u.treasures, index);
+		}
+
+		// A shop product's contents: its amount of its type, or a package's parts as UICashPackagePopup reads them
+		// ("Money 10000,Cash 100,Item 1,Booster4 3"; package 301's Item part is every stance).
+		void GiveProduct(User u, JsonElement shop)
+		{
+			string type = S(shop, "productType") ?? string.Empty;
+			if (type != "Package")
+			{
+				Give(u, Array.IndexOf(RewardTypes, type), I(shop, "amount") + I(shop, "moreAmount"));
+				return;
+			}
+			foreach (string[] part in (S(shop, "amount") ?? string.Empty).Replace("\"", string.Empty).Split(',').Select(c => c.Trim().Split(' ')).Where(c => c.Length == 2))
+			{
+				int count = int.Parse(part[1]), booster;
+				if (int.TryParse(part[0].Replace("Booster", string.Empty), out booster))
+					u.boosters[booster] = u.boosters.GetValueOrDefault(booster) + count;
+				else if (part[0] == "Item")
+					foreach (string index in I(shop, "itemID") == 301 ? Tables.Rows("Item").Where(r => r["itemType"] == "Stance").Select(r => r["index"]) : new[] { part[1] })
+					{
+						if (!Owned(u, index)) AddOwned(u, index);
+					}
+				else
+					Give(u, Array.IndexOf(RewardTypes, part[0]), count);
+			}
 		}
 
 		// Picks one of the request's {type, count} possibilities and gives it.
@@ -188,8 +242,8 @@ namespace GameServer
 			JsonElement e = pool[m_Random.Next(pool.Length)];
 			int type = Array.IndexOf(RewardTypes, S(e, "type"));
 			int amount = I(e, "count");
-			Give(u, type, amount);
-			return new { type = Math.Max(type, 0), amount = amount, itemID = 0 };
+			int itemID = Give(u, type, amount);
+			return new { type = Math.Max(type, 0), amount = amount, itemID = itemID };
 		}
 
 		object Achievements(User u, JsonElement req)
@@ -292,7 +346,7 @@ namespace GameServer
 					List<Item> list = command == "BuyStance" ? me.characters : me.skills;
 					string index = I(req, "itemIndex").ToString();
 					if (list.Exists(e => e.o == index)) return Err(-202, "Already owned");
-					if (!Pay(me, 0, ItemPrice)) return Err(-201, "Not enough money");
+					if (!Pay(me, 0, Price("Item", I(req, "itemIndex"), "price"))) return Err(-201, "Not enough money");
 					me.AddItem(list, index);
 					return With(State(me), "list", list);
 				}
@@ -319,7 +373,7 @@ namespace GameServer
 					if (item == null) return Err(-203, "No such item");
 					if (item.l >= 8) return Err(-205, "Fully enchanted");
 					// a mystique's or artifact's enchant price comes from the game's item table, with the request
-					long price = command == "UpgradeStance" ? UpgradePrice * item.l : (long)(I(req, "price") * F(req, "factor"));
+					long price = command == "UpgradeStance" ? Price("Item", int.Parse(item.o), "price") * item.l : (long)(I(req, "price") * F(req, "factor"));
 					if (!Pay(me, 0, price)) return Err(-201, "Not enough money");
 					item.l++;
 					return With(State(me), "list", list, "upgrade", 1);
@@ -329,7 +383,7 @@ namespace GameServer
 					Item item = me.treasures.Find(e => e.i == I(req, "itemID"));
 					if (item == null) return Err(-203, "No such item");
 					me.treasures.Remove(item);
-					me.money += SellPrice * item.l;
+					me.money += Price("Item", int.Parse(item.o), "sellPrice");
 					return With(State(me), "list", me.treasures);
 				}
 				case "BuyMystiqueSlot":
@@ -338,12 +392,11 @@ namespace GameServer
 					bool skill = command == "BuyMystiqueSlot";
 					int slot = I(req, "slot");
 					if (slot != (skill ? me.skillSlot : me.treasureSlot) + 1 || slot > 3) return Err(-204, "Slot can't be opened");
-					if (!Pay(me, 1, SlotPrice)) return Err(-201, "Not enough cash");
 					if (skill) me.skillSlot = slot; else me.treasureSlot = slot;
 					return State(me);
 				}
 				case "BuyTreasureInventory":
-					if (!Pay(me, 1, InvenPrice)) return Err(-201, "Not enough cash");
+					if (!Pay(me, 1, ((me.treasureInventory - 15) / 9 + 1) * 10)) return Err(-201, "Not enough cash");	// UIInventoryArtifact.BuySlot's price
 					me.treasureInventory += 9;
 					return With(State(me), "treasureInventory", me.treasureInventory);
 				case "BuyArtifact":
@@ -374,9 +427,7 @@ namespace GameServer
 					JsonElement shop;
 					if (!req.TryGetProperty("shop", out shop) || shop.ValueKind != JsonValueKind.Object) return Err(-208, "No such product");
 					if (!Pay(me, 1, I(shop, "price"))) return Err(-201, "Not enough cash");
-					int amount = I(shop, "amount") + I(shop, "moreAmount");
-					string type = S(shop, "productType") ?? string.Empty;
-					if (type.Contains("Stamina") || type.Contains("Heart")) me.heart += amount; else me.money += amount;
+					GiveProduct(me, shop);
 					int id = I(req, "itemID");
 					me.shopCounts[id] = me.shopCounts.GetValueOrDefault(id) + 1;
 					return State(me);
@@ -386,7 +437,7 @@ namespace GameServer
 					JsonElement shop;
 					if (!req.TryGetProperty("shop", out shop) || shop.ValueKind != JsonValueKind.Object) return Err(-208, "No such product");
 					if (!m_Transactions.Add(S(req, "transactionID") ?? string.Empty)) return Err(-504, "Already bought");
-					me.cash += I(shop, "amount") + I(shop, "moreAmount");
+					GiveProduct(me, shop);
 					int id = I(shop, "itemID");
 					me.shopCounts[id] = me.shopCounts.GetValueOrDefault(id) + 1;
 					return State(me);
@@ -394,7 +445,7 @@ namespace GameServer
 				case "BuyBooster":
 				{
 					int id = I(req, "itemID");
-					if (!Pay(me, 0, BoosterPrice)) return Err(-201, "Not enough money");
+					if (!Pay(me, 0, Price("SuvivalItem", id, "price"))) return Err(-201, "Not enough money");
 					me.boosters[id] = me.boosters.GetValueOrDefault(id) + 1;
 					return With(State(me), "list", Boosters(me));
 				}
@@ -419,7 +470,6 @@ namespace GameServer
 				}
 				case "Continue":
 					if (me.playCode == 0 || me.playCode != I(req, "playCode")) return Err(-301, "No game is being played");
-					if (!Pay(me, 1, ContinuePrice)) return Err(-201, "Not enough cash");
 					return State(me);
 				case "GameResult":
 				{
@@ -475,7 +525,6 @@ namespace GameServer
 					}
 					else
 					{
-						if (I(req, "cash") != 0 && !Pay(me, 1, SlotPrice)) return Err(-201, "Not enough cash");
 						me.achieveProgress[type] = Math.Max(me.achieveProgress.GetValueOrDefault(type), I(entry, "step"));
 						me.achieveRewarded.Add(id);
 					}
