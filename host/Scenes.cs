@@ -68,6 +68,9 @@ namespace Host
 				s.Set("UI_ShopItem_BookList", "m_Item", s.Template(books, "m_Item", "UI_ShopItem_SelectAritifact"));
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
+				// the cash shop's package and VIP special popups, one each, opened by a cell of their tab
+				s.Set("UICashShopUnit", "m_PackagePopup", s.Of(s.Template(cash, "m_PackagePopup", "UICashPackagePopup"), "UICashPackagePopup"));
+				s.Set("UICashShopUnit", "m_SpecialPopup", s.Of(s.Template(cash, "m_SpecialPopup", "UICashSpecialPopup"), "UICashSpecialPopup"));
 				s.Template(root, "StoreItem", "StoreItem");
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
@@ -75,6 +78,14 @@ namespace Host
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");
 				s.Set("UIAttendCheck", "m_Slots", s.Children(attend, "Day", "UIAttendReward", 7));
+				// present lottery: the lobby's present button opens it, its draw picks one of three boxes
+				GameObject present = s.Template(root, "m_UIPresent", "UI_Present");
+				s.Set("UIManager", "m_UIPresent", present);
+				s.Set(s.Of(s.Child(lobby, "PresentBtn", "OpenUI"), "OpenUI"), "m_OpenUI", present);
+				GameObject draw = s.Template(present, "m_PreasentDraw", "UI_Present_Draw");
+				s.Set("UI_Present", "m_PreasentDraw", draw);
+				foreach (string box in new[] { "m_Item1", "m_Item2", "m_Item3" })
+					s.Set("UI_Present_Draw", box, s.Of(s.Child(draw, box, "UI_Present_Result"), "UI_Present_Result"));
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
 			},

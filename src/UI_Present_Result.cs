@@ -39,7 +39,10 @@ public class UI_Present_Result : MonoBehaviour {
 		int iType = 0;
 		string iconName = string.Empty;
 		iType = UIAtlasManager.Instance.GetTypeNum(m_Item.type);
-		iconName = UIAtlasManager.Instance.SetIconName(m_ItemIcon, (UIAtlasManager.eType)iType, 0);
+		if (iType >= 3 && iType <= 5 && !bResult)
+			m_ItemIcon.spriteName = UIAtlasManager.Instance.GetMissionIconReward(m_Item.type);
+		else
+			iconName = UIAtlasManager.Instance.SetIconName(m_ItemIcon, (UIAtlasManager.eType)iType, UI_Present.Instance.m_iPreasentIndex);
 
 		m_ItemAmount.text = string.Format("{0}", m_Item.count.ToString("#,##0"));
 
