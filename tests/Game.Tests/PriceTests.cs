@@ -80,7 +80,7 @@ namespace Game.Tests
 				Account(play).money = 10000;
 				play.Host.Run("call UI_OPMainLobby_Character.SendCheckCountInfo");
 				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Money == 10000, 60f));
-				UIManager.Instance.m_Lobby_Stance.SetActive(true);
+				play.Host.Run("call UI_OPMainLobby_Character.OnClickStance");
 				play.Host.Run("call UI_FistStore.OnClickNext");	// Mantis, 1000 in Item.csv
 				play.Host.Run("call UI_FistStore.OnClickBuy");
 				play.Host.Run("call UI_Popup.OnClickOk");
