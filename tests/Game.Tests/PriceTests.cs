@@ -36,7 +36,8 @@ namespace Game.Tests
 				Account(play).lotteryPoint = 3000;	// present points, as the stages' grade rewards pay them
 				play.Host.Run("call UI_OPMainLobby_Character.SendCheckCountInfo");
 				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_lotteryPoint == 3000, 60f));
-				play.Host.Run("click PresentBtn");
+				GameHost.Find("PresentBtn").GetComponent<OpenUI>().OnClick();	// the lobby's present button (a new user starts in the tutorial's game)
+				Assert.True(UIManager.Instance.m_UIPresent.activeSelf);
 				play.Host.Run("call UI_Present.OpenPreasentDraw");
 				play.Host.Run("call UI_Popup.OnClickOk");
 				UI_Present_Draw draw = UI_Present.Instance.m_PreasentDraw.GetComponent<UI_Present_Draw>();
