@@ -182,7 +182,7 @@ namespace GameServer
 
 		// Applies a reward of the game's reward types (UIAtlasManager's Money, Cash, Stamina, Mystique, Stance, Artifact, PresentPoint);
 		// an item reward is one of the item table's items of that type the user may still get. Returns the item's index, or 0.
-		int Give(User u, int type, int amount)
+		static int Give(User u, int type, int amount)
 		{
 			if (type == 0) u.money += amount;
 			else if (type == 1) u.cash += amount;
@@ -192,7 +192,7 @@ namespace GameServer
 			{
 				string[] items = Tables.Rows("Item").Where(r => r["itemType"] == RewardTypes[type] && !Owned(u, r["index"])).Select(r => r["index"]).ToArray();
 				if (items.Length > 0)
-					return int.Parse(AddOwned(u, items[m_Random.Next(items.Length)]).o);
+					return int.Parse(AddOwned(u, items[Random.Shared.Next(items.Length)]).o);
 			}
 			return 0;
 		}
@@ -212,7 +212,7 @@ namespace GameServer
 
 		// A shop product's contents: its amount of its type, or a package's parts as UICashPackagePopup reads them
 		// ("Money 10000,Cash 100,Item 1,Booster4 3"; package 301's Item part is every stance).
-		void GiveProduct(User u, JsonElement shop)
+		static void GiveProduct(User u, JsonElement shop)
 		{
 			string type = S(shop, "productType") ?? string.Empty;
 			if (type != "Package")
