@@ -113,6 +113,9 @@ namespace Host
 				s.Set("UI_ShopItem_BookList", "m_Info_Panel", s.Template(root, "m_Info_Panel", "UI_ShopItem_BookInfo"));
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
+				// the cash shop's package and VIP special popups, one each, opened by a cell of their tab
+				s.Set("UICashShopUnit", "m_PackagePopup", s.Of(s.Template(cash, "m_PackagePopup", "UICashPackagePopup"), "UICashPackagePopup"));
+				s.Set("UICashShopUnit", "m_SpecialPopup", s.Of(s.Template(cash, "m_SpecialPopup", "UICashSpecialPopup"), "UICashSpecialPopup"));
 				s.Template(root, "StoreItem", "StoreItem");
 				// Survival store: the league's ranking and the reward for the player's place
 				GameObject ranking = s.Child(s.Get("StoreItem").gameObject, "m_UIRanking", "UIRanking");
@@ -147,6 +150,14 @@ namespace Host
 				Opener(s, lobby, "OptionBtn", s.Template(root, "UIOption", "UIOption", "UIEscUnit"));
 				GameObject debug = s.Child(lobby, "DebugModeBtn", "DebugModeBtn", "UIButton");
 				debug.GetComponent<UIButton>().onClick.Add(new EventDelegate(debug.GetComponent<DebugModeBtn>().SetBtn));
+				// present lottery: the lobby's present button opens it, its draw picks one of three boxes
+				GameObject present = s.Template(root, "m_UIPresent", "UI_Present");
+				s.Set("UIManager", "m_UIPresent", present);
+				s.Set(s.Of(s.Child(lobby, "PresentBtn", "OpenUI"), "OpenUI"), "m_OpenUI", present);
+				GameObject presentDraw = s.Template(present, "m_PreasentDraw", "UI_Present_Draw");
+				s.Set("UI_Present", "m_PreasentDraw", presentDraw);
+				foreach (string box in new[] { "m_Item1", "m_Item2", "m_Item3" })
+					s.Set("UI_Present_Draw", box, s.Of(s.Child(presentDraw, box, "UI_Present_Result"), "UI_Present_Result"));
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
 			},
