@@ -192,6 +192,26 @@ namespace GameServer
 			return new { type = Math.Max(type, 0), amount = amount, itemID = 0 };
 		}
 
+		// Pays a stage's grade reward as the stage table says (gradeRewardType/Value of that grade), in the game's reward types.
+		static object GradeReward(User u, int stageID, int grade)
+		{
+			int normal = Tables.Rows("Stage").Count;
+			Dictionary<string, string> stage = stageID > normal ? Tables.Row("HardStage", stageID - normal) : Tables.Row("Stage", stageID);
+			string type = stage["gradeRewardType" + grade];
+			int value = int.Parse(stage["gradeRewardValue" + grade]);
+			// UIAtlasManager.eType: Money, Cash, Stamina, Item (Mystique), Stance, Artifact, PresentPoint
+			if (type == "Item")
+			{
+				string kind = Tables.Row("Item", value)["itemType"];
+				u.AddItem(kind == "Stance" ? u.characters : kind == "Artifact" ? u.treasures : u.skills, value.ToString());
+				return new { type = kind == "Stance" ? 4 : kind == "Artifact" ? 5 : 3, amount = 1, itemID = value };
+			}
+			int index = type == "Gold" ? 0 : type == "LotteryPoint" ? 6 : Math.Max(0, Array.IndexOf(RewardTypes, type));
+			if (index == 6) u.lotteryPoint += value;
+			else Give(u, index, value);
+			return new { type = index, amount = value, itemID = 0 };
+		}
+
 		object Achievements(User u, JsonElement req)
 		{
 			List<object> list = new List<object>();
@@ -438,8 +458,7 @@ namespace GameServer
 						if (!me.stages.TryGetValue(me.playStage, out st)) me.stages[me.playStage] = st = new Stage() { i = me.playStage };
 						if (clear > st.c)
 						{
-							gradeReward.Add(new { type = 0, amount = 100 * clear, itemID = 0 });
-							me.money += 100 * clear;
+							gradeReward.Add(GradeReward(me, me.playStage, clear));
 							st.c = clear;
 						}
 						st.cc++;
