@@ -1,0 +1,102 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Special rounds, survival and the result screen, played by a joined player who has done the tutorial.
+	public class RoundTests
+	{
+		const float Budget = 120f;	// frames run faster than real time; the HTTP round trips do not
+
+		static Play JoinedInLobby()
+		{
+			Play play = new Play();
+			play.Host.Start();
+			play.Host.Wait(1f);
+			play.Host.Run("type m_JoinID round@test");
+			play.Host.Run("type m_JoinPW pw1234");
+			play.Host.Run("type m_JoinConfirmPW pw1234");
+			play.Host.Run("call UILogin.Join");
+			Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_bIsLogined, Budget));
+			PlayerInfo.Instance.m_TutorialState = 5;	// a player past the tutorial, whose own steps stop the stage
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, Budget));
+			DebugMode.instance.isDebug = true;	// lifts the stage gate
+			return play;
+		}
+
+		// Stage N (from 1) of the normal or hard list, from the lobby's stage start.
+		static GameManager StartStage(Play play, bool hard, int stage)
+		{
+			GameMode.IsHard = hard;
+			play.Host.Run("call UIManager.OpenShop False " + (stage - 1));
+			play.Host.Run("call UIManager.StageStart");
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, Budget), "the stage did not start");
+			return GameManager.Instance;
+		}
+
+		// The hero falls; the result screen shows its score, money and exp, and its OK goes back to the lobby.
+		static void LoseAndLeave(Play play, GameManager gm)
+		{
+			gm.m_Hero.Life = 0.01f;
+			Assert.True(play.Host.WaitUntil(() => UIPanel_Result.Instance != null && UIPanel_Result.Instance.m_ResultOKBtn.activeInHierarchy, Budget), "no result OK");
+			play.Host.Run("call UIPanel_Result.Result_OK");
+			Assert.True(UIManager.Instance.m_Lobby.activeSelf);
+		}
+
+		[Fact]
+		public void SpeedSmashBossAndPvpRoundsRunTheirOwnBehaviour()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, false, 4);
+				Assert.Equal(GameMode.eMode.SpeedRound, GameMode.m_Mode);
+				play.Host.Wait(2f);
+				Assert.InRange(gm.remainTime, 1f, Config.m_CurInfo.timeLimit - 1f);	// the round's clock runs down
+				LoseAndLeave(play, gm);
+
+				StartStage(play, false, 8);
+				Assert.Equal(GameMode.eMode.SmashRound, GameMode.m_Mode);
+				Assert.Equal(Config.m_CurInfo.GetStreamEnemy(), StreamManager.Instance.DropObjMax);	// won by smashing that many
+				LoseAndLeave(play, gm);
+
+				StartStage(play, false, 10);
+				Assert.Equal(GameMode.eMode.BossRound, GameMode.m_Mode);
+				Assert.True(BossManager.IsActive);
+				Assert.True(play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().OfType<Enemy>().Any(e => e.BossLife > 0), 10f), "no boss came");
+				LoseAndLeave(play, gm);
+
+				StartStage(play, true, 6);
+				Assert.Equal(GameMode.eMode.PVP, GameMode.m_Mode);
+				Assert.True(PVPManager.Instance.m_bEntered && BossManager.IsActive);
+				LoseAndLeave(play, gm);
+			}
+		}
+
+		[Fact]
+		public void SurvivalHudRanksThePlayerAndKillsFillTheFeverIntoABonusRound()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				play.Host.Run("call UIRanking.ShowRank");	// the survival store shows the ranking before the start
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_RankingList.Count > 0, Budget), "no ranking");
+				Assert.Contains(PlayerInfo.Instance.m_RankingList, u => u.m_iUserID == PlayerInfo.Instance.m_PlayerID);
+				play.Host.Run("call UIManager.SetStoreType_Survival");
+				play.Host.Run("call UIManager.UI_GameStart3");
+				Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, Budget), "survival did not start");
+				Assert.True(GameMode.IsSuvival);
+				GameManager gm = GameManager.Instance;
+				gm.KillCount = StreamManager.Instance.EnemyMax - 1;	// one kill short of the fever
+				play.Host.Wait(0.2f);
+				UIHUD hud = UIHUD.Instance;
+				Assert.True(hud.m_FeverBar.fillAmount > 0.5f);
+				for (int i = 0; i < 40 && !BonusManager.IsActive; i++)
+				{
+					play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn, 8f);
+					play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
+					play.Host.Wait(0.3f);
+				}
+				Assert.True(play.Host.WaitUntil(() => BonusManager.IsActive, 10f), "no bonus round");
+			}
+		}
+	}
+}
