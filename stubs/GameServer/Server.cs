@@ -192,11 +192,17 @@ namespace GameServer
 			return new { type = Math.Max(type, 0), amount = amount, itemID = 0 };
 		}
 
+		// The stage table's row of a played stage: hard stages are numbered after the normal ones.
+		static Dictionary<string, string> StageRow(int stageID)
+		{
+			int normal = Tables.Rows("Stage").Count;
+			return stageID > normal ? Tables.Row("HardStage", stageID - normal) : Tables.Row("Stage", stageID);
+		}
+
 		// Pays a stage's grade reward as the stage table says (gradeRewardType/Value of that grade), in the game's reward types.
 		static object GradeReward(User u, int stageID, int grade)
 		{
-			int normal = Tables.Rows("Stage").Count;
-			Dictionary<string, string> stage = stageID > normal ? Tables.Row("HardStage", stageID - normal) : Tables.Row("Stage", stageID);
+			Dictionary<string, string> stage = StageRow(stageID);
 			string type = stage["gradeRewardType" + grade];
 			int value = int.Parse(stage["gradeRewardValue" + grade]);
 			// UIAtlasManager.eType: Money, Cash, Stamina, Item (Mystique), Stance, Artifact, PresentPoint
@@ -450,6 +456,12 @@ namespace GameServer
 					me.AddExp(I(req, "exp"));
 					int score = I(req, "score"), clear = I(req, "clear");
 					List<object> gradeReward = new List<object>();
+					if (me.playStage != 0)
+					{
+						// the stage's own money and exp (rewardValue1/2), half of them for a lost stage
+						me.money += int.Parse(StageRow(me.playStage)["rewardValue1"]) / (clear > 0 ? 1 : 2);
+						me.AddExp(int.Parse(StageRow(me.playStage)["rewardValue2"]) / (clear > 0 ? 1 : 2));
+					}
 					if (me.playStage == 0)
 						me.bestScore = Math.Max(me.bestScore, score);
 					else if (clear > 0)

@@ -90,12 +90,72 @@ namespace Game.Tests
 				UIHUD hud = UIHUD.Instance;
 				Assert.True(hud.m_FeverBar.fillAmount > 0.5f);
 				for (int i = 0; i < 40 && !BonusManager.IsActive; i++)
-				{
-					play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn, 8f);
-					play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
-					play.Host.Wait(0.3f);
-				}
+					TapOnce(play, gm);
 				Assert.True(play.Host.WaitUntil(() => BonusManager.IsActive, 10f), "no bonus round");
+			}
+		}
+
+		static bool TapOnce(Play play, GameManager gm)
+		{
+			if (!play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn && !gm.m_Hero.m_IsFatalityActive, 8f))
+				return false;
+			play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
+			play.Host.Wait(0.3f);
+			return true;
+		}
+
+		[Fact]
+		public void WonStageShowsTheRewardsAndTheServerPaysTheStageTablesGradeReward()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				long money = PlayerInfo.Instance.m_Money;
+				GameManager gm = StartStage(play, false, 1);
+				gm.KillCount = StreamManager.Instance.EnemyMax - 1;	// one kill from the clear
+				for (int i = 0; i < 40 && gm.m_IsGameStart; i++)
+					TapOnce(play, gm);
+				Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, Budget), "no result");
+				Assert.True(gm.GameWin);
+				UIPanel_ResultControl result = UIPanel_ResultControl.Instance;
+				// the first clear opens the reward boxes, then the level reward of the stage table's first grade
+				Assert.True(result.m_Selecttreasure.activeSelf);
+				Assert.True(play.Host.WaitUntil(() => result.m_Selecttreasure.GetComponent<UIPanel_RewardBox>().m_TouchText.activeSelf, 5f));
+				play.Host.Run("call UIPanel_ResultControl.RewardBoxResultOK");
+				Assert.True(result.m_ClearLevelReward.activeSelf);
+				CustomNetwork.GameResultGradeReward grade = Assert.Single(result.m_GameResultPacket.gradeReward);
+				Assert.Equal((int)UIAtlasManager.eType.Money, grade.type);
+				Assert.Equal(Config.m_Stages[0].gradeRewardValue1, grade.amount);
+				Assert.Equal(grade.amount.ToString(), result.m_ClearLevelReward.GetComponent<UIPanel_Reward_ClearLevel>().LevelSlot_Amount[0].text);
+				play.Host.Run("call UIPanel_ResultControl.LevelRewardResultOK");
+				Assert.True(play.Host.WaitUntil(() => UIPanel_Result.Instance.m_ResultOKBtn.activeInHierarchy, 10f), "no result OK");
+				Assert.True(UIPanel_Result.Instance.m_ClearTitle.activeSelf);
+				play.Host.Run("call UIPanel_Result.Result_OK");
+				Assert.True(UIManager.Instance.m_Lobby.activeSelf);
+				Assert.True(PlayerInfo.Instance.m_Money >= money + grade.amount + Config.m_Stages[0].rewardValue1);
+				Assert.Equal(1, PlayerInfo.Instance.GetClearStageInfo(1).isClear);	// the clear counts, so the next stage opens
+			}
+		}
+
+		[Fact]
+		public void LostStageShowsTheResultWithHalfTheStageReward()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				long money = PlayerInfo.Instance.m_Money;
+				int exp = PlayerInfo.Instance.m_Exp;
+				GameManager gm = StartStage(play, false, 1);
+				gm.m_Hero.Life = 0.01f;
+				Assert.True(play.Host.WaitUntil(() => UIPanel_Result.Instance != null && UIPanel_Result.Instance.m_ResultOKBtn.activeInHierarchy, Budget), "no result OK");
+				Assert.False(gm.GameWin);
+				Assert.False(UIPanel_ResultControl.Instance.m_Selecttreasure.activeSelf);
+				Assert.True(UIPanel_Result.Instance.m_FailTitle.activeSelf);
+				int shown = int.Parse(UIPanel_Result.Instance.m_GameMoney_Label.text.Replace(",", ""));
+				Assert.True(shown >= Config.m_Stages[0].rewardValue1 / 2);
+				play.Host.Run("call UIPanel_Result.Result_OK");
+				Assert.True(UIManager.Instance.m_Lobby.activeSelf);
+				CustomNetwork.GAMERESULT paid = UIPanel_ResultControl.Instance.m_GameResultPacket;
+				Assert.Equal(money + shown + (paid.reward.type == 0 ? paid.reward.amount : 0), PlayerInfo.Instance.m_Money);	// and the stage's reward box
+				Assert.True(PlayerInfo.Instance.m_Exp >= exp + Config.m_Stages[0].rewardValue2 / 2);
 			}
 		}
 	}
