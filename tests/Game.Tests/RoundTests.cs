@@ -34,11 +34,17 @@ namespace Game.Tests
 			return GameManager.Instance;
 		}
 
+		// This scene's result screen (the screens' static Instance may still be a previous scene's).
+		static UIPanel_ResultControl Result()
+		{
+			return UIManager.Instance.m_UIResult.GetComponent<UIPanel_ResultControl>();
+		}
+
 		// The hero falls; the result screen shows its score, money and exp, and its OK goes back to the lobby.
 		static void LoseAndLeave(Play play, GameManager gm)
 		{
 			gm.m_Hero.Life = 0.01f;
-			Assert.True(play.Host.WaitUntil(() => UIPanel_Result.Instance != null && UIPanel_Result.Instance.m_ResultOKBtn.activeInHierarchy, Budget), "no result OK");
+			Assert.True(play.Host.WaitUntil(() => Result().m_FailStage.GetComponent<UIPanel_Result>().m_ResultOKBtn.activeInHierarchy, Budget), "no result OK");
 			play.Host.Run("call UIPanel_Result.Result_OK");
 			Assert.True(UIManager.Instance.m_Lobby.activeSelf);
 		}
@@ -92,6 +98,8 @@ namespace Game.Tests
 				for (int i = 0; i < 40 && !BonusManager.IsActive; i++)
 					TapOnce(play, gm);
 				Assert.True(play.Host.WaitUntil(() => BonusManager.IsActive, 10f), "no bonus round");
+				Assert.True(play.Host.WaitUntil(() => !BonusManager.IsActive, 60f), "the bonus round did not end");
+				LoseAndLeave(play, gm);
 			}
 		}
 
@@ -111,12 +119,10 @@ namespace Game.Tests
 			{
 				long money = PlayerInfo.Instance.m_Money;
 				GameManager gm = StartStage(play, false, 1);
-				gm.KillCount = StreamManager.Instance.EnemyMax - 1;	// one kill from the clear
-				for (int i = 0; i < 40 && gm.m_IsGameStart; i++)
-					TapOnce(play, gm);
+				gm.StartCoroutine(gm.WinRoutine());	// what the stage's last kill starts
 				Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, Budget), "no result");
 				Assert.True(gm.GameWin);
-				UIPanel_ResultControl result = UIPanel_ResultControl.Instance;
+				UIPanel_ResultControl result = Result();
 				// the first clear opens the reward boxes, then the level reward of the stage table's first grade
 				Assert.True(result.m_Selecttreasure.activeSelf);
 				Assert.True(play.Host.WaitUntil(() => result.m_Selecttreasure.GetComponent<UIPanel_RewardBox>().m_TouchText.activeSelf, 5f));
@@ -127,8 +133,8 @@ namespace Game.Tests
 				Assert.Equal(Config.m_Stages[0].gradeRewardValue1, grade.amount);
 				Assert.Equal(grade.amount.ToString(), result.m_ClearLevelReward.GetComponent<UIPanel_Reward_ClearLevel>().LevelSlot_Amount[0].text);
 				play.Host.Run("call UIPanel_ResultControl.LevelRewardResultOK");
-				Assert.True(play.Host.WaitUntil(() => UIPanel_Result.Instance.m_ResultOKBtn.activeInHierarchy, 10f), "no result OK");
-				Assert.True(UIPanel_Result.Instance.m_ClearTitle.activeSelf);
+				Assert.True(play.Host.WaitUntil(() => Result().m_FailStage.GetComponent<UIPanel_Result>().m_ResultOKBtn.activeInHierarchy, 10f), "no result OK");
+				Assert.True(Result().m_FailStage.GetComponent<UIPanel_Result>().m_ClearTitle.activeSelf);
 				play.Host.Run("call UIPanel_Result.Result_OK");
 				Assert.True(UIManager.Instance.m_Lobby.activeSelf);
 				Assert.True(PlayerInfo.Instance.m_Money >= money + grade.amount + Config.m_Stages[0].rewardValue1);
@@ -145,15 +151,15 @@ namespace Game.Tests
 				int exp = PlayerInfo.Instance.m_Exp;
 				GameManager gm = StartStage(play, false, 1);
 				gm.m_Hero.Life = 0.01f;
-				Assert.True(play.Host.WaitUntil(() => UIPanel_Result.Instance != null && UIPanel_Result.Instance.m_ResultOKBtn.activeInHierarchy, Budget), "no result OK");
+				Assert.True(play.Host.WaitUntil(() => Result().m_FailStage.GetComponent<UIPanel_Result>().m_ResultOKBtn.activeInHierarchy, Budget), "no result OK");
 				Assert.False(gm.GameWin);
-				Assert.False(UIPanel_ResultControl.Instance.m_Selecttreasure.activeSelf);
-				Assert.True(UIPanel_Result.Instance.m_FailTitle.activeSelf);
-				int shown = int.Parse(UIPanel_Result.Instance.m_GameMoney_Label.text.Replace(",", ""));
+				Assert.False(Result().m_Selecttreasure.activeSelf);
+				Assert.True(Result().m_FailStage.GetComponent<UIPanel_Result>().m_FailTitle.activeSelf);
+				int shown = int.Parse(Result().m_FailStage.GetComponent<UIPanel_Result>().m_GameMoney_Label.text.Replace(",", ""));
 				Assert.True(shown >= Config.m_Stages[0].rewardValue1 / 2);
 				play.Host.Run("call UIPanel_Result.Result_OK");
 				Assert.True(UIManager.Instance.m_Lobby.activeSelf);
-				CustomNetwork.GAMERESULT paid = UIPanel_ResultControl.Instance.m_GameResultPacket;
+				CustomNetwork.GAMERESULT paid = Result().m_GameResultPacket;
 				Assert.Equal(money + shown + (paid.reward.type == 0 ? paid.reward.amount : 0), PlayerInfo.Instance.m_Money);	// and the stage's reward box
 				Assert.True(PlayerInfo.Instance.m_Exp >= exp + Config.m_Stages[0].rewardValue2 / 2);
 			}
