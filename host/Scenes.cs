@@ -119,7 +119,7 @@ namespace Host
 				GameObject enemy = Fighter(s, s.Prefab("Enemy", "Enemy", "CharAnimationController", "UnityEngine.CircleCollider2D", "UnityEngine.Rigidbody2D"), "Enemy");
 				s.Set(s.Of(enemy, "Enemy"), "m_Boss_Cannon_Weapon", s.Of(s.Child(enemy, "m_Boss_Cannon_Weapon", "InGameBoss_Hand"), "InGameBoss_Hand"));
 				s.Set("StreamManager", "m_EnemyPrefab", enemy);
-				GameObject boss = Fighter(s, s.Prefab("Boss_Raid", "Enemy", "CharAnimationController", "UnityEngine.Rigidbody2D"), "Enemy");
+				GameObject boss = Fighter(s, s.Prefab("Boss_Raid", "Enemy", "InGameBoss", "CharAnimationController", "UnityEngine.Rigidbody2D"), "Enemy");
 				s.Set("StreamManager", "m_Boss_RaidPrefab", boss);
 				s.Set("StreamManager", "m_BallObject", s.Prefab("Ball", "Ball", "UnityEngine.Rigidbody2D", "UnityEngine.SpriteRenderer"));
 				GameObject weapon = s.Prefab("Weapon", "Weapon", "UnityEngine.Rigidbody2D");

@@ -50,7 +50,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SpeedSmashBossAndPvpRoundsRunTheirOwnBehaviour()
+		public void SpeedSmashBossRaidAndPvpRoundsRunTheirOwnBehaviour()
 		{
 			using (Play play = JoinedInLobby())
 			{
@@ -69,6 +69,12 @@ namespace Game.Tests
 				Assert.Equal(GameMode.eMode.BossRound, GameMode.m_Mode);
 				Assert.True(BossManager.IsActive);
 				Assert.True(play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().OfType<Enemy>().Any(e => e.BossLife > 0), 10f), "no boss came");
+				LoseAndLeave(play, gm);
+
+				StartStage(play, false, 18);
+				Assert.Equal(GameMode.eMode.BossRound_Raid, GameMode.m_Mode);
+				Assert.True(BossManager.IsActive && StreamManager.Instance.m_Boss_Raid != null);	// the raid boss stands and sends its men
+				Assert.True(play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0, 10f), "the raid boss sent no one");
 				LoseAndLeave(play, gm);
 
 				StartStage(play, true, 6);
