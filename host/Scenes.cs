@@ -127,17 +127,17 @@ namespace Host
 				s.Set("StoreItem", "m_BuyItemButton", ((UIToggle[])s.Children(s.Get("StoreItem").gameObject, "m_BuyItemButton", "UIToggle", 6)).Select(t => t.gameObject).ToArray());
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				// result screen: the stage result with its OK, the clear reward boxes and the level reward, each opened by UIPanel_ResultControl
-				GameObject result = s.Get("UIPanel_ResultControl").gameObject;
-				GameObject stageResult = s.Child(result, "m_FailStage", "UIPanel_Result");
+				GameObject resultControl = s.Get("UIPanel_ResultControl").gameObject;
+				GameObject stageResult = s.Child(resultControl, "m_FailStage", "UIPanel_Result");
 				s.Set("UIPanel_ResultControl", "m_FailStage", stageResult);
 				foreach (string title in new[] { "m_ClearTitle", "m_FailTitle", "m_ClearAni" })
 					s.Set("UIPanel_Result", title, s.Child(stageResult, title, "UnityEngine.Animation"));
-				GameObject boxes = s.Child(result, "m_Selecttreasure", "UIPanel_RewardBox");
+				GameObject boxes = s.Child(resultControl, "m_Selecttreasure", "UIPanel_RewardBox");
 				s.Set("UIPanel_ResultControl", "m_Selecttreasure", boxes);
 				s.Set("UIPanel_RewardBox", "m_ItemList", s.Children(boxes, "Box", "UIPanel_RewardBoxResult", 3));
 				s.Set("UIPanel_RewardBox", "rewardIcons", s.Children(boxes, "RewardIcon", "UnityEngine.Animation", 3).Cast<Component>().Select(c => c.gameObject).ToArray());
 				s.Set("UIPanel_RewardBox", "rewardTexts", s.Children(boxes, "RewardText", "UILabel", 3));
-				GameObject levelReward = s.Child(result, "m_ClearLevelReward", "UIPanel_Reward_ClearLevel");
+				GameObject levelReward = s.Child(resultControl, "m_ClearLevelReward", "UIPanel_Reward_ClearLevel");
 				s.Set("UIPanel_ResultControl", "m_ClearLevelReward", levelReward);
 				s.Set("UIPanel_Reward_ClearLevel", "LevelSlot", s.Children(levelReward, "LevelSlot", "UISlot", 3));
 				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));

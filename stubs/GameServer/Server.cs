@@ -276,13 +276,11 @@ namespace GameServer
 			// UIAtlasManager.eType: Money, Cash, Stamina, Item (Mystique), Stance, Artifact, PresentPoint
 			if (type == "Item")
 			{
-				string kind = Tables.Row("Item", value)["itemType"];
-				u.AddItem(kind == "Stance" ? u.characters : kind == "Artifact" ? u.treasures : u.skills, value.ToString());
-				return new { type = kind == "Stance" ? 4 : kind == "Artifact" ? 5 : 3, amount = 1, itemID = value };
+				AddOwned(u, value.ToString());
+				return new { type = Array.IndexOf(RewardTypes, Tables.Row("Item", value)["itemType"]), amount = 1, itemID = value };
 			}
 			int index = type == "Gold" ? 0 : type == "LotteryPoint" ? 6 : Math.Max(0, Array.IndexOf(RewardTypes, type));
-			if (index == 6) u.lotteryPoint += value;
-			else Give(u, index, value);
+			Give(u, index, value);
 			return new { type = index, amount = value, itemID = 0 };
 		}
 
@@ -323,18 +321,13 @@ namespace GameServer
 		// What a stage played offline paid by the game's Stage table: each new clear its rewards, each fail half, each new grade its grade reward.
 		static void PayOfflineStage(User u, Stage st, JsonElement c)
 		{
-			Dictionary<string, string> row = Tables.Row("Stage", st.i);
+			Dictionary<string, string> row = StageRow(st.i);
 			if (row == null) return;
 			int clears = Math.Max(0, I(c, "clearCount") - st.cc), fails = I(c, "failCount");
 			u.money += clears * int.Parse(row["rewardValue1"]) + fails * (int.Parse(row["rewardValue1"]) / 2);
 			u.AddExp(clears * int.Parse(row["rewardValue2"]) + fails * (int.Parse(row["rewardValue2"]) / 2));
 			for (int g = st.c + 1; g <= I(c, "isClear") && g <= 3; g++)
-			{
-				string type = row["gradeRewardType" + g];
-				int value = int.Parse(row["gradeRewardValue" + g]);
-				if (type == "Gold") u.money += value;
-				else if (type == "LotteryPoint") u.lotteryPoint += value;
-			}
+				GradeReward(u, st.i, g);
 		}
 
 		object Boosters(User u) { return u.boosters.Where(b => b.Value > 0).Select(b => new { instantItemID = b.Key, randomItemID = 0, amount = b.Value }).ToArray(); }
