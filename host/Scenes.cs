@@ -68,7 +68,13 @@ namespace Host
 				s.Set("UI_ShopItem_BookList", "m_Item", s.Template(books, "m_Item", "UI_ShopItem_SelectAritifact"));
 				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
-				s.Template(root, "StoreItem", "StoreItem");
+				// the booster store (StoreItem) the stage buttons open: a toggle, a count and a name a row of SuvivalItem.csv
+				GameObject boosters = s.Template(root, "StoreItem", "StoreItem");
+				s.Set("UIManager", "m_Lobby_GameStore", boosters);
+				int boosterCount = GameInfo.ReadRows("SuvivalItem").Count - 1;
+				s.Set("StoreItem", "m_BuyItemButton", Enumerable.Range(0, boosterCount).Select(i => s.Child(boosters, "m_BuyItemButton" + i, "UIToggle")).ToArray());
+				s.Set("StoreItem", "m_PlayerItemCount", s.Children(boosters, "m_PlayerItemCount", "UILabel", boosterCount));
+				s.Set("StoreItem", "m_PlayerItemName", s.Children(boosters, "m_PlayerItemName", "UILabel", boosterCount));
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
@@ -77,6 +83,8 @@ namespace Host
 				s.Set("UIAttendCheck", "m_Slots", s.Children(attend, "Day", "UIAttendReward", 7));
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
+				// the tutorial's highlight effects, one an effect SetEffect shows (m_Tutorial_Effect[0..13]), so that its Skip gets through
+				s.Set("TutorialUICustom", "m_Tutorial_Effect", s.Children(s.Get("TutorialUICustom").gameObject, "m_Tutorial_Effect", "UnityEngine.Transform", 14));
 			},
 			["GameScene01_test2"] = s =>
 			{
@@ -118,7 +126,8 @@ namespace Host
 				s.Set("GameManager", "m_HatObject", hat);
 				List<GameObject> effects = new List<GameObject>();
 				foreach (string effect in s_Effects)
-					effects.Add(s.Prefab(effect, "UnityEngine.Animation", "UnityEngine.ParticleSystem", effect == "Ghost" || effect == "GhostAura" || effect == "Split" ? effect : "UnityEngine.Transform"));
+					effects.Add(s.Prefab(effect, "UnityEngine.Animation", "UnityEngine.ParticleSystem", effect == "Ghost" || effect == "GhostAura" || effect == "Split" ? effect : "UnityEngine.Transform",
+						effect.StartsWith("Ghost") ? "UnityEngine.SpriteRenderer" : "UnityEngine.Transform")); // Ghost and GhostAura fade their own sprite
 				s.Set("EffectManager", "m_EffectPrefebs", effects.ToArray());
 				foreach (GameObject fighter in new[] { enemy, boss })
 					s.Set(s.Of(fighter, "Enemy"), "m_AniController", s.Of(fighter, "CharAnimationController"));

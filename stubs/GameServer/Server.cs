@@ -394,7 +394,9 @@ namespace GameServer
 				case "BuyBooster":
 				{
 					int id = I(req, "itemID");
-					if (!Pay(me, 0, BoosterPrice)) return Err(-201, "Not enough money");
+					List<Dictionary<string, string>> boosters = Tables.Rows("SuvivalItem");	// a row a booster id, as GameInfo.m_SuvivalItemTable
+					if (id < 0 || id >= boosters.Count) return Err(-208, "No such booster");
+					if (!Pay(me, 0, long.Parse(boosters[id]["price"]))) return Err(-201, "Not enough money");
 					me.boosters[id] = me.boosters.GetValueOrDefault(id) + 1;
 					return With(State(me), "list", Boosters(me));
 				}
