@@ -39,7 +39,21 @@ namespace Host
 				s.Set("UI_OPMainLobby_Character", "m_AniController", null);
 				s.Child(lobby, "UIMainLobbyBG", "UIMainLobbyBG");
 				foreach (string popup in new[] { "m_Popup", "m_EXIT_Popup", "m_PopupRevival" })
-					s.Set("UIManager", popup, s.Of(s.Template(root, popup, "UI_Popup"), "UI_Popup"));
+					s.Set("UIManager", popup, s.Of(s.Template(root, popup, "UI_Popup", popup == "m_PopupRevival" ? "UIRevival_Time" : "UI_Popup"), "UI_Popup"));
+				// the revival popup: UIRevival_Time counts down on the popup's text; the video button's second child is its label
+				Component revival = s.Get("UIRevival_Time");
+				s.Set(revival, "m_UI_Popup", s.Of(revival.gameObject, "UI_Popup"));
+				Component revivalText = s.Of(s.Child(revival.gameObject, "m_Time_Lable", "UILabel"), "UILabel");
+				s.Set(revival, "m_Time_Lable", revivalText);
+				s.Set(s.Of(revival.gameObject, "UI_Popup"), "textLabel", revivalText);
+				GameObject video = s.Child(revival.gameObject, "videoRebornButtonGo");
+				s.Child(video, "Icon");
+				s.Child(video, "Label", "UILabel");
+				s.Set(s.Of(revival.gameObject, "UI_Popup"), "videoRebornButtonGo", video);
+				// the pause panel Escape opens in play; its booster icon is copied a booster in use
+				GameObject pause = s.Template(root, "m_InGame_Pause", "UI_InGame_Pause");
+				s.Set("UIManager", "m_InGame_Pause", s.Of(pause, "UI_InGame_Pause"));
+				s.Set("UI_InGame_Pause", "m_BoosterItem", s.Template(pause, "m_BoosterItem", "UISprite"));
 
 				GameObject store = s.Template(root, "m_UISkillStore", "UI_SkillStore");
 				s.Set("UIManager", "m_UISkillStore", store);
@@ -104,7 +118,7 @@ namespace Host
 				s.Set("UIInGameController", "m_InGameUI", ui);
 				s.Set("UIInGameController", "m_InGameTutorialObjs", s.Children(ui, "Tutorial", "UnityEngine.Transform", 3)); // TutorialUICustom's in-game steps 5 to 7
 				foreach (string part in new[] { "UIHUD", "UIUnitController", "UIGuide", "UIGuide_Smash", "UITheOne", "UIFatality", "UIFlyIn", "UIScore", "UIHUD_RankScore",
-					"UIHUD_Star", "UIInGameStyleRoulette", "UIInGame_SlotManager", "UIEffect", "UI_InGame_Pause" })
+					"UIHUD_Star", "UIInGameStyleRoulette", "UIInGame_SlotManager", "UIEffect" })
 					s.Child(ui, part, part);
 				GameObject fever = s.Child(s.Child(s.Get("UIHUD").gameObject, "FeverGroup"), "FeverFrame");
 				s.Set("UIHUD", "m_FeverBar", s.Of(s.Child(fever, "m_FeverBar", "UISprite"), "UISprite")); // UIHUD shows the group in survival

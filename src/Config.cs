@@ -27,6 +27,7 @@ public class Config
 	public int normalArtifactBuyPrice;
 	public int rareArtifactBuyPrice;
 	public int usePresentPoint;
+	public int revivalPrice;		// 죽었을 때 부활 (캐시)
 
 	// 요일 이벤트 배율
 	public float daliyEventFactorMonday;

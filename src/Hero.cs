@@ -169,7 +169,34 @@ public class Hero : Character
 
 		yield return new WaitForSeconds(1f);
 		m_DieRoutine = null;
-		GameManager.Instance.GameEnd(false);
+		if (!PlayerInfo.Instance.IsOnLine)	// a paid revival goes through the server
+		{
+			GameManager.Instance.GameEnd(false);
+			yield break;
+		}
+		UIManager.PopupRevival.OpenGoldBtnPopup(string.Empty, Config.Instance.revivalPrice, Revival);
+		UIManager.PopupRevival.GetComponent<UIRevival_Time>().Continue();	// "Revive? 10", counting down to Cancel
+	}
+
+	// the revival popup's answer: OK pays the price and revives, too little cash opens the cash shop, Cancel or the timeout ends the game
+	void Revival(bool isOk)
+	{
+		UIManager.PopupRevival.GetComponent<UIRevival_Time>().Stop();
+		if (!isOk)
+			GameManager.Instance.GameEnd(false);
+		else if (PlayerInfo.Instance.m_Cash < Config.Instance.revivalPrice)
+		{
+			UIManager.PopupRevival.gameObject.SetActive(true);	// waits behind the shop, which restarts its count when it closes
+			UIManager.Instance.Open_GoldShop(GameInfo.PriceType.Cash);
+		}
+		else
+			PlayerInfo.Instance.ContinueGame((p, success) =>
+			{
+				if (success)
+					GameManager.Instance.StartRevival(1f);
+				else
+					GameManager.Instance.GameEnd(false);
+			});
 	}
 
 	public void StopCoroutineDie()

@@ -421,7 +421,7 @@ namespace GameServer
 				}
 				case "Continue":
 					if (me.playCode == 0 || me.playCode != I(req, "playCode")) return Err(-301, "No game is being played");
-					if (!Pay(me, 1, ContinuePrice)) return Err(-201, "Not enough cash");
+					if (!Pay(me, 1, long.Parse(Tables.Rows("Config").First(r => r["name"] == "revivalPrice")["value"]))) return Err(-201, "Not enough cash");	// the game's revival price
 					return State(me);
 				case "GameResult":
 				{

@@ -1,0 +1,168 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Playing a stage online: the booster store's start, pause and revival.
+	public class StageTests
+	{
+		// Joins through the login screen and gets past the tutorial as a player does: its in-game Skip, the
+		// tutorial stage played out to the result, then the stance tutorial's Skip; ends in the lobby.
+		static Play JoinedPastTutorial(string email)
+		{
+			Play play = new Play();
+			play.Host.Start();
+			play.Host.Wait(1f);
+			play.Host.Run("type m_JoinID " + email);
+			play.Host.Run("type m_JoinPW pw1234");
+			play.Host.Run("type m_JoinConfirmPW pw1234");
+			play.Host.Run("call UILogin.Join");
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart, 120f), "the tutorial stage did not start");
+			play.Host.Run("call TutorialUICustom.NextStep");
+			play.Host.Run("call TutorialUICustom.SkipInGameStage");
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, 200f), "the tutorial stage did not end");
+			play.Host.Run("call UIManager.Result_OK");
+			play.Host.Run("call TutorialUICustom.SkipInGameStage");
+			Assert.True(play.Host.WaitUntil(() => TutorialUICustom.Instance.IsDone(), 60f), "the tutorial is not done");
+			return play;
+		}
+
+		// World map, stage 1, the booster store.
+		static void OpenStageStore(Play play)
+		{
+			play.Host.Run("call UIManager.SetStoreType_Stage");
+			play.Host.Run("call UIManager.OpenShop False 0");
+			Assert.True(UIManager.Instance.m_Lobby_GameStore.activeSelf);
+		}
+
+		// Starts stage 1 from the booster store and waits until the fight runs.
+		static Play InStage(string email)
+		{
+			Play play = JoinedPastTutorial(email);
+			OpenStageStore(play);
+			play.Host.Run("call StoreItem.StartNoodles");
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+			return play;
+		}
+
+		[Fact]
+		public void StageStartsFromTheBoosterStoreAndTakesANoodle()
+		{
+			using (Play play = JoinedPastTutorial("store@test"))
+			{
+				OpenStageStore(play);
+				int stamina = PlayerInfo.Instance.m_Stamina;
+				play.Host.Run("call StoreItem.StartNoodles");
+				Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+				Assert.False(UIManager.Instance.m_Lobby_GameStore.activeSelf);
+				Assert.Equal(0, Config.Instance.wave);
+				Assert.Equal(stamina - 1, PlayerInfo.Instance.m_Stamina);
+			}
+		}
+
+		[Fact]
+		public void NoNoodlesLeftShowsThePopupAndStartsNothing()
+		{
+			using (Play play = JoinedPastTutorial("noodles@test"))
+			{
+				OpenStageStore(play);
+				PlayerInfo.Instance.m_Stamina = 0;
+				play.Host.Run("call StoreItem.StartNoodles");
+				play.Host.Wait(1f);
+				Assert.False(GameManager.Instance.m_IsGameStart);
+				Assert.True(UIManager.PopupDialog.gameObject.activeSelf);
+				Assert.Equal(Locale.Get("LackOfStamina"), UIManager.PopupDialog.textLabel.text);
+			}
+		}
+
+		[Fact]
+		public void BoosterBoughtInTheStoreCostsItsTablePriceAndIsSpentAtTheStart()
+		{
+			using (Play play = JoinedPastTutorial("booster@test"))
+			{
+				OpenStageStore(play);
+				long money = PlayerInfo.Instance.m_Money;
+				play.Host.Run("call StoreItem.BuyHpUp");
+				play.Host.Run("call StoreItem.BuySelectItem");
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_BoosterItemInventory.Any(b => b.instantItemID == 1 && b.amount == 1), 100f), "no booster bought");
+				Assert.Equal(money - GameInfo.m_SuvivalItemTable[1].price, PlayerInfo.Instance.m_Money);
+				play.Host.Run("call StoreItem.StartNoodles");
+				Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+				Assert.Contains(StoreItemManager.eItemType.HPUp, StoreItemManager.Instance.m_UseingItem);
+				Assert.Equal(0, PlayerInfo.Instance.m_BoosterItemInventory.First(b => b.instantItemID == 1).amount);
+			}
+		}
+
+		[Fact]
+		public void EscapePausesWithTheStageAndContinueCountsDownAndResumes()
+		{
+			using (Play play = InStage("pause@test"))
+			{
+				play.Host.Run("esc");
+				UI_InGame_Pause pause = UIManager.Instance.m_InGame_Pause;
+				Assert.True(pause.gameObject.activeSelf);
+				Assert.True(TimeScaleManager.Instance.IsGamePause);
+				Assert.Equal(Locale.Get("WorldMapName1") + " (1)", pause.m_StageInfo_Label.text);
+				play.Host.Run("call UI_InGame_Pause.Start_Continue_Game");
+				Assert.Equal("3", pause._CountLabel.text);
+				play.Host.Wait(1.5f);
+				Assert.Equal("2", pause._CountLabel.text);
+				Assert.True(play.Host.WaitUntil(() => !pause.gameObject.activeSelf, 3f), "the pause did not end");
+				Assert.False(TimeScaleManager.Instance.IsGamePause);
+				Assert.True(GameManager.Instance.m_IsGameStart);
+			}
+		}
+
+		[Fact]
+		public void QuitFromThePauseReturnsToTheLobby()
+		{
+			using (Play play = InStage("quit@test"))
+			{
+				play.Host.Run("esc");
+				play.Host.Run("call UIManager.Quit_Game");
+				Assert.False(GameManager.Instance.m_IsGameStart);
+				Assert.True(UIManager.Instance.m_Lobby.activeSelf);
+			}
+		}
+
+		// Lets the hero die and waits for the revival popup.
+		static UI_Popup Dead(Play play)
+		{
+			GameManager.Instance.m_Hero.Life = 0.01f; // the stage's life drain takes the rest
+			UI_Popup revival = UIManager.PopupRevival;
+			Assert.True(play.Host.WaitUntil(() => revival.gameObject.activeSelf, 5f), "no revival offered");
+			Assert.Equal(Config.Instance.revivalPrice.ToString(), revival.GoldLabel.text);
+			return revival;
+		}
+
+		[Fact]
+		public void RevivalOkPaysTheGamePriceAndRevives()
+		{
+			using (Play play = InStage("revive@test"))
+			{
+				UI_Popup revival = Dead(play);
+				play.Host.Wait(1.5f);
+				Assert.Equal("8", revival.textLabel.text); // counting down from 10
+				long cash = PlayerInfo.Instance.m_Cash;
+				play.Host.Run("call UI_Popup.OnClickOk");
+				Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "no revival");
+				Assert.False(GameManager.Instance.m_Hero.IsDeath);
+				Assert.Equal(cash - Config.Instance.revivalPrice, PlayerInfo.Instance.m_Cash);
+				Assert.False(UIManager.Instance.m_UIResult.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void RevivalCancelEndsTheGame()
+		{
+			using (Play play = InStage("cancel@test"))
+			{
+				Dead(play);
+				play.Host.Run("call UI_Popup.OnClickCancel");
+				Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, 100f), "no result screen");
+				Assert.False(GameManager.Instance.m_IsGameStart);
+				Assert.False(GameManager.Instance.GameWin);
+			}
+		}
+	}
+}
