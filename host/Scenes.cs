@@ -122,6 +122,8 @@ namespace Host
 					s.Child(ui, part, part);
 				GameObject fever = s.Child(s.Child(s.Get("UIHUD").gameObject, "FeverGroup"), "FeverFrame");
 				s.Set("UIHUD", "m_FeverBar", s.Of(s.Child(fever, "m_FeverBar", "UISprite"), "UISprite")); // UIHUD shows the group in survival
+				// The One's touch area, shown once its gauge is a third full: a flick on it starts The One
+				s.Set("UIUnitController", "m_TheOne_Touch", s.Template(s.Get("UIUnitController").gameObject, "m_TheOne_Touch", "CheckTheOneFlick"));
 				s.Set("UIInGameController", "m_AniController", s.Of(s.Child(controller, "m_AniController", "CharAnimationLobby"), "CharAnimationLobby"));
 
 				GameObject enemy = Fighter(s, s.Prefab("Enemy", "Enemy", "CharAnimationController", "UnityEngine.CircleCollider2D", "UnityEngine.Rigidbody2D"), "Enemy");
@@ -155,6 +157,9 @@ namespace Host
 				GameObject slots = s.Get("UIInGame_SlotManager").gameObject;
 				foreach (string kind in new[] { "Mystique", "Artifact" })
 					s.Set("UIInGame_SlotManager", "m_" + kind + "_Slot", new[] { 0, 1, 2 }.Select(i => s.Child(slots, kind + i, "UIInGame_SlotItem_" + kind)).ToArray());
+				// a mystique slot's flash when its skill fires
+				foreach (Component slot in slots.GetComponentsInChildren<UIInGame_SlotItem_Mystique>())
+					s.Set(slot, "m_Effect_SkillActive", s.Template(slot.gameObject, "m_Effect_SkillActive"));
 			},
 		};
 

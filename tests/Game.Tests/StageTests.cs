@@ -164,5 +164,71 @@ namespace Game.Tests
 				Assert.False(GameManager.Instance.GameWin);
 			}
 		}
+			// Equips the start mystique into the first slot through the mystique store, then starts that stage (0 is stage 1) from the booster store.
+		static GameManager EquippedInStage(Play play, int map)
+		{
+			play.Host.Run("call UIManager.UISet_MystiqueStore");
+			play.Host.Run("call UI_SkillStore.OnClickSlot1");
+			play.Host.Run("call UISlotMystique.OnClickEquip");
+			Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_EquipedMystiques.Count == 1, 100f), "nothing equipped");
+			play.Host.Run("call UIManager.SetStoreType_Stage");
+			play.Host.Run("call UIManager.OpenShop False " + map);
+			play.Host.Run("call StoreItem.StartNoodles");
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+			return GameManager.Instance;
+		}
+
+		// Taps the side an enemy stands on once one is in range.
+		static void Strike(Play play, GameManager gm)
+		{
+			play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn &&
+				gm.m_Hero.m_Action == Character.eAction.Idle && !gm.m_Hero.m_IsFatalityActive, 3f);
+			play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
+			play.Host.Wait(0.2f);
+		}
+
+		[Fact]
+		public void EquippedMystiqueShowsInItsSlotAndFiresAfterItsTurns()
+		{
+			using (Play play = JoinedPastTutorial("mystique@test"))
+			{
+				GameManager gm = EquippedInStage(play, 0);
+				UIInGame_SlotItem_Mystique slot = UIInGame_SlotManager.Instance.m_Mystique_Slot[0].GetComponent<UIInGame_SlotItem_Mystique>();
+				Assert.Equal(Config.Instance.startSkill, slot.m_Item.m_Info.index.ToString());
+				int turns = slot.m_Item.m_AbilityList[0].Turn;
+				Assert.Equal(turns.ToString(), slot.m_SlotLabel.text);
+				for (int i = 0; i < 30 && gm.m_IsGameStart && !slot.m_Effect_SkillActive.activeSelf; i++)
+					Strike(play, gm);
+				Assert.True(slot.m_Effect_SkillActive.activeSelf, "the mystique did not fire");
+				Assert.True(gm.KillCount >= turns);
+			}
+		}
+
+		[Fact]
+		public void HitsFillTheOnesGauge()
+		{
+			using (Play play = InStage("gauge@test"))
+			{
+				GameManager gm = GameManager.Instance;
+				for (int i = 0; i < 30 && gm.KillCount == 0; i++)
+					Strike(play, gm);
+				Assert.True(UIUnitController.Instance.m_AniTheOneGage.fillAmount > 0f);
+			}
+		}
+
+		[Fact]
+		public void FlickStartsTheOneOnceItsGaugeIsFull()
+		{
+			using (Play play = JoinedPastTutorial("theone@test"))
+			{
+				DebugMode.instance.isDebug = true; // the debug button: any stage
+				GameManager gm = EquippedInStage(play, 6); // stage 7, where the game hands over The One's gauge
+				for (int i = 0; i < 30 && gm.m_IsGameStart && !UIUnitController.Instance.m_TheOne_Touch.activeSelf; i++)
+					Strike(play, gm);
+				Assert.True(UIUnitController.Instance.m_TheOne_Touch.activeSelf, "The One is not ready");
+				play.Host.Run("flick");
+				Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
+			}
+		}
 	}
 }
