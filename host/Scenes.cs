@@ -157,6 +157,9 @@ namespace Host
 				GameObject slots = s.Get("UIInGame_SlotManager").gameObject;
 				foreach (string kind in new[] { "Mystique", "Artifact" })
 					s.Set("UIInGame_SlotManager", "m_" + kind + "_Slot", new[] { 0, 1, 2 }.Select(i => s.Child(slots, kind + i, "UIInGame_SlotItem_" + kind)).ToArray());
+				// the smash guide's targets and click effect, hidden until StartSmash / ClickSmash
+				foreach (string part in new[] { "m_TargetImg1", "m_TargetImg2", "m_TargetClickEffect" })
+					s.Set("UIGuide_Smash", part, s.Template(s.Get("UIGuide_Smash").gameObject, part));
 				// a mystique slot's flash when its skill fires
 				foreach (Component slot in slots.GetComponentsInChildren<UIInGame_SlotItem_Mystique>())
 					s.Set(slot, "m_Effect_SkillActive", s.Template(slot.gameObject, "m_Effect_SkillActive"));

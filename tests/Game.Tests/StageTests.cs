@@ -230,5 +230,30 @@ namespace Game.Tests
 				Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
 			}
 		}
+			[Fact]
+		public void SmashRoundShowsTheGuideAndTakesTheClick()
+		{
+			using (Play play = JoinedPastTutorial("smash@test"))
+			{
+				DebugMode.instance.isDebug = true; // the debug button: any stage
+				play.Host.Run("call UIManager.SetStoreType_Stage");
+				play.Host.Run("call UIManager.OpenShop False 7"); // stage 8, the smash round
+				play.Host.Run("call StoreItem.StartNoodles");
+				GameManager gm = GameManager.Instance;
+				Assert.True(play.Host.WaitUntil(() => gm.m_IsGameStart, 100f), "the stage did not start");
+				Assert.Equal(GameMode.eMode.SmashRound, GameMode.m_Mode);
+				play.Host.Run("call TutorialUICustom.SkipInGameStage"); // the smash round's tutorial
+				UIGuide_Smash guide = UIGuide_Smash.Instance;
+				for (int i = 0; i < 30 && gm.m_IsGameStart && !guide.m_TargetImg1.activeSelf; i++)
+					Strike(play, gm);
+				Assert.True(guide.m_TargetImg1.activeSelf, "no smash guide");
+				play.Host.Run("call UIGuide_Smash.ClickSmash");
+				Assert.False(guide.m_TargetImg1.activeSelf);
+				Assert.NotEqual(string.Empty, guide.m_ClickLabel.text); // BAD ... PERFECT, by the target's scale
+				// a second later the smash strikes and the round goes on
+				Assert.True(play.Host.WaitUntil(() => guide.m_ClickLabel.text == string.Empty, 3f), "the smash did not strike");
+				Assert.True(gm.m_IsGameStart);
+			}
+		}
 	}
 }
