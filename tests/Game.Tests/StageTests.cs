@@ -164,7 +164,22 @@ namespace Game.Tests
 				Assert.False(GameManager.Instance.GameWin);
 			}
 		}
-			// Equips the start mystique into the first slot through the mystique store, then starts that stage (0 is stage 1) from the booster store.
+			[Fact]
+		public void RevivalWithTooLittleCashOpensTheCashShopAndKeepsTheOffer()
+		{
+			using (Play play = InStage("poor@test"))
+			{
+				UI_Popup revival = Dead(play);
+				PlayerInfo.Instance.m_Cash = Config.Instance.revivalPrice - 1;
+				play.Host.Run("call UI_Popup.OnClickOk");
+				Assert.Equal(Locale.Get("LackOfCash"), UIManager.Instance.m_Complete.GetComponent<UI_Complete>().m_Lable.text);
+				Assert.True(UIManager.Instance.m_CashStore.gameObject.activeSelf);
+				Assert.True(revival.gameObject.activeSelf);
+				Assert.False(GameManager.Instance.m_IsGameStart);
+			}
+		}
+
+		// Equips the start mystique into the first slot through the mystique store, then starts that stage (0 is stage 1) from the booster store.
 		static GameManager EquippedInStage(Play play, int map)
 		{
 			play.Host.Run("call UIManager.UISet_MystiqueStore");
