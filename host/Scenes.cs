@@ -50,7 +50,21 @@ namespace Host
 				s.Set("UI_OPMainLobby_Character", "m_AniController", null);
 				s.Child(lobby, "UIMainLobbyBG", "UIMainLobbyBG");
 				foreach (string popup in new[] { "m_Popup", "m_EXIT_Popup", "m_PopupRevival" })
-					s.Set("UIManager", popup, s.Of(s.Template(root, popup, "UI_Popup"), "UI_Popup"));
+					s.Set("UIManager", popup, s.Of(s.Template(root, popup, "UI_Popup", popup == "m_PopupRevival" ? "UIRevival_Time" : "UI_Popup"), "UI_Popup"));
+				// the revival popup: UIRevival_Time counts down on the popup's text; the video button's second child is its label
+				Component revival = s.Get("UIRevival_Time");
+				s.Set(revival, "m_UI_Popup", s.Of(revival.gameObject, "UI_Popup"));
+				Component revivalText = s.Of(s.Child(revival.gameObject, "m_Time_Lable", "UILabel"), "UILabel");
+				s.Set(revival, "m_Time_Lable", revivalText);
+				s.Set(s.Of(revival.gameObject, "UI_Popup"), "textLabel", revivalText);
+				GameObject video = s.Child(revival.gameObject, "videoRebornButtonGo");
+				s.Child(video, "Icon");
+				s.Child(video, "Label", "UILabel");
+				s.Set(s.Of(revival.gameObject, "UI_Popup"), "videoRebornButtonGo", video);
+				// the pause panel Escape opens in play; its booster icon is copied a booster in use
+				GameObject pause = s.Template(root, "m_InGame_Pause", "UI_InGame_Pause");
+				s.Set("UIManager", "m_InGame_Pause", s.Of(pause, "UI_InGame_Pause"));
+				s.Set("UI_InGame_Pause", "m_BoosterItem", s.Template(pause, "m_BoosterItem", "UISprite"));
 
 				GameObject store = s.Template(root, "m_UISkillStore", "UI_SkillStore");
 				s.Set("UIManager", "m_UISkillStore", store);
@@ -116,15 +130,17 @@ namespace Host
 				// the cash shop's package and VIP special popups, one each, opened by a cell of their tab
 				s.Set("UICashShopUnit", "m_PackagePopup", s.Of(s.Template(cash, "m_PackagePopup", "UICashPackagePopup"), "UICashPackagePopup"));
 				s.Set("UICashShopUnit", "m_SpecialPopup", s.Of(s.Template(cash, "m_SpecialPopup", "UICashSpecialPopup"), "UICashSpecialPopup"));
-				s.Template(root, "StoreItem", "StoreItem");
+				// the booster store (StoreItem) the stage buttons open: a toggle, a count and a name a row of SuvivalItem.csv
+				GameObject boosters = s.Template(root, "StoreItem", "StoreItem");
+				s.Set("UIManager", "m_Lobby_GameStore", boosters);
+				int boosterCount = GameInfo.ReadRows("SuvivalItem").Count - 1;
+				s.Set("StoreItem", "m_BuyItemButton", Enumerable.Range(0, boosterCount).Select(i => s.Child(boosters, "m_BuyItemButton" + i, "UIToggle")).ToArray());
+				s.Set("StoreItem", "m_PlayerItemCount", s.Children(boosters, "m_PlayerItemCount", "UILabel", boosterCount));
+				s.Set("StoreItem", "m_PlayerItemName", s.Children(boosters, "m_PlayerItemName", "UILabel", boosterCount));
 				// Survival store: the league's ranking and the reward for the player's place
 				GameObject ranking = s.Child(s.Get("StoreItem").gameObject, "m_UIRanking", "UIRanking");
 				s.Set("StoreItem", "m_UIRanking", s.Of(ranking, "UIRanking"));
 				s.Set("UIRanking", "m_RankList", RankList(s, ranking));
-				s.Set("UIManager", "m_Lobby_GameStore", s.Get("StoreItem").gameObject);
-				foreach (string labels in new[] { "m_PlayerItemCount", "m_PlayerItemName" }) // the store's booster rows that StoreItem.OnEnable fills
-					s.Set("StoreItem", labels, s.Children(s.Get("StoreItem").gameObject, labels, "UILabel", 6));
-				s.Set("StoreItem", "m_BuyItemButton", ((UIToggle[])s.Children(s.Get("StoreItem").gameObject, "m_BuyItemButton", "UIToggle", 6)).Select(t => t.gameObject).ToArray());
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
 				// result screen: the stage result with its OK, the clear reward boxes and the level reward, each opened by UIPanel_ResultControl
 				GameObject resultControl = s.Get("UIPanel_ResultControl").gameObject;
@@ -174,6 +190,8 @@ namespace Host
 					s.Set("UI_Present_Draw", box, s.Of(s.Child(presentDraw, box, "UI_Present_Result"), "UI_Present_Result"));
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
+				// the tutorial's highlight effects, one an effect SetEffect shows (m_Tutorial_Effect[0..13]), so that its Skip gets through
+				s.Set("TutorialUICustom", "m_Tutorial_Effect", s.Children(s.Get("TutorialUICustom").gameObject, "m_Tutorial_Effect", "UnityEngine.Transform", 14));
 			},
 			["GameScene01_test2"] = s =>
 			{
@@ -193,10 +211,12 @@ namespace Host
 				s.Set("UIInGameController", "m_InGameUI", ui);
 				s.Set("UIInGameController", "m_InGameTutorialObjs", s.Children(ui, "Tutorial", "UnityEngine.Transform", 3)); // TutorialUICustom's in-game steps 5 to 7
 				foreach (string part in new[] { "UIHUD", "UIUnitController", "UIGuide", "UIGuide_Smash", "UITheOne", "UIFatality", "UIFlyIn", "UIScore", "UIHUD_RankScore",
-					"UIHUD_Star", "UIInGameStyleRoulette", "UIInGame_SlotManager", "UIEffect", "UI_InGame_Pause" })
+					"UIHUD_Star", "UIInGameStyleRoulette", "UIInGame_SlotManager", "UIEffect" })
 					s.Child(ui, part, part);
 				GameObject fever = s.Child(s.Child(s.Get("UIHUD").gameObject, "FeverGroup"), "FeverFrame");
 				s.Set("UIHUD", "m_FeverBar", s.Of(s.Child(fever, "m_FeverBar", "UISprite"), "UISprite")); // UIHUD shows the group in survival
+				// The One's touch area, shown once its gauge is a third full: a flick on it starts The One
+				s.Set("UIUnitController", "m_TheOne_Touch", s.Template(s.Get("UIUnitController").gameObject, "m_TheOne_Touch", "CheckTheOneFlick"));
 				s.Set("UIInGameController", "m_AniController", s.Of(s.Child(controller, "m_AniController", "CharAnimationLobby"), "CharAnimationLobby"));
 
 				GameObject enemy = Fighter(s, s.Prefab("Enemy", "Enemy", "CharAnimationController", "UnityEngine.CircleCollider2D", "UnityEngine.Rigidbody2D"), "Enemy");
@@ -215,7 +235,8 @@ namespace Host
 				s.Set("GameManager", "m_HatObject", hat);
 				List<GameObject> effects = new List<GameObject>();
 				foreach (string effect in s_Effects)
-					effects.Add(s.Prefab(effect, "UnityEngine.Animation", "UnityEngine.ParticleSystem", effect == "Ghost" || effect == "GhostAura" || effect == "Split" ? effect : "UnityEngine.Transform"));
+					effects.Add(s.Prefab(effect, "UnityEngine.Animation", "UnityEngine.ParticleSystem", effect == "Ghost" || effect == "GhostAura" || effect == "Split" ? effect : "UnityEngine.Transform",
+						effect.StartsWith("Ghost") ? "UnityEngine.SpriteRenderer" : "UnityEngine.Transform")); // Ghost and GhostAura fade their own sprite
 				s.Set("EffectManager", "m_EffectPrefebs", effects.ToArray());
 				foreach (GameObject fighter in new[] { enemy, boss })
 					s.Set(s.Of(fighter, "Enemy"), "m_AniController", s.Of(fighter, "CharAnimationController"));
@@ -229,6 +250,12 @@ namespace Host
 				GameObject slots = s.Get("UIInGame_SlotManager").gameObject;
 				foreach (string kind in new[] { "Mystique", "Artifact" })
 					s.Set("UIInGame_SlotManager", "m_" + kind + "_Slot", new[] { 0, 1, 2 }.Select(i => s.Child(slots, kind + i, "UIInGame_SlotItem_" + kind)).ToArray());
+				// the smash guide's targets and click effect, hidden until StartSmash / ClickSmash
+				foreach (string part in new[] { "m_TargetImg1", "m_TargetImg2", "m_TargetClickEffect" })
+					s.Set("UIGuide_Smash", part, s.Template(s.Get("UIGuide_Smash").gameObject, part));
+				// a mystique slot's flash when its skill fires
+				foreach (Component slot in slots.GetComponentsInChildren<UIInGame_SlotItem_Mystique>())
+					s.Set(slot, "m_Effect_SkillActive", s.Template(slot.gameObject, "m_Effect_SkillActive"));
 			},
 		};
 
