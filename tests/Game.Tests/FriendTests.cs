@@ -24,24 +24,12 @@ namespace Game.Tests
 			return id;
 		}
 
-		// Joins through the login screen, as a player would.
-		static void JoinedInLobby(Play play)
-		{
-			play.Host.Start();
-			play.Host.Wait(1f);
-			play.Host.Run("type m_JoinID friend@test");
-			play.Host.Run("type m_JoinPW pw1234");
-			play.Host.Run("type m_JoinConfirmPW pw1234");
-			play.Host.Run("call UILogin.Join");
-			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 120f));
-		}
-
 		// Joins, then opens the friend screen with a friend request from bob waiting.
 		static Play WithRequestFromBob()
 		{
 			Play play = new Play();
 			int bob = OtherPlayer(play, "bob");
-			JoinedInLobby(play);
+			play.Joined("friend@test");
 			Send(play, "FriendRequest", "{\"userID\":" + bob + ",\"friendID\":" + PlayerInfo.Instance.m_PlayerID + "}");
 			play.Host.Run("call UIFriend.OpenForce Friends");
 			Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_FriendRequestInfos.Count == 1, 60f));
@@ -89,7 +77,7 @@ namespace Game.Tests
 			{
 				OtherPlayer(play, "carol", 5000);
 				OtherPlayer(play, "bob", 8000);
-				JoinedInLobby(play);
+				play.Joined("friend@test");
 				UI_TotalRank rank = UIManager.Instance.m_TotalRank;
 				Assert.True(play.Host.WaitUntil(() => rank.m_RankInfos[0].m_InfoGo.activeSelf, 60f));
 				play.Host.Run("call UI_RankInfo.OnClickUI");
@@ -103,7 +91,7 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				OtherPlayer(play, "bob", 8000);
-				JoinedInLobby(play);
+				play.Joined("friend@test");
 				play.Host.Run("call UIManager.SetStoreType_Survival");
 				UIRankResult result = StoreItem.Instance.m_UIRanking.m_RankResult;
 				Assert.True(play.Host.WaitUntil(() => result.gameObject.activeInHierarchy, 60f));

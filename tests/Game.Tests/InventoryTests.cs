@@ -7,19 +7,6 @@ namespace Game.Tests
 {
 	public class InventoryTests
 	{
-		// Joined through the login screen, so the server keeps the items (selling and the gacha are online only).
-		static Play Joined(string email)
-		{
-			Play play = new Play();
-			play.Host.Start();
-			play.Host.Wait(1f);
-			foreach (string field in new[] { "m_JoinID " + email, "m_JoinPW pw1234", "m_JoinConfirmPW pw1234" })
-				play.Host.Run("type " + field);
-			play.Host.Run("call UILogin.Join");
-			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 120f));
-			return play;
-		}
-
 		static UISlot[] ArtifactCells(Play play)
 		{
 			play.Host.Run("call UIManager.UISet_ArtifactStore");
@@ -50,7 +37,7 @@ namespace Game.Tests
 		[Fact]
 		public void ArtifactIsSoldThroughItemInfoAtTheTablesPrice()
 		{
-			using (Play play = Joined("sell@test"))
+			using (Play play = new Play().Joined("sell@test"))
 			{
 				long money = PlayerInfo.Instance.m_Money;
 				ArtifactCells(play).Single().OnClickArtifactInvenSlot();
@@ -104,7 +91,7 @@ namespace Game.Tests
 		[Fact]
 		public void GachaDrawAndItsRetryGiveTheDrawnItemAndTheBookOpens()
 		{
-			using (Play play = Joined("gacha@test"))
+			using (Play play = new Play().Joined("gacha@test"))
 			{
 				play.Host.Run("call UIManager.UISet_ArtifactStore");
 				play.Host.Run("click BtnDraw");

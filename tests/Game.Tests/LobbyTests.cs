@@ -14,12 +14,7 @@ namespace Game.Tests
 		// last step sends), and who starts the game again (on the server's next day when asked) into the lobby.
 		static Play Veteran(Play play = null, bool nextDay = false)
 		{
-			play = play ?? new Play();
-			play.Host.Start();
-			play.Host.Wait(1f);
-			foreach (string line in new[] { "type m_JoinID lobby@test", "type m_JoinPW pw1234", "type m_JoinConfirmPW pw1234", "call UILogin.Join" })
-				play.Host.Run(line);
-			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 60f));
+			play = (play ?? new Play()).Joined("lobby@test");
 			bool done = false;
 			PlayerInfo.Instance.Tutorial(5, (p, ok) => done = ok);
 			Assert.True(play.Host.WaitUntil(() => done, 60f));

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using Host;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -30,6 +31,24 @@ namespace Game.Tests
 			Host.Wait(1f);
 			Host.Run("call UILogin.GuestLogin");
 			Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 10f);
+			return this;
+		}
+
+		// From the boot scene through the join screen, as a player would.
+		public Play Join(string email)
+		{
+			Host.Start();
+			Host.Wait(1f);
+			foreach (string line in new[] { "type m_JoinID " + email, "type m_JoinPW pw1234", "type m_JoinConfirmPW pw1234", "call UILogin.Join" })
+				Host.Run(line);
+			return this;
+		}
+
+		// Joined and in the lobby: frames run faster than real time, the HTTP round trips of join and login do not.
+		public Play Joined(string email)
+		{
+			Join(email);
+			Assert.True(Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 120f), "the lobby did not load");
 			return this;
 		}
 

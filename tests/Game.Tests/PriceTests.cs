@@ -8,19 +8,6 @@ namespace Game.Tests
 {
 	public class PriceTests
 	{
-		static Play JoinedInLobby(string email)
-		{
-			Play play = new Play();
-			play.Host.Start();
-			play.Host.Wait(1f);
-			play.Host.Run("type m_JoinID " + email);
-			play.Host.Run("type m_JoinPW pw1234");
-			play.Host.Run("type m_JoinConfirmPW pw1234");
-			play.Host.Run("call UILogin.Join");
-			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 120f));
-			return play;
-		}
-
 		// The account on the server stand-in (its state, as earned elsewhere in the game).
 		static GameServer.User Account(Play play)
 		{
@@ -31,7 +18,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLotteryGivesItsPrizeAndAnItemPrizeIsOwned()
 		{
-			using (Play play = JoinedInLobby("lottery@test"))
+			using (Play play = new Play().Joined("lottery@test"))
 			{
 				Account(play).lotteryPoint = 3000;	// present points, as the stages' grade rewards pay them
 				play.Host.Run("call UI_OPMainLobby_Character.SendCheckCountInfo");
@@ -59,7 +46,7 @@ namespace Game.Tests
 		[Fact]
 		public void APackageGivesItsContents()
 		{
-			using (Play play = JoinedInLobby("package@test"))
+			using (Play play = new Play().Joined("package@test"))
 			{
 				long money = PlayerInfo.Instance.m_Money, cash = PlayerInfo.Instance.m_Cash;
 				play.Host.Run("call UIManager.OpenCashShop_Package");
@@ -75,7 +62,7 @@ namespace Game.Tests
 		[Fact]
 		public void AStanceCostsItsItemTablePrice()
 		{
-			using (Play play = JoinedInLobby("stance@test"))
+			using (Play play = new Play().Joined("stance@test"))
 			{
 				PlayerInfo.Instance.m_Money = 0;
 				Account(play).money = 10000;

@@ -10,13 +10,7 @@ namespace Game.Tests
 
 		static Play JoinedInLobby()
 		{
-			Play play = new Play();
-			play.Host.Start();
-			play.Host.Wait(1f);
-			play.Host.Run("type m_JoinID round@test");
-			play.Host.Run("type m_JoinPW pw1234");
-			play.Host.Run("type m_JoinConfirmPW pw1234");
-			play.Host.Run("call UILogin.Join");
+			Play play = new Play().Join("round@test");
 			Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_bIsLogined, Budget));
 			PlayerInfo.Instance.m_TutorialState = 5;	// a player past the tutorial, whose own steps stop the stage
 			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, Budget));

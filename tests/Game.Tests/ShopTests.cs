@@ -5,21 +5,6 @@ namespace Game.Tests
 {
 	public class ShopTests
 	{
-		// Joins through the login screen, as a player would, so the cash shop opens online.
-		static Play JoinedInLobby()
-		{
-			Play play = new Play();
-			play.Host.Start();
-			play.Host.Wait(1f);
-			play.Host.Run("type m_JoinID shop@test");
-			play.Host.Run("type m_JoinPW pw1234");
-			play.Host.Run("type m_JoinConfirmPW pw1234");
-			play.Host.Run("call UILogin.Join");
-			// frames run faster than real time; the HTTP round trips of join and login do not
-			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, 120f));
-			return play;
-		}
-
 		static UICashShopUnit CashUnit(string productID)
 		{
 			UIManager.Instance.OpenCashShop_Cash();
@@ -29,7 +14,7 @@ namespace Game.Tests
 		[Fact]
 		public void UnpaidCashPurchaseGrantsNothingAndShowsTheFailure()
 		{
-			using (Play play = JoinedInLobby())
+			using (Play play = new Play().Joined("shop@test"))
 			{
 				Assert.True(PlayerInfo.Instance.IsOnLine);
 				BillingStore.Paid = false;
@@ -48,7 +33,7 @@ namespace Game.Tests
 		[Fact]
 		public void PaidCashPurchaseIsGrantedByTheServer()
 		{
-			using (Play play = JoinedInLobby())
+			using (Play play = new Play().Joined("shop@test"))
 			{
 				BillingStore.Paid = true;
 				try
@@ -73,7 +58,7 @@ namespace Game.Tests
 		public void EnchantingAnOwnedMystiqueRaisesItsLevelAndPaysItsPrice()
 		{
 			// a guest plays offline, where enchanting is refused ("Offline"): the server enchants
-			using (Play play = JoinedInLobby())
+			using (Play play = new Play().Joined("shop@test"))
 			{
 				UIManager.Instance.UISet_MystiqueStore();
 				Item item = ItemManager.GetItem(PlayerInfo.Instance.m_MystiqueInfos[0].id);

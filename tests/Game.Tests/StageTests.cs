@@ -10,13 +10,7 @@ namespace Game.Tests
 		// tutorial stage played out to the result, then the stance tutorial's Skip; ends in the lobby.
 		static Play JoinedPastTutorial(string email)
 		{
-			Play play = new Play();
-			play.Host.Start();
-			play.Host.Wait(1f);
-			play.Host.Run("type m_JoinID " + email);
-			play.Host.Run("type m_JoinPW pw1234");
-			play.Host.Run("type m_JoinConfirmPW pw1234");
-			play.Host.Run("call UILogin.Join");
+			Play play = new Play().Join(email);
 			Assert.True(play.Host.WaitUntil(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart, 120f), "the tutorial stage did not start");
 			play.Host.Run("call TutorialUICustom.NextStep");
 			play.Host.Run("call TutorialUICustom.SkipInGameStage");
