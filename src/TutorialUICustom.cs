@@ -40,7 +40,7 @@ public class TutorialUICustom : TutorialUISet
 		TutorialEnd,
 		AngelEnd,
 		TheOndEnd,
-		End, ReadySkill,
+		End = TutorialStart, ReadySkill = TutorialStart,
 	};
 	
 	public TutorialUICustom.eTutorialStep m_TutorialStep;

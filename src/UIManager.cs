@@ -152,6 +152,7 @@ public class UIManager : MonoBehaviour {
 
     void Start() {
 		StartCoroutine(LoadLevel());
+		ItemManager.CreateInven();
 
         Application.targetFrameRate = 60;
 
