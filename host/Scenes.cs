@@ -70,13 +70,23 @@ namespace Host
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
 				s.Template(root, "StoreItem", "StoreItem");
 				s.Set("UIManager", "m_UIResult", s.Template(root, "m_UIResult", "UIPanel_ResultControl"));
-				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
+				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete", "UIPanel", "UIButton"));
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");
 				s.Set("UIAttendCheck", "m_Slots", s.Children(attend, "Day", "UIAttendReward", 7));
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
+				// The tutorial: its 14 effects, its reward popup, and the lobby buttons its steps raise (a panel with its button)
+				GameObject tutorial = s.Get("TutorialUICustom").gameObject;
+				s.Set("TutorialUICustom", "m_Tutorial_Effect", Enumerable.Range(0, 14).Select(i => s.Template(tutorial, "m_Tutorial_Effect" + i)).ToArray());
+				s.Set("TutorialUICustom", "m_Tutorial_Reward", s.Template(tutorial, "m_Tutorial_Reward", "UI_Tutorial_Reward"));
+				GameObject stanceBtn = s.Child(lobby, "StanceBtn", "UIPanel", "UIButton");
+				((UIButton)s.Of(stanceBtn, "UIButton")).onClick.Add(new EventDelegate(() => UI_OPMainLobby_Character.Instance.OnClickStance()));
+				s.Set("TutorialUICustom", "m_Tutorial_Stance_Obj", new[] { stanceBtn });
+				s.Set("TutorialUICustom", "m_Tutorial_InGame_Obj", new[] { "InGame0", "StageBtn", "WorldMapStage", "ShopItem", "ShopBuyBtn", "InGame5", "InGame6", "InGame7" }.Select(n => s.Child(lobby, n, "UIPanel", "UIButton")).ToArray());
+				foreach (string button in new[] { "m_Tutorial_UIItemInfo_Btn", "m_Tutorial_EntOK_Btn" })
+					s.Set("TutorialUICustom", button, s.Child(tutorial, button, "UIPanel", "UIButton"));
 			},
 			["GameScene01_test2"] = s =>
 			{

@@ -281,6 +281,11 @@ namespace GameServer
 					return State(me);
 				}
 				case "Tutorial":
+					if (me.tutorial < 2 && I(req, "tutorial") >= 2)	// the stance tutorial's reward, from the game's Config table
+					{
+						me.money += int.Parse(Tables.Rows("Config").First(r => r["name"] == "tutorial2GoldReward")["value"]);
+						me.cash += int.Parse(Tables.Rows("Config").First(r => r["name"] == "tutorial2CashReward")["value"]);
+					}
 					me.tutorial = Math.Max(me.tutorial, I(req, "tutorial"));
 					return With(State(me), "tutorial", me.tutorial, "list", me.skills);
 				case "CharacterList": return With(State(me), "list", me.characters);
