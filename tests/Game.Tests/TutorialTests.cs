@@ -7,10 +7,16 @@ namespace Game.Tests
 {
 	public class TutorialTests
 	{
+		static GameManager Game()
+		{
+			return Engine.Objects.Select(go => go.GetComponent<GameManager>()).FirstOrDefault(c => c != null);
+		}
+
 		static Play InFirstStage()
 		{
 			Play play = new Play().AsGuestInLobby();
-			Assert.True(play.Host.WaitUntil(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart, 10f), "the first stage did not start");
+			// the scene's own GameManager (Instance may still name the last test's)
+			Assert.True(play.Host.WaitUntil(() => Game() is GameManager gm && gm.m_IsGameStart, 10f), "the first stage did not start");
 			return play;
 		}
 
@@ -94,7 +100,7 @@ namespace Game.Tests
 				play.Host.Wait(3f);
 				Assert.Equal(2, PlayerInfo.Instance.m_TutorialState);
 				Assert.True(TutorialUICustom.Instance.IsDone());
-				Assert.False(GameManager.Instance.m_IsGameStart);
+				Assert.False(Game().m_IsGameStart);
 				Assert.DoesNotContain(play.Host.Labels(), l => l.StartsWith("m_Tutorial_Label"));
 			}
 		}
