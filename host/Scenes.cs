@@ -81,6 +81,9 @@ namespace Host
 				GameObject tutorial = s.Get("TutorialUICustom").gameObject;
 				s.Set("TutorialUICustom", "m_Tutorial_Effect", Enumerable.Range(0, 14).Select(i => s.Template(tutorial, "m_Tutorial_Effect" + i)).ToArray());
 				s.Set("TutorialUICustom", "m_Tutorial_Reward", s.Template(tutorial, "m_Tutorial_Reward", "UI_Tutorial_Reward"));
+				GameObject speech = s.Child(tutorial, "m_Tutorial_Char");
+				s.Set("TutorialUICustom", "m_Tutorial_Char", speech);
+				s.Set("TutorialUICustom", "m_Tutorial_Label", s.Of(s.Child(speech, "m_Tutorial_Label", "UILabel"), "UILabel")); // the text shows with its speaker
 				GameObject stanceBtn = s.Child(lobby, "StanceBtn", "UIPanel", "UIButton");
 				((UIButton)s.Of(stanceBtn, "UIButton")).onClick.Add(new EventDelegate(() => UI_OPMainLobby_Character.Instance.OnClickStance()));
 				s.Set("TutorialUICustom", "m_Tutorial_Stance_Obj", new[] { stanceBtn });
