@@ -61,6 +61,7 @@ namespace Game.Tests
 			using (Play play = InFirstStage())
 			{
 				TutorialUICustom t = TutorialUICustom.Instance;
+				Assert.True(play.Host.WaitUntil(() => t.m_InGameActive, 5f), "the in-game tutorial did not start");
 				for (int i = 0; i < 60 && t.m_InGameActive; i++)
 					PressNext(play);
 				Assert.False(t.m_InGameActive, "the in-game tutorial did not end");
