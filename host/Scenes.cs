@@ -156,8 +156,7 @@ namespace Host
 				GameObject levelReward = s.Child(resultControl, "m_ClearLevelReward", "UIPanel_Reward_ClearLevel");
 				s.Set("UIPanel_ResultControl", "m_ClearLevelReward", levelReward);
 				s.Set("UIPanel_Reward_ClearLevel", "LevelSlot", s.Children(levelReward, "LevelSlot", "UISlot", 3));
-				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete"));
-				s.Get("UI_Complete").gameObject.AddComponent(typeof(UIPanel));	// the tutorial raises the purchase's completion popup (TutorialUISet.SetButton)
+				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete", "UIPanel", "UIButton"));
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");
@@ -190,8 +189,19 @@ namespace Host
 					s.Set("UI_Present_Draw", box, s.Of(s.Child(presentDraw, box, "UI_Present_Result"), "UI_Present_Result"));
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
-				// the tutorial's highlight effects, one an effect SetEffect shows (m_Tutorial_Effect[0..13]), so that its Skip gets through
-				s.Set("TutorialUICustom", "m_Tutorial_Effect", s.Children(s.Get("TutorialUICustom").gameObject, "m_Tutorial_Effect", "UnityEngine.Transform", 14));
+				// The tutorial: its 14 effects, its reward popup, and the lobby buttons its steps raise (a panel with its button)
+				GameObject tutorial = s.Get("TutorialUICustom").gameObject;
+				s.Set("TutorialUICustom", "m_Tutorial_Effect", Enumerable.Range(0, 14).Select(i => s.Template(tutorial, "m_Tutorial_Effect" + i)).ToArray());
+				s.Set("TutorialUICustom", "m_Tutorial_Reward", s.Template(tutorial, "m_Tutorial_Reward", "UI_Tutorial_Reward"));
+				GameObject speech = s.Child(tutorial, "m_Tutorial_Char");
+				s.Set("TutorialUICustom", "m_Tutorial_Char", speech);
+				s.Set("TutorialUICustom", "m_Tutorial_Label", s.Of(s.Child(speech, "m_Tutorial_Label", "UILabel"), "UILabel")); // the text shows with its speaker
+				GameObject stanceBtn = s.Child(lobby, "StanceBtn", "UIPanel", "UIButton");
+				((UIButton)s.Of(stanceBtn, "UIButton")).onClick.Add(new EventDelegate(() => UI_OPMainLobby_Character.Instance.OnClickStance()));
+				s.Set("TutorialUICustom", "m_Tutorial_Stance_Obj", new[] { stanceBtn });
+				s.Set("TutorialUICustom", "m_Tutorial_InGame_Obj", new[] { "InGame0", "StageBtn", "WorldMapStage", "ShopItem", "ShopBuyBtn", "InGame5", "InGame6", "InGame7" }.Select(n => s.Child(lobby, n, "UIPanel", "UIButton")).ToArray());
+				foreach (string button in new[] { "m_Tutorial_UIItemInfo_Btn", "m_Tutorial_EntOK_Btn" })
+					s.Set("TutorialUICustom", button, s.Child(tutorial, button, "UIPanel", "UIButton"));
 			},
 			["GameScene01_test2"] = s =>
 			{
