@@ -130,7 +130,7 @@ namespace Game.Tests
 			using Play play = WithServerSetting("GAME_SERVER_NOTICE", "Double gold today");
 			Veteran(play, true);
 			Assert.True(Shows(play, "m_LabelNotice: Double gold today"));
-			Assert.Equal(Config.Instance.startGold + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);	// day 1, at the join
+			Assert.Equal(Config.Instance.startGold + GameInfo.m_AttendTable[0].value + Config.Instance.tutorial2GoldReward, PlayerInfo.Instance.m_Money);	// day 1 at the join, and the tutorial's reward
 			play.Host.Run("esc");
 			Assert.True(UIManager.Instance.m_AttendCheck.gameObject.activeSelf);	// day 2
 			Assert.Equal(2, PlayerInfo.Instance.m_AttendCount);
