@@ -30,6 +30,8 @@ namespace Host
 
 		public void Frame()
 		{
+			if (!RealTime)
+				SpinWait.SpinUntil(() => WWW.Pending == 0, 10000); // off the real clock, an HTTP round trip takes no game time
 			Engine.Step(Step);
 			if (RealTime)
 				Thread.Sleep((int)(Step * 1000));

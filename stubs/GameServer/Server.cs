@@ -95,7 +95,7 @@ namespace GameServer
 					ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 					ctx.Response.Close();
 				}
-				catch (ObjectDisposedException) { return; }	// stopped while answering
+				catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException) { return; }	// stopped while answering
 				catch (HttpListenerException) { }	// the client went away
 			}
 		}
@@ -599,7 +599,9 @@ namespace GameServer
 						st.s = Math.Max(st.s, score);
 						st.p = Math.Max(st.p, I(req, "perfect"));
 					}
-					object reward = PickReward(me, Arr(req, "rewards"));
+					// the reward box opens only on a won stage while its clears are within gradeReward3Count (PlayerInfo.IsShowClearReward)
+					bool box = me.playStage != 0 && clear > 0 && me.stages[me.playStage].cc <= int.Parse(StageRow(me.playStage)["gradeReward3Count"]);
+					object reward = PickReward(me, box ? Arr(req, "rewards") : new JsonElement[0]);
 					return With(State(me), "reward", reward, "gradeReward", gradeReward, "items", Boosters(me));
 				}
 				case "Mission":

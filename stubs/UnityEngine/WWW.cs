@@ -10,6 +10,10 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient s_Client = new HttpClient();
+		static int s_Pending;
+
+		// Requests still on their way (the host's test clock waits for them).
+		public static int Pending { get { return s_Pending; } }
 
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
@@ -28,6 +32,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
+			System.Threading.Interlocked.Increment(ref s_Pending);
 			Task.Run(() => Fetch(postData, headers));
 		}
 
@@ -58,7 +63,7 @@ namespace UnityEngine
 				}
 			}
 			catch (Exception e) { m_Error = e.Message; }
-			finally { m_Done = true; }
+			finally { m_Done = true; System.Threading.Interlocked.Decrement(ref s_Pending); }
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -16,9 +17,15 @@ namespace Game.Tests
 		public Play()
 		{
 			Engine.Reset();
+			// a new start: the game's singletons (Instance) point at no object of the last run
+			foreach (FieldInfo field in typeof(PlayerInfo).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+				if (!field.IsInitOnly && field.GetValue(null) is UnityEngine.Object o && o == null)
+					field.SetValue(null, null);
 			PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			HttpNetwork.offlineMode = false;
+			GameMode.IsHard = GameMode.IsSuvival = false;	// a fresh start plays the normal stages, on the built-in data
+			WWWData.useResources = true;
 			Server.Start(0);
 			ServerManager.m_NewDomain = Server.Url;
 			ServerManager.ResetBaseUrl();

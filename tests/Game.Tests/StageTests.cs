@@ -206,9 +206,14 @@ namespace Game.Tests
 				Assert.Equal(Config.Instance.startSkill, slot.m_Item.m_Info.index.ToString());
 				int turns = slot.m_Item.m_AbilityList[0].Turn;
 				Assert.Equal(turns.ToString(), slot.m_SlotLabel.text);
-				for (int i = 0; i < 30 && gm.m_IsGameStart && !slot.m_Effect_SkillActive.activeSelf; i++)
+				bool fired = false;
+				for (int i = 0; i < 60 && gm.m_IsGameStart && !fired; i++)
+				{
+					gm.m_Hero.Life = PlayerInfo.Instance.m_Stat.m_fLife;	// the hero holds out: the test is of the mystique's turns
 					Strike(play, gm);
-				Assert.True(slot.m_Effect_SkillActive.activeSelf, "the mystique did not fire");
+					fired = play.Host.WaitUntil(() => slot.m_Effect_SkillActive.activeSelf, 0.3f);
+				}
+				Assert.True(fired, "the mystique did not fire: " + gm.KillCount + " kills, " + slot.m_SlotLabel.text);
 				Assert.True(gm.KillCount >= turns);
 			}
 		}
