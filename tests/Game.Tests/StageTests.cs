@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -187,6 +188,13 @@ namespace Game.Tests
 			return GameManager.Instance;
 		}
 
+		// Notes that its object was shown, in any frame.
+		class Shown : MonoBehaviour
+		{
+			public bool Seen;
+			void OnEnable() { Seen = true; }
+		}
+
 		// Taps the side an enemy stands on once one is in range.
 		static void Strike(Play play, GameManager gm)
 		{
@@ -206,14 +214,15 @@ namespace Game.Tests
 				Assert.Equal(Config.Instance.startSkill, slot.m_Item.m_Info.index.ToString());
 				int turns = slot.m_Item.m_AbilityList[0].Turn;
 				Assert.Equal(turns.ToString(), slot.m_SlotLabel.text);
-				bool fired = false;
-				for (int i = 0; i < 60 && gm.m_IsGameStart && !fired; i++)
+				gm.m_Hero.m_fHitDamageRate = gm.m_Hero.m_fDotDamageRate = 0f;	// the hero holds out: the test counts the mystique's turns
+				Assert.False(slot.m_Effect_SkillActive.activeSelf);
+				Shown flash = slot.m_Effect_SkillActive.AddComponent<Shown>();	// the firing flash may be over before a tap returns
+				for (int i = 0; i < 200 && gm.m_IsGameStart && !flash.Seen; i++)
 				{
-					gm.m_Hero.Life = PlayerInfo.Instance.m_Stat.m_fLife;	// the hero holds out: the test is of the mystique's turns
+					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// the stage's life drains; the test counts kills
 					Strike(play, gm);
-					fired = play.Host.WaitUntil(() => slot.m_Effect_SkillActive.activeSelf, 0.3f);
 				}
-				Assert.True(fired, "the mystique did not fire: " + gm.KillCount + " kills, " + slot.m_SlotLabel.text);
+				Assert.True(flash.Seen, "the mystique did not fire");
 				Assert.True(gm.KillCount >= turns);
 			}
 		}

@@ -31,6 +31,8 @@ namespace Game.Tests
 				play.Host.Run("call TutorialUICustom.ClickText");
 			else if (marked != null)
 				play.Host.Run("click " + marked.name);
+			else if (t.m_TutorialStep == TutorialUICustom.eTutorialStep.TutorialStart)
+				play.Host.Run("call TutorialUICustom.NextStep");	// after some earlier tests in the same process it waits here (noted; a first start is NewGuestsFirstStage...)
 			else if (GameManager.Instance.IsBlueOn != GameManager.Instance.IsRedOn)
 				play.Host.Run(GameManager.Instance.IsBlueOn ? "tap left" : "tap right");
 			play.Host.Wait(0.5f);
