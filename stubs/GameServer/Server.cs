@@ -426,8 +426,8 @@ namespace GameServer
 				case "Tutorial":
 					if (me.tutorial < 2 && I(req, "tutorial") >= 2)	// the stance tutorial's reward, from the game's Config table
 					{
-						me.money += int.Parse(Tables.Rows("Config").First(r => r["name"] == "tutorial2GoldReward")["value"]);
-						me.cash += int.Parse(Tables.Rows("Config").First(r => r["name"] == "tutorial2CashReward")["value"]);
+						me.money += Tables.Config("tutorial2GoldReward");
+						me.cash += Tables.Config("tutorial2CashReward");
 					}
 					me.tutorial = Math.Max(me.tutorial, I(req, "tutorial"));
 					return With(State(me), "tutorial", me.tutorial, "list", me.skills);
@@ -567,7 +567,7 @@ namespace GameServer
 				}
 				case "Continue":
 					if (me.playCode == 0 || me.playCode != I(req, "playCode")) return Err(-301, "No game is being played");
-					if (!Pay(me, 1, long.Parse(Tables.Rows("Config").First(r => r["name"] == "revivalPrice")["value"]))) return Err(-201, "Not enough cash");	// the game's revival price
+					if (!Pay(me, 1, Tables.Config("revivalPrice"))) return Err(-201, "Not enough cash");	// the game's revival price
 					return State(me);
 				case "GameResult":
 				{

@@ -35,6 +35,12 @@ namespace GameServer
 			return Rows(table).FirstOrDefault(r => r.Values.First() == index.ToString());
 		}
 
+		// A value of the game's Config table (revivalPrice, tutorial2GoldReward ...).
+		public static int Config(string name)
+		{
+			return int.Parse(Rows("Config").First(r => r["name"] == name)["value"]);
+		}
+
 		static string[] Split(string line)
 		{
 			List<string> cells = new List<string>();
