@@ -82,6 +82,33 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TriesFromPlayReachTheDailyMissionWhoseClaimPaysItsReward()
+		{
+			using (Play play = new Play().Join("tries@test"))
+			{
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_bIsLogined, Budget));
+				PlayerInfo.Instance.m_TutorialState = 5;	// a player past the tutorial
+				Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, Budget));
+				for (int i = 0; i < 5; i++)	// five stages started from the lobby and left from the pause panel
+				{
+					play.Host.Run("call UIManager.OpenShop False 0");
+					play.Host.Run("call UIManager.StageStart");
+					Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, Budget), "the stage did not start");
+					play.Host.Run("esc");
+					play.Host.Run("call UIManager.Quit_Game");
+					Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_Lobby.activeSelf, Budget), "not back in the lobby");
+				}
+				Assert.Contains("m_Text: Try 5", play.Host.Labels());
+				play.Host.Run("click MissionButton");
+				play.Host.Run("click m_MissionToggle");
+				Assert.Contains("m_LabelProgress: 5/5", play.Host.Labels());
+				int stamina = PlayerInfo.Instance.m_Stamina;
+				play.Host.Run("call UI_MissionInfo.OnClickReward");	// the reached mission is listed first
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Stamina == stamina + 1, Budget), "the table's reward was not paid");	// Achievement.csv 103: Stamina 1
+			}
+		}
+
 		// A friend (another device) sends gifts to the joined player; returns the player's id.
 		static int GiftsFromAFriend(Play play, int count)
 		{
