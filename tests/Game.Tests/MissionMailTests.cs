@@ -82,14 +82,21 @@ namespace Game.Tests
 			}
 		}
 
+		// Joined by a player past the tutorial: the lobby, with no stage running.
+		static Play InLobby(string email)
+		{
+			Play play = new Play().Join(email);
+			Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_bIsLogined, Budget));
+			PlayerInfo.Instance.m_TutorialState = 5;
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, Budget));
+			return play;
+		}
+
 		[Fact]
 		public void TriesFromPlayReachTheDailyMissionWhoseClaimPaysItsReward()
 		{
-			using (Play play = new Play().Join("tries@test"))
+			using (Play play = InLobby("tries@test"))
 			{
-				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_bIsLogined, Budget));
-				PlayerInfo.Instance.m_TutorialState = 5;	// a player past the tutorial
-				Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, Budget));
 				for (int i = 0; i < 5; i++)	// five stages started from the lobby and left from the pause panel
 				{
 					play.Host.Run("call UIManager.OpenShop False 0");
@@ -106,6 +113,26 @@ namespace Game.Tests
 				int stamina = PlayerInfo.Instance.m_Stamina;
 				play.Host.Run("call UI_MissionInfo.OnClickReward");	// the reached mission is listed first
 				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Stamina == stamina + 1, Budget), "the table's reward was not paid");	// Achievement.csv 103: Stamina 1
+			}
+		}
+
+		[Fact]
+		public void AReachedAchievementIsClaimedFromItsRowForItsCash()
+		{
+			using (Play play = InLobby("achieve@test"))
+			{
+				AchieveManager.SetAchievementStep(AchieveManager.eType.Mystique, 3);	// ach_mystique: three mystiques owned, Cash 10
+				Assert.Equal("Mystique 3", UI_Mission_Notice.Instance.m_Text.text);
+				object[] row = { new { index = 11, type = "Mystique" } };
+				Assert.True(play.Host.WaitUntil(() => Post(play, "Achievement", new { userID = PlayerInfo.Instance.m_PlayerID, table = row })
+					.GetProperty("achievements")[0].GetProperty("p").GetInt32() == 3, Budget), "the progress did not reach the server");
+				play.Host.Run("click MissionButton");
+				play.Host.Run("click m_ToggleAchieve");
+				long cash = PlayerInfo.Instance.m_Cash;
+				play.Host.Run("call UI_MissionInfo.OnClickReward");	// reached achievements are listed first
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Cash == cash + 10, Budget), "the table's reward was not paid");
+				play.Host.Wait(0.5f);
+				Assert.Contains("m_CashLabel: " + (cash + 10), play.Host.Labels());
 			}
 		}
 
