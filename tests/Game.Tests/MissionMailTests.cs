@@ -121,6 +121,7 @@ namespace Game.Tests
 		{
 			using (Play play = InLobby("achieve@test"))
 			{
+				AchieveManager.Reset();	// no send of an earlier run in this process still awaited
 				AchieveManager.SetAchievementStep(AchieveManager.eType.Mystique, 3);	// ach_mystique: three mystiques owned, Cash 10
 				Assert.Equal("Mystique 3", UI_Mission_Notice.Instance.m_Text.text);
 				object[] row = { new { index = 11, type = "Mystique" } };
