@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
@@ -184,6 +185,38 @@ namespace Game.Tests
 			}
 		}
 
+		// The next start: the same saved game, a new run.
+		static void NextStart()
+		{
+			string prefs = PlayerPrefs.path;
+			Engine.Reset();
+			PlayerPrefs.path = prefs;
+			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			HttpNetwork.offlineMode = false;
+		}
+
+		// The lobby's new-mail mark after the saved account logs in again on the next start.
+		static bool MailMarkAtNextStart(Play play)
+		{
+			NextStart();
+			play.Host.Start();
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, Budget), "no login");
+			play.Host.Wait(0.1f);
+			return Engine.Objects.Select(go => go.GetComponent<UI_MailCheck>()).First(c => c != null).m_NewSprite.enabled;
+		}
+
+		[Fact]
+		public void TheMailMarkLightsForMailWaitingAtLoginAndNotOnceItIsReceived()
+		{
+			using (Play play = Joined(new Play(), "mark@test"))
+			{
+				GiftsFromAFriend(play, 1);
+				Assert.True(MailMarkAtNextStart(play));
+				Assert.Equal(0, Ask(play, PlayerInfo.Instance.MessageReceiveAll).ERROR);
+				Assert.False(MailMarkAtNextStart(play));
+			}
+		}
+
 		[Fact]
 		public void OfflineStageReachesTheAccountJoinedOnTheNextStart()
 		{
@@ -198,12 +231,7 @@ namespace Game.Tests
 				long money = PlayerInfo.Instance.m_Money;
 				int exp = PlayerInfo.Instance.m_Exp;
 
-				// the next start: the same saved game, a new run
-				string prefs = PlayerPrefs.path;
-				Engine.Reset();
-				PlayerPrefs.path = prefs;
-				typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-				HttpNetwork.offlineMode = false;
+				NextStart();
 				Joined(play, "offline@test");
 				Assert.True(PlayerInfo.Instance.IsOnLine);
 				Assert.Equal(money + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);	// with the first day's attendance
