@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
@@ -82,6 +83,61 @@ namespace Game.Tests
 			}
 		}
 
+		// Joined by a player past the tutorial: the lobby, with no stage running.
+		static Play InLobby(string email)
+		{
+			Play play = new Play().Join(email);
+			Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_bIsLogined, Budget));
+			PlayerInfo.Instance.m_TutorialState = 5;
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad, Budget));
+			return play;
+		}
+
+		[Fact]
+		public void TriesFromPlayReachTheDailyMissionWhoseClaimPaysItsReward()
+		{
+			using (Play play = InLobby("tries@test"))
+			{
+				for (int i = 0; i < 5; i++)	// five stages started from the lobby and left from the pause panel
+				{
+					play.Host.Run("call UIManager.OpenShop False 0");
+					play.Host.Run("call UIManager.StageStart");
+					Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, Budget), "the stage did not start");
+					play.Host.Run("esc");
+					play.Host.Run("call UIManager.Quit_Game");
+					Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_Lobby.activeSelf, Budget), "not back in the lobby");
+				}
+				Assert.Contains("m_Text: Try 5", play.Host.Labels());
+				play.Host.Run("click MissionButton");
+				play.Host.Run("click m_MissionToggle");
+				Assert.Contains("m_LabelProgress: 5/5", play.Host.Labels());
+				int stamina = PlayerInfo.Instance.m_Stamina;
+				play.Host.Run("call UI_MissionInfo.OnClickReward");	// the reached mission is listed first
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Stamina == stamina + 1, Budget), "the table's reward was not paid");	// Achievement.csv 103: Stamina 1
+			}
+		}
+
+		[Fact]
+		public void AReachedAchievementIsClaimedFromItsRowForItsCash()
+		{
+			using (Play play = InLobby("achieve@test"))
+			{
+				AchieveManager.Reset();	// no send of an earlier run in this process still awaited
+				AchieveManager.SetAchievementStep(AchieveManager.eType.Mystique, 3);	// ach_mystique: three mystiques owned, Cash 10
+				Assert.Equal("Mystique 3", UI_Mission_Notice.Instance.m_Text.text);
+				object[] row = { new { index = 11, type = "Mystique" } };
+				Assert.True(play.Host.WaitUntil(() => Post(play, "Achievement", new { userID = PlayerInfo.Instance.m_PlayerID, table = row })
+					.GetProperty("achievements")[0].GetProperty("p").GetInt32() == 3, Budget), "the progress did not reach the server");
+				play.Host.Run("click MissionButton");
+				play.Host.Run("click m_ToggleAchieve");
+				long cash = PlayerInfo.Instance.m_Cash;
+				play.Host.Run("call UI_MissionInfo.OnClickReward");	// reached achievements are listed first
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Cash == cash + 10, Budget), "the table's reward was not paid");
+				play.Host.Wait(0.5f);
+				Assert.Contains("m_CashLabel: " + (cash + 10), play.Host.Labels());
+			}
+		}
+
 		// A friend (another device) sends gifts to the joined player; returns the player's id.
 		static int GiftsFromAFriend(Play play, int count)
 		{
@@ -129,6 +185,38 @@ namespace Game.Tests
 			}
 		}
 
+		// The next start: the same saved game, a new run.
+		static void NextStart()
+		{
+			string prefs = PlayerPrefs.path;
+			Engine.Reset();
+			PlayerPrefs.path = prefs;
+			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			HttpNetwork.offlineMode = false;
+		}
+
+		// The lobby's new-mail mark after the saved account logs in again on the next start.
+		static bool MailMarkAtNextStart(Play play)
+		{
+			NextStart();
+			play.Host.Start();
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, Budget), "no login");
+			play.Host.Wait(0.1f);
+			return Engine.Objects.Select(go => go.GetComponent<UI_MailCheck>()).First(c => c != null).m_NewSprite.enabled;
+		}
+
+		[Fact]
+		public void TheMailMarkLightsForMailWaitingAtLoginAndNotOnceItIsReceived()
+		{
+			using (Play play = Joined(new Play(), "mark@test"))
+			{
+				GiftsFromAFriend(play, 1);
+				Assert.True(MailMarkAtNextStart(play));
+				Assert.Equal(0, Ask(play, PlayerInfo.Instance.MessageReceiveAll).ERROR);
+				Assert.False(MailMarkAtNextStart(play));
+			}
+		}
+
 		[Fact]
 		public void OfflineStageReachesTheAccountJoinedOnTheNextStart()
 		{
@@ -143,12 +231,7 @@ namespace Game.Tests
 				long money = PlayerInfo.Instance.m_Money;
 				int exp = PlayerInfo.Instance.m_Exp;
 
-				// the next start: the same saved game, a new run
-				string prefs = PlayerPrefs.path;
-				Engine.Reset();
-				PlayerPrefs.path = prefs;
-				typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-				HttpNetwork.offlineMode = false;
+				NextStart();
 				Joined(play, "offline@test");
 				Assert.True(PlayerInfo.Instance.IsOnLine);
 				Assert.Equal(money + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);	// with the first day's attendance
