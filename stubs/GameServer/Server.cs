@@ -626,18 +626,18 @@ namespace GameServer
 				case "UnlockAchievement":
 				{
 					int id = I(req, "achievementID");
-					JsonElement entry = Arr(req, "table").FirstOrDefault(e => I(e, "index") == id);
-					if (entry.ValueKind != JsonValueKind.Object) return Err(-210, "No such achievement");
-					string type = S(entry, "type") ?? string.Empty;
+					Dictionary<string, string> entry = Tables.Row("Achievement", id);	// the game's achievement table
+					if (entry == null) return Err(-210, "No such achievement");
+					string type = entry["type"];
 					if (command == "AchievementReward")
 					{
-						if (me.achieveProgress.GetValueOrDefault(type) < I(entry, "step")) return Err(-211, "Achievement is not done");
+						if (me.achieveProgress.GetValueOrDefault(type) < int.Parse(entry["step"])) return Err(-211, "Achievement is not done");
 						if (!me.achieveRewarded.Add(id)) return Err(-212, "Already rewarded");
-						Give(me, Array.IndexOf(RewardTypes, S(entry, "rewardType")), I(entry, "rewardValue"));
+						Give(me, Array.IndexOf(RewardTypes, entry["rewardType"]), int.Parse(entry["rewardValue"]));
 					}
 					else
 					{
-						me.achieveProgress[type] = Math.Max(me.achieveProgress.GetValueOrDefault(type), I(entry, "step"));
+						me.achieveProgress[type] = Math.Max(me.achieveProgress.GetValueOrDefault(type), int.Parse(entry["step"]));
 						me.achieveRewarded.Add(id);
 					}
 					return With(State(me), "achievements", Achievements(me, req));
