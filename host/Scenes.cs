@@ -81,6 +81,10 @@ namespace Host
 				// the inventories' grids (GetComponentInChildren<UIGrid>; the mystiques' cells go under m_Item_Panel)
 				s.Set("UIInventoryMystique", "m_Item_Panel", s.Child(mystiques, "m_Item_Panel", "UIGrid"));
 				s.Child(artifacts, "Grid", "UIGrid");
+				// the wait message (UILoading) shows an artifact on a slot of its own, not on the inventory's template
+				GameObject wait = s.Child(root, "m_WaitPopup", "UILoading");
+				s.Set("UIManager", "m_WaitPopup", s.Of(wait, "UILoading"));
+				s.Set("UILoading", "m_Slot", s.Of(s.Child(wait, "m_Slot", "UISlot"), "UISlot"));
 
 				GameObject stance = s.Template(root, "m_Lobby_Stance", "UI_FistStore");
 				s.Set("UIManager", "m_Lobby_Stance", stance);

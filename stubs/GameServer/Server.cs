@@ -1,6 +1,6 @@
 // Stand-in for the game's HTTP server: keeps accounts and each user's state in memory and answers the client's requests
-// (POST <base>/<Command> with a JSON body) with the JSON its packets read. Prices and rewards are the game's tables' (Tables),
-// or those the request carries (start kit, draw pools, achievements).
+// (POST <base>/<Command> with a JSON body) with the JSON its packets read. Prices, rewards and the gacha's draw are the game's
+// tables' (Tables), read here or as the request carries them (start kit, reward box and lottery pools, shop products, achievements).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -49,15 +49,20 @@ namespace Game.Tests
 			}
 		}
 
+		// A guest in the lobby opens the stance store, presses the two buttons and confirms the popup.
+		static Play InStanceStore(string first, string second)
+		{
+			Play play = new Play().AsGuestInLobby();
+			foreach (string line in new[] { "call UI_OPMainLobby_Character.OnClickStance", first, second, "call UI_Popup.OnClickOk" })
+				play.Host.Run(line);
+			return play;
+		}
+
 		[Fact]
 		public void StanceEnchantWithTooLittleMoneyIsRefused()
 		{
-			using (Play play = new Play().AsGuestInLobby())
+			using (Play play = InStanceStore("call UI_FistStore.OnClickInfo", "call UIItemInfo.OnClickEnchant"))
 			{
-				play.Host.Run("call UI_OPMainLobby_Character.OnClickStance");
-				play.Host.Run("call UI_FistStore.OnClickInfo");
-				play.Host.Run("call UIItemInfo.OnClickEnchant");
-				play.Host.Run("call UI_Popup.OnClickOk");
 				Assert.Equal(500, PlayerInfo.Instance.m_Money);	// 1000 less the Tiger's 500 a level
 				play.Host.Run("call UIItemInfo.OnClickEnchant");	// 1000 at level 2
 				Assert.Equal(2, ItemManager.m_Stances["1"].m_UserInfo.level);
@@ -69,12 +74,8 @@ namespace Game.Tests
 		[Fact]
 		public void StanceStoreRedrawsAfterAPurchaseAndEquips()
 		{
-			using (Play play = new Play().AsGuestInLobby())
+			using (Play play = InStanceStore("call UI_FistStore.OnClickNext", "call UI_FistStore.OnClickBuy"))
 			{
-				play.Host.Run("call UI_OPMainLobby_Character.OnClickStance");
-				play.Host.Run("call UI_FistStore.OnClickNext");
-				play.Host.Run("call UI_FistStore.OnClickBuy");
-				play.Host.Run("call UI_Popup.OnClickOk");
 				UISlot[] cells = UI_FistStore.Instance.m_Grid.GetComponentsInChildren<UISlot>();
 				Assert.Equal(11, cells.Length);
 				Assert.Equal("Mantis Stance", cells[1].m_LableName.text);
