@@ -11,6 +11,12 @@ namespace Game.Tests
 		{
 			play.Host.Run("call UIManager.UISet_ArtifactStore");
 			play.Host.Run("call UI_SkillStore.OnClickSlot1");
+			return Shown();
+		}
+
+		// The artifacts the open inventory shows.
+		static UISlot[] Shown()
+		{
 			return UIInventoryArtifact.Instance.GetComponentsInChildren<UISlot>().Where(c => c.m_LableName.text != string.Empty).ToArray();
 		}
 
@@ -46,6 +52,19 @@ namespace Game.Tests
 				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0, 60f));
 				Assert.Equal(money + 200, PlayerInfo.Instance.m_Money);	// Item.csv: 201 sells for 200
 				Assert.Equal("0/15", UI_SkillStore.Instance.m_PlayerBookCountLable.text);
+			}
+		}
+
+		[Fact]
+		public void AGuestsSaleWaitsOnTheServerAndTheInventoryStillShowsOnlyWhatIsOwned()
+		{
+			using (Play play = new Play().AsGuestInLobby())
+			{
+				ArtifactCells(play).Single().OnClickArtifactInvenSlot();
+				play.Host.Run("call UIItemInfo.OnClickSell");
+				play.Host.Run("call UI_Popup.OnClickOk");	// offline PlayerInfo.SellArtifact has no way but the server's
+				Assert.Single(PlayerInfo.Instance.m_ArtifactInfos);
+				Assert.Equal(new[] { "Artifact 201" }, Shown().Select(c => c.m_LableName.text));	// the wait message's artifact is not a cell
 			}
 		}
 
