@@ -56,7 +56,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AGuestsSaleWaitsOnTheServerAndTheInventoryStillShowsOnlyWhatIsOwned()
+		public void AGuestsSaleIsNotMadeOfflineAndTheInventoryShowsOnlyWhatIsOwned()
 		{
 			using (Play play = new Play().AsGuestInLobby())
 			{
