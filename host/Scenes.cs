@@ -200,8 +200,27 @@ namespace Host
 				((UIButton)s.Of(stanceBtn, "UIButton")).onClick.Add(new EventDelegate(() => UI_OPMainLobby_Character.Instance.OnClickStance()));
 				s.Set("TutorialUICustom", "m_Tutorial_Stance_Obj", new[] { stanceBtn });
 				s.Set("TutorialUICustom", "m_Tutorial_InGame_Obj", new[] { "InGame0", "StageBtn", "WorldMapStage", "ShopItem", "ShopBuyBtn", "InGame5", "InGame6", "InGame7" }.Select(n => s.Child(lobby, n, "UIPanel", "UIButton")).ToArray());
-				foreach (string button in new[] { "m_Tutorial_UIItemInfo_Btn", "m_Tutorial_EntOK_Btn" })
-					s.Set("TutorialUICustom", button, s.Child(tutorial, button, "UIPanel", "UIButton"));
+				// The buttons the stance tutorial marks are the real ones: the stance store's info and exit, the info's enchant, the popup's
+				// OK and confirm; then the lobby's stage button, the world map's next stage and the booster store's first buy button
+				GameObject itemInfo = s.Template(root, "m_ItemPopup", "UIItemInfo");
+				UIItemInfo info = itemInfo.GetComponent<UIItemInfo>();
+				UI_FistStore fists = stance.GetComponent<UI_FistStore>();
+				UIManager ui = s.Get("UIManager").GetComponent<UIManager>();
+				UI_Popup dialog = ui.m_Popup;
+				s.Set("UIManager", "m_ItemPopup", info);
+				s.Set("UIManager", "m_ItemInfoPopup", itemInfo);
+				s.Set("TutorialUICustom", "m_Tutorial_TempBtn", Button(s, stance, "InfoBtn", fists.OnClickInfo));
+				s.Set(fists, "ExitBtn", Button(s, stance, "ExitBtn", fists.Exit));
+				s.Set(info, "m_BtnEnchantFist", Button(s, itemInfo, "m_BtnEnchantFist", info.FistEnchant));
+				s.Set("TutorialUICustom", "m_Tutorial_UIItemInfo_Btn", info.m_BtnEnchantFist);
+				foreach (string field in new[] { "okButtonGo", "confirmButtonGo" })
+					s.Set(dialog, field, Button(s, dialog.gameObject, field, dialog.OnClickOk));
+				s.Set("TutorialUICustom", "m_Tutorial_EntOK_Btn", dialog.okButtonGo);
+				s.Set("TutorialUICustom", "m_Tutorial_Confirm_Btn", dialog.confirmButtonGo);
+				GameObject[] steps = tutorial.GetComponent<TutorialUICustom>().m_Tutorial_InGame_Obj;
+				steps[1].GetComponent<UIButton>().onClick.Add(new EventDelegate(ui.SetStoreType_Stage));
+				steps[2].GetComponent<UIButton>().onClick.Add(new EventDelegate(() => ui.OpenShop(false, PlayerInfo.Instance.m_ClearedStages_Nomal.Count)));
+				steps[4].GetComponent<UIButton>().onClick.Add(new EventDelegate(boosters.GetComponent<StoreItem>().BuyHpUp));
 			},
 			["GameScene01_test2"] = s =>
 			{
@@ -294,6 +313,14 @@ namespace Host
 		{
 			GameObject go = s.Child(parent, name, components.Append("UILabel").ToArray());
 			go.GetComponent<UILabel>().text = text;
+			return go;
+		}
+
+		// A button (with its panel, which the tutorial raises) wired to its handler.
+		static GameObject Button(SceneBuilder s, GameObject parent, string name, EventDelegate.Callback handler)
+		{
+			GameObject go = s.Child(parent, name, "UIPanel", "UIButton");
+			go.GetComponent<UIButton>().onClick.Add(new EventDelegate(handler));
 			return go;
 		}
 

@@ -21,6 +21,7 @@ namespace Game.Tests
 			foreach (FieldInfo field in typeof(PlayerInfo).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
 				if (!field.IsInitOnly && field.GetValue(null) is UnityEngine.Object o && o == null)
 					field.SetValue(null, null);
+			CharacterPool.Reset();	// nor does the characters' pool keep those of the last run
 			PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			HttpNetwork.offlineMode = false;

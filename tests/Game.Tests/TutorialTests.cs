@@ -31,8 +31,6 @@ namespace Game.Tests
 				play.Host.Run("call TutorialUICustom.ClickText");
 			else if (marked != null)
 				play.Host.Run("click " + marked.name);
-			else if (t.m_TutorialStep == TutorialUICustom.eTutorialStep.TutorialStart)
-				play.Host.Run("call TutorialUICustom.NextStep");	// after some earlier tests in the same process it waits here (noted; a first start is NewGuestsFirstStage...)
 			else if (GameManager.Instance.IsBlueOn != GameManager.Instance.IsRedOn)
 				play.Host.Run(GameManager.Instance.IsBlueOn ? "tap left" : "tap right");
 			play.Host.Wait(0.5f);
@@ -68,18 +66,23 @@ namespace Game.Tests
 					PressNext(play);
 				Assert.False(t.m_InGameActive, "the in-game tutorial did not end");
 				EndStage(play);
-				long money = PlayerInfo.Instance.m_Money, cash = PlayerInfo.Instance.m_Cash;
-				bool rewardShown = false;
-				for (int i = 0; i < 40 && !t.IsDone(); i++)
+				// the stance tutorial: its marked buttons enchant the first stance, then its reward shows and is paid
+				GameObject reward = t.m_Tutorial_Reward.GetComponent<UI_Tutorial_Reward>().StanceEnd;
+				long money = 0, cash = 0;
+				for (int i = 0; i < 40 && !reward.activeInHierarchy; i++)
 				{
-					rewardShown |= t.m_Tutorial_Reward.GetComponent<UI_Tutorial_Reward>().StanceEnd.activeInHierarchy;
+					money = PlayerInfo.Instance.m_Money;
+					cash = PlayerInfo.Instance.m_Cash;
 					PressNext(play);
 				}
-				Assert.True(t.IsDone(), "the tutorial did not end");
-				Assert.Equal(2, PlayerInfo.Instance.m_TutorialState);
-				Assert.True(rewardShown, "the stance tutorial's reward was not shown");
+				Assert.True(reward.activeInHierarchy, "the stance tutorial's reward was not shown");
+				Assert.Equal(2, ItemManager.m_Stances["1"].m_UserInfo.level);
 				Assert.Equal(money + Config.Instance.tutorial2GoldReward, PlayerInfo.Instance.m_Money);
 				Assert.Equal(cash + Config.Instance.tutorial2CashReward, PlayerInfo.Instance.m_Cash);
+				for (int i = 0; i < 20 && !t.IsDone(); i++)
+					PressNext(play);
+				Assert.True(t.IsDone(), "the tutorial did not end");
+				Assert.Equal(2, PlayerInfo.Instance.m_TutorialState);
 			}
 		}
 
