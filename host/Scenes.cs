@@ -220,7 +220,7 @@ namespace Host
 				GameObject[] steps = tutorial.GetComponent<TutorialUICustom>().m_Tutorial_InGame_Obj;
 				steps[1].GetComponent<UIButton>().onClick.Add(new EventDelegate(ui.SetStoreType_Stage));
 				steps[2].GetComponent<UIButton>().onClick.Add(new EventDelegate(() => ui.OpenShop(false, PlayerInfo.Instance.m_ClearedStages_Nomal.Count)));
-				steps[4].GetComponent<UIButton>().onClick.Add(new EventDelegate(boosters.GetComponent<StoreItem>().BuyHpUp));
+				steps[4].GetComponent<UIButton>().onClick.Add(new EventDelegate(boosters.GetComponent<StoreItem>().BuySelectItem));
 			},
 			["GameScene01_test2"] = s =>
 			{
