@@ -136,6 +136,29 @@ namespace Game.Tests
 			Assert.Equal(2, PlayerInfo.Instance.m_AttendCount);
 		}
 
+		// A new user's first day: paid at the join's login, the board shows on the lobby's return after the tutorial is done (skipped here).
+		[Fact]
+		public void FirstDaysAttendanceBoardShowsAfterTheTutorial()
+		{
+			using Play play = new Play().Joined("day1@test");
+			Assert.Equal(Config.Instance.startGold + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart, 10f));
+			foreach (string line in new[] { "call TutorialUICustom.SkipPopup", "call UI_Popup.OnClickOk" })
+				play.Host.Run(line);
+			TutorialTests.EndStage(play);
+			Assert.True(play.Host.WaitUntil(() => Shows(play, "m_Tutorial_Label"), 10f));
+			foreach (string line in new[] { "call TutorialUICustom.SkipPopup", "call UI_Popup.OnClickOk" })
+				play.Host.Run(line);
+			Assert.True(play.Host.WaitUntil(() => TutorialUICustom.Instance.IsDone(), 10f));
+			Assert.False(UIManager.Instance.m_AttendCheck.gameObject.activeSelf);
+			foreach (string line in new[] { "call UIManager.SetStoreType_Stage", "call UIManager.OpenShop False 0", "call UIManager.StageStart" })
+				play.Host.Run(line);
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 10f));
+			TutorialTests.EndStage(play);
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_AttendCheck.gameObject.activeSelf, 10f), "no attendance board");
+			Assert.True(Shows(play, "m_LabelRemainDay: 6 days"));
+		}
+
 		[Fact]
 		public void OptionsSwitchSoundAndVibrationAndAreSaved()
 		{

@@ -37,10 +37,10 @@ namespace Game.Tests
 		}
 
 		// The stage is played to its end (the hero falls), and the result's OK takes the player back to the lobby.
-		static void EndStage(Play play)
+		internal static void EndStage(Play play)
 		{
 			GameManager.Instance.m_Hero.Life = 0.01f;
-			Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, 10f), "no result screen");
+			Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, 20f), "no result screen");	// after the revival offer runs out
 			play.Host.Run("call UIManager.Result_OK");
 		}
 
