@@ -238,7 +238,7 @@ namespace Host
 				GameObject weapon = s.Prefab("Weapon", "Weapon", "UnityEngine.Rigidbody2D");
 				s.Child(weapon, "Sprite", "UnityEngine.SpriteRenderer");
 				foreach (string sprites in new[] { "m_Swords", "m_Staffs", "m_Clubs", "m_LightSword", "m_Nunchaku", "m_Bows" })
-					s.Set(s.Of(weapon, "Weapon"), sprites, Sprites(4));
+					s.Set(s.Of(weapon, "Weapon"), sprites, Sprites(5)); // the fifth sword is the glory and defender sword
 				s.Set("GameManager", "m_WeaponObject", weapon);
 				GameObject hat = s.Prefab("Hat", "Hat");
 				s.Child(hat, "Sprite", "UnityEngine.SpriteRenderer");
@@ -246,8 +246,13 @@ namespace Host
 				List<GameObject> effects = new List<GameObject>();
 				foreach (string effect in s_Effects)
 					effects.Add(s.Prefab(effect, "UnityEngine.Animation", "UnityEngine.ParticleSystem", effect == "Ghost" || effect == "GhostAura" || effect == "Split" ? effect : "UnityEngine.Transform",
-						effect.StartsWith("Ghost") ? "UnityEngine.SpriteRenderer" : "UnityEngine.Transform")); // Ghost and GhostAura fade their own sprite
+						effect.StartsWith("Ghost") || effect == "Split" ? "UnityEngine.SpriteRenderer" : "UnityEngine.Transform")); // Ghost and GhostAura fade their own sprite
 				s.Set("EffectManager", "m_EffectPrefebs", effects.ToArray());
+				// the cut body a light sword or nunchaku leaves (Split): it falls by its own body, on one of four cut sprites, then the fallen one
+				Component split = s.Get("Split");
+				split.gameObject.AddComponent<Rigidbody2D>();
+				split.gameObject.AddComponent<CircleCollider2D>();
+				s.Set(split, "m_Dead_t", Sprites(5));
 				foreach (GameObject fighter in new[] { enemy, boss })
 					s.Set(s.Of(fighter, "Enemy"), "m_AniController", s.Of(fighter, "CharAnimationController"));
 				foreach (string drops in new[] { "m_DropObject_Ground_Public", "m_DropObject_Map1", "m_DropObject_Map2", "m_DropObject_Map3", "m_DropObject_Map4", "m_DropObject_Map5", "m_DropObject_Map6", "m_DropObject_Map7" })
@@ -256,6 +261,7 @@ namespace Host
 					s.Set(s.Of(drop, "DropObject_List"), "m_Style", Enum.ToObject(SceneBuilder.FindType("DropObject_List+eType"), 1)); // DropObj
 					s.Set("DropObjManager", drops, new[] { drop });
 				}
+				s.Set("UIGuide", "m_WeaponIconPrefab", s.Prefab("WeaponIcon", "UISprite")); // a thrown weapon's icon in the guide (dagger, bomb rounds)
 				s.Set("UIGuide", "m_Heal", s.Child(s.Get("UIGuide").gameObject, "m_Heal", "UnityEngine.Animation", "UnityEngine.SpriteRenderer"));
 				GameObject slots = s.Get("UIInGame_SlotManager").gameObject;
 				foreach (string kind in new[] { "Mystique", "Artifact" })
