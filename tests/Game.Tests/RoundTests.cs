@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -74,6 +75,30 @@ namespace Game.Tests
 				StartStage(play, true, 6);
 				Assert.Equal(GameMode.eMode.PVP, GameMode.m_Mode);
 				Assert.True(PVPManager.Instance.m_bEntered && BossManager.IsActive);
+				LoseAndLeave(play, gm);
+			}
+		}
+
+		[Fact]
+		public void WeaponRoundsArmTheHeroAndTheLightSwordCutsItsKills()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, false, 9);
+				Assert.Equal(GameMode.eMode.DefenderRound, GameMode.m_Mode);
+				Assert.Equal(Weapon.eWeaponType.Sword, gm.m_Hero.CurWeapon.WeaponType);	// the defender's sword
+				LoseAndLeave(play, gm);
+
+				StartStage(play, false, 11);
+				Assert.Equal(Weapon.eWeaponType.Dagger, gm.m_Hero.CurWeapon.WeaponType);	// daggers to throw
+				LoseAndLeave(play, gm);
+
+				StartStage(play, false, 16);
+				Assert.True(BonusManager.IsActive && gm.m_Hero.CurWeapon.WeaponType == Weapon.eWeaponType.LightSword);
+				for (int i = 0; i < 30 && gm.KillCount == 0; i++)
+					TapOnce(play, gm);
+				// the kill falls in two: the cut half shows its sprite
+				Assert.True(play.Host.WaitUntil(() => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Split>() != null && go.GetComponent<SpriteRenderer>().sprite != null), 3f), "no cut body");
 				LoseAndLeave(play, gm);
 			}
 		}

@@ -22,12 +22,20 @@ namespace Game.Tests
 			return play;
 		}
 
-		// World map, stage 1, the booster store.
-		static void OpenStageStore(Play play)
+		// World map, that stage (0 is stage 1), the booster store.
+		static void OpenStageStore(Play play, int map = 0)
 		{
 			play.Host.Run("call UIManager.SetStoreType_Stage");
-			play.Host.Run("call UIManager.OpenShop False 0");
+			play.Host.Run("call UIManager.OpenShop False " + map);
 			Assert.True(UIManager.Instance.m_Lobby_GameStore.activeSelf);
+		}
+
+		// The booster store's start; waits until the fight runs.
+		static GameManager StartNoodles(Play play)
+		{
+			play.Host.Run("call StoreItem.StartNoodles");
+			Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+			return GameManager.Instance;
 		}
 
 		// Starts stage 1 from the booster store and waits until the fight runs.
@@ -35,8 +43,7 @@ namespace Game.Tests
 		{
 			Play play = JoinedPastTutorial(email);
 			OpenStageStore(play);
-			play.Host.Run("call StoreItem.StartNoodles");
-			Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+			StartNoodles(play);
 			return play;
 		}
 
@@ -47,8 +54,7 @@ namespace Game.Tests
 			{
 				OpenStageStore(play);
 				int stamina = PlayerInfo.Instance.m_Stamina;
-				play.Host.Run("call StoreItem.StartNoodles");
-				Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+				StartNoodles(play);
 				Assert.False(UIManager.Instance.m_Lobby_GameStore.activeSelf);
 				Assert.Equal(0, Config.Instance.wave);
 				Assert.Equal(stamina - 1, PlayerInfo.Instance.m_Stamina);
@@ -81,8 +87,7 @@ namespace Game.Tests
 				play.Host.Run("call StoreItem.BuySelectItem");
 				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_BoosterItemInventory.Any(b => b.instantItemID == 1 && b.amount == 1), 100f), "no booster bought");
 				Assert.Equal(money - GameInfo.m_SuvivalItemTable[1].price, PlayerInfo.Instance.m_Money);
-				play.Host.Run("call StoreItem.StartNoodles");
-				Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
+				StartNoodles(play);
 				Assert.Contains(StoreItemManager.eItemType.HPUp, StoreItemManager.Instance.m_UseingItem);
 				Assert.Equal(0, PlayerInfo.Instance.m_BoosterItemInventory.First(b => b.instantItemID == 1).amount);
 			}
@@ -159,7 +164,8 @@ namespace Game.Tests
 				Assert.False(GameManager.Instance.GameWin);
 			}
 		}
-			[Fact]
+
+		[Fact]
 		public void RevivalWithTooLittleCashOpensTheCashShopAndKeepsTheOffer()
 		{
 			using (Play play = InStage("poor@test"))
@@ -181,11 +187,8 @@ namespace Game.Tests
 			play.Host.Run("call UI_SkillStore.OnClickSlot1");
 			play.Host.Run("call UISlotMystique.OnClickEquip");
 			Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_EquipedMystiques.Count == 1, 100f), "nothing equipped");
-			play.Host.Run("call UIManager.SetStoreType_Stage");
-			play.Host.Run("call UIManager.OpenShop False " + map);
-			play.Host.Run("call StoreItem.StartNoodles");
-			Assert.True(play.Host.WaitUntil(() => GameManager.Instance.m_IsGameStart, 100f), "the stage did not start");
-			return GameManager.Instance;
+			OpenStageStore(play, map);
+			return StartNoodles(play);
 		}
 
 		// Notes that its object was shown, in any frame.
@@ -253,17 +256,15 @@ namespace Game.Tests
 				Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
 			}
 		}
-			[Fact]
+
+		[Fact]
 		public void SmashRoundShowsTheGuideAndTakesTheClick()
 		{
 			using (Play play = JoinedPastTutorial("smash@test"))
 			{
 				DebugMode.instance.isDebug = true; // the debug button: any stage
-				play.Host.Run("call UIManager.SetStoreType_Stage");
-				play.Host.Run("call UIManager.OpenShop False 7"); // stage 8, the smash round
-				play.Host.Run("call StoreItem.StartNoodles");
-				GameManager gm = GameManager.Instance;
-				Assert.True(play.Host.WaitUntil(() => gm.m_IsGameStart, 100f), "the stage did not start");
+				OpenStageStore(play, 7); // stage 8, the smash round
+				GameManager gm = StartNoodles(play);
 				Assert.Equal(GameMode.eMode.SmashRound, GameMode.m_Mode);
 				play.Host.Run("call TutorialUICustom.SkipInGameStage"); // the smash round's tutorial
 				UIGuide_Smash guide = UIGuide_Smash.Instance;
