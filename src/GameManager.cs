@@ -902,7 +902,7 @@ public class GameManager : MonoBehaviour
 			{
 				if(unit.IsWeapon)
 				{
-					(unit as Weapon).DestroyWeapon(0.0f);
+					(unit as Weapon).DestroyWeapon(0.0f, false);
 				}
 				else
 				{

@@ -168,6 +168,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WeaponLeftOnTheGroundIsClearedWithTheStageAndTheNextStageStarts()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, false, 1);
+				Weapon dropped = EffectPool.Instantiate(gm.m_WeaponObject).GetComponent<Weapon>();	// as a killed enemy drops it
+				dropped.SetWeapon(Weapon.eWeaponType.Sword, 0);
+				StreamManager.Instance.InsertUnit(dropped);
+				LoseAndLeave(play, gm);
+				Assert.Empty(StreamManager.Instance.GetEnemyList());
+				StartStage(play, false, 1);
+			}
+		}
+
+		[Fact]
 		public void LostStageShowsTheResultWithHalfTheStageReward()
 		{
 			using (Play play = JoinedInLobby())
