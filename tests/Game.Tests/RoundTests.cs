@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -79,6 +80,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WeaponRoundsArmTheHeroAndTheLightSwordCutsItsKills()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, false, 9);
+				Assert.Equal(GameMode.eMode.DefenderRound, GameMode.m_Mode);
+				Assert.Equal(Weapon.eWeaponType.Sword, gm.m_Hero.CurWeapon.WeaponType);	// the defender's sword
+				LoseAndLeave(play, gm);
+
+				StartStage(play, false, 11);
+				Assert.Equal(Weapon.eWeaponType.Dagger, gm.m_Hero.CurWeapon.WeaponType);	// daggers to throw
+				LoseAndLeave(play, gm);
+
+				StartStage(play, false, 16);
+				Assert.True(BonusManager.IsActive && gm.m_Hero.CurWeapon.WeaponType == Weapon.eWeaponType.LightSword);
+				for (int i = 0; i < 30 && gm.KillCount == 0; i++)
+					TapOnce(play, gm);
+				// the kill falls in two: the cut half shows its sprite
+				Assert.True(play.Host.WaitUntil(() => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Split>() != null && go.GetComponent<SpriteRenderer>().sprite != null), 3f), "no cut body");
+				LoseAndLeave(play, gm);
+			}
+		}
+
+		[Fact]
 		public void SurvivalHudRanksThePlayerAndKillsFillTheFeverIntoABonusRound()
 		{
 			using (Play play = JoinedInLobby())
@@ -139,6 +164,21 @@ namespace Game.Tests
 				Assert.True(UIManager.Instance.m_Lobby.activeSelf);
 				Assert.True(PlayerInfo.Instance.m_Money >= money + grade.amount + Config.m_Stages[0].rewardValue1);
 				Assert.Equal(1, PlayerInfo.Instance.GetClearStageInfo(1).isClear);	// the clear counts, so the next stage opens
+			}
+		}
+
+		[Fact]
+		public void WeaponLeftOnTheGroundIsClearedWithTheStageAndTheNextStageStarts()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, false, 1);
+				Weapon dropped = EffectPool.Instantiate(gm.m_WeaponObject).GetComponent<Weapon>();	// as a killed enemy drops it
+				dropped.SetWeapon(Weapon.eWeaponType.Sword, 0);
+				StreamManager.Instance.InsertUnit(dropped);
+				LoseAndLeave(play, gm);
+				Assert.Empty(StreamManager.Instance.GetEnemyList());
+				StartStage(play, false, 1);
 			}
 		}
 
