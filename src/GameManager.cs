@@ -896,7 +896,7 @@ public class GameManager : MonoBehaviour
 	public void Enemy_Clear()
 	{
 		Util.DebugLog("Tavi - Enemy Clear");
-		foreach(Unit unit in m_StreamManager.GetEnemyList().ToArray())
+		foreach(Unit unit in m_StreamManager.GetEnemyList())
 		{
 			if(unit != null)
 			{
