@@ -200,8 +200,7 @@ namespace Host
 				GameObject speech = s.Child(tutorial, "m_Tutorial_Char");
 				s.Set("TutorialUICustom", "m_Tutorial_Char", speech);
 				s.Set("TutorialUICustom", "m_Tutorial_Label", s.Of(s.Child(speech, "m_Tutorial_Label", "UILabel"), "UILabel")); // the text shows with its speaker
-				GameObject stanceBtn = s.Child(lobby, "StanceBtn", "UIPanel", "UIButton");
-				((UIButton)s.Of(stanceBtn, "UIButton")).onClick.Add(new EventDelegate(() => UI_OPMainLobby_Character.Instance.OnClickStance()));
+				GameObject stanceBtn = Button(s, lobby, "StanceBtn", () => UI_OPMainLobby_Character.Instance.OnClickStance());
 				s.Set("TutorialUICustom", "m_Tutorial_Stance_Obj", new[] { stanceBtn });
 				s.Set("TutorialUICustom", "m_Tutorial_InGame_Obj", new[] { "InGame0", "StageBtn", "WorldMapStage", "ShopItem", "ShopBuyBtn", "InGame5", "InGame6", "InGame7" }.Select(n => s.Child(lobby, n, "UIPanel", "UIButton")).ToArray());
 				// The buttons the stance tutorial marks are the real ones: the stance store's info and exit, the info's enchant, the popup's

@@ -629,15 +629,16 @@ namespace GameServer
 					Dictionary<string, string> entry = Tables.Row("Achievement", id);	// the game's achievement table
 					if (entry == null) return Err(-210, "No such achievement");
 					string type = entry["type"];
+					int step = int.Parse(entry["step"]);
 					if (command == "AchievementReward")
 					{
-						if (me.achieveProgress.GetValueOrDefault(type) < int.Parse(entry["step"])) return Err(-211, "Achievement is not done");
+						if (me.achieveProgress.GetValueOrDefault(type) < step) return Err(-211, "Achievement is not done");
 						if (!me.achieveRewarded.Add(id)) return Err(-212, "Already rewarded");
 						Give(me, Array.IndexOf(RewardTypes, entry["rewardType"]), int.Parse(entry["rewardValue"]));
 					}
 					else
 					{
-						me.achieveProgress[type] = Math.Max(me.achieveProgress.GetValueOrDefault(type), int.Parse(entry["step"]));
+						me.achieveProgress[type] = Math.Max(me.achieveProgress.GetValueOrDefault(type), step);
 						me.achieveRewarded.Add(id);
 					}
 					return With(State(me), "achievements", Achievements(me, req));
