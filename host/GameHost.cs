@@ -156,15 +156,16 @@ namespace Host
 				.Where(label => label != null && label.enabled && !string.IsNullOrEmpty(label.text)).Select(label => label.gameObject.name + ": " + label.text).Concat(Fight());
 		}
 
-		// What the screen draws of the fight, which a player strikes by: each enemy standing, on its side of the hero, how far, and
-		// whether it is inside the hero's guide.
+		// What the screen draws of the fight, which a player strikes by: how full the HUD's bars are (m_LifeBar, m_BossLifeBar …), and
+		// each enemy standing, on its side of the hero, how far, and whether it is inside the hero's guide.
 		static IEnumerable<string> Fight()
 		{
 			GameManager gm = GameManager.Instance;
-			if (gm == null || gm.m_Hero == null || StreamManager.Instance == null)
+			if (gm == null || gm.m_Hero == null || StreamManager.Instance == null || UIHUD.Instance == null)
 				return Enumerable.Empty<string>();
-			return StreamManager.Instance.GetEnemyList().Where(u => u != null && !u.IsDeath).Select(u => "enemy: " + (u.HeroDistance > 0 ? "left " : "right ") +
-				Math.Abs(u.HeroDistance).ToString("0.00", CultureInfo.InvariantCulture) + (gm.CheckInGuide(u) ? " in reach" : string.Empty));
+			return UIHUD.Instance.GetComponentsInChildren<UISprite>().Where(bar => bar.enabled && (bar.name.EndsWith("Bar") || bar.name.Contains("Bar_")))
+				.Select(bar => bar.name + ": " + (int)Math.Round(bar.fillAmount * 100f) + "%").Concat(StreamManager.Instance.GetEnemyList().Where(u => u != null && !u.IsDeath).Select(u => "enemy: " + (u.HeroDistance > 0 ? "left " : "right ") +
+				Math.Abs(u.HeroDistance).ToString("0.00", CultureInfo.InvariantCulture) + (gm.CheckInGuide(u) ? " in reach" : string.Empty)));
 		}
 
 		// One typed command; false when the player quits.

@@ -247,6 +247,22 @@ namespace Host
 					s.Child(ui, part, part);
 				GameObject fever = s.Child(s.Child(s.Get("UIHUD").gameObject, "FeverGroup"), "FeverFrame");
 				s.Set("UIHUD", "m_FeverBar", s.Of(s.Child(fever, "m_FeverBar", "UISprite"), "UISprite")); // UIHUD shows the group in survival
+				// each part of the HUD under the object UIHUD shows and hides: the stage's life bar and kill count, or the boss round's
+				// two bars; the speed round's clock
+				Component hud = s.Get("UIHUD");
+				GameObject stageBar = Part(s, hud, hud.gameObject, "m_StageBar_obj");
+				foreach (string bar in new[] { "m_LifeBarBG", "m_LifeBar", "m_LifeBarItem" })
+					Part(s, hud, stageBar, bar, "UISprite");
+				Part(s, hud, stageBar, "m_LifeBarEffect");
+				GameObject bossBar = Part(s, hud, hud.gameObject, "m_BossBar_obj");
+				foreach (string bar in new[] { "m_BossLifeBar", "m_BossLifeBar_Hero" })
+					Part(s, hud, bossBar, bar, "UISprite");
+				foreach (string effect in new[] { "m_BossLifeBarEffect", "m_BossLifeBarEffec_Hero" })
+					Part(s, hud, bossBar, effect);
+				Part(s, hud, Part(s, hud, hud.gameObject, "m_KillCount_Obj"), "m_KillCount", "UILabel");
+				GameObject clock = Part(s, hud, hud.gameObject, "m_timeUI");
+				foreach (string label in new[] { "m_Time", "m_TimeEffectLabel" })
+					Part(s, hud, clock, label, "UILabel");
 				// The One's touch area, shown once its gauge is a third full: a flick on it starts The One
 				s.Set("UIUnitController", "m_TheOne_Touch", s.Template(s.Get("UIUnitController").gameObject, "m_TheOne_Touch", "CheckTheOneFlick"));
 				s.Set("UIInGameController", "m_AniController", s.Of(s.Child(controller, "m_AniController", "CharAnimationLobby"), "CharAnimationLobby"));
@@ -322,6 +338,14 @@ namespace Host
 		{
 			GameObject go = s.Child(parent, name, components.Append("UILabel").ToArray());
 			go.GetComponent<UILabel>().text = text;
+			return go;
+		}
+
+		// A part of the screen under its parent, held by the owner's field of that name (the object, or its component of that class).
+		static GameObject Part(SceneBuilder s, Component owner, GameObject parent, string field, string component = null)
+		{
+			GameObject go = component == null ? s.Child(parent, field) : s.Child(parent, field, component);
+			s.Set(owner, field, component == null ? go : s.Of(go, component));
 			return go;
 		}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -191,18 +192,19 @@ namespace Game.Tests
 			return StartNoodles(play);
 		}
 
-		// Notes that its object was shown, in any frame.
-		class Shown : MonoBehaviour
+		// Notes that the condition held at the end of a frame, in any frame.
+		class Seen : MonoBehaviour
 		{
-			public bool Seen;
-			void OnEnable() { Seen = true; }
+			public Func<bool> Condition;
+			public bool Held;
+			void LateUpdate() { Held |= Condition(); }
 		}
 
-		// Taps the side an enemy stands on once one is in range.
+		// Taps the side an enemy stands on as soon as one is in range and the hero can strike (the left one first, as the
+		// hero stands between two); an enemy left standing there strikes the hero again and again.
 		static void Strike(Play play, GameManager gm)
 		{
-			play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn &&
-				gm.m_Hero.m_Action == Character.eAction.Idle && !gm.m_Hero.m_IsFatalityActive, 3f);
+			play.Host.WaitUntil(() => (gm.IsBlueOn || gm.IsRedOn) && gm.m_Hero.m_Action == Character.eAction.Idle && !gm.m_Hero.m_IsFatalityActive, 3f);
 			play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
 			play.Host.Wait(0.2f);
 		}
@@ -218,14 +220,16 @@ namespace Game.Tests
 				int turns = slot.m_Item.m_AbilityList[0].Turn;
 				Assert.Equal(turns.ToString(), slot.m_SlotLabel.text);
 				gm.m_Hero.m_fHitDamageRate = gm.m_Hero.m_fDotDamageRate = 0f;	// the hero holds out: the test counts the mystique's turns
-				Assert.False(slot.m_Effect_SkillActive.activeSelf);
-				Shown flash = slot.m_Effect_SkillActive.AddComponent<Shown>();	// the firing flash may be over before a tap returns
-				for (int i = 0; i < 200 && gm.m_IsGameStart && !flash.Seen; i++)
+				// its first firing flies its name in; the slot's flash is missed when the turn's kill comes after the slot's frame
+				string name = Locale.Get(slot.m_Item.m_AbilityList[0].Info.name);
+				Seen fired = UIFlyIn.Instance.gameObject.AddComponent<Seen>();
+				fired.Condition = () => UIFlyIn.Instance.Front_Label.text == name;
+				for (int i = 0; i < 200 && gm.m_IsGameStart && !fired.Held; i++)
 				{
 					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// the stage's life drains; the test counts kills
 					Strike(play, gm);
 				}
-				Assert.True(flash.Seen, "the mystique did not fire");
+				Assert.True(fired.Held, "the mystique did not fire");
 				Assert.True(gm.KillCount >= turns);
 			}
 		}
