@@ -102,8 +102,8 @@ namespace Host
 				Component friends = s.Of(friend, "UIFriend");
 				foreach (string[] tab in new[] { new[] { "m_ToggleFriend", "SetUIStateFriend" }, new[] { "m_ToggleWait", "SetUIStateWaitRequest" }, new[] { "m_ToggleFind", "SetUIStateStranger" } })
 					s.Set(friends, tab[0], Toggle(s, friend, tab[0], friends, tab[1], 1));
-				s.Set("UIManager", "m_UserPopup", s.Of(s.Template(root, "m_UserPopup", "UIUserDetailInfo"), "UIUserDetailInfo"));
-				GameObject mission = s.Template(root, "m_Mission", "UI_Mission");
+				s.Set("UIManager", "m_UserPopup", s.Of(s.Template(root, "m_UserPopup", "UIUserDetailInfo", "UIEscUnit"), "UIUserDetailInfo"));
+				GameObject mission = s.Template(root, "m_Mission", "UI_Mission", "UIEscUnit");
 				s.Set("UI_Mission", "m_Item", s.Template(mission, "m_Item", "UI_MissionInfo"));
 				// missions: the lobby's button opens the screen, its two tabs fill the list, the notice shows what was reached; the lobby's new-mail mark
 				Opener(s, lobby, "MissionButton", mission);
@@ -112,10 +112,10 @@ namespace Host
 					s.Set(missions, tab[0], Toggle(s, mission, tab[0], missions, tab[1], 2));
 				s.Child(root, "UI_Mission_Notice", "UI_Mission_Notice");
 				s.Child(lobby, "UI_MailCheck", "UI_MailCheck");
-				GameObject books = s.Template(root, "BookList", "UI_ShopItem_BookList");
+				GameObject books = s.Template(root, "BookList", "UI_ShopItem_BookList", "UIEscUnit");
 				s.Set("UI_ShopItem_BookList", "m_Item", s.Template(books, "m_Item", "UI_ShopItem_SelectAritifact"));
 				// the gacha (UI_ShopItem_Buy) behind its button in the item store, its result, and the item book with its grid and info
-				GameObject gacha = s.Template(store, "m_ShopItemBuy", "UI_ShopItem_Buy");
+				GameObject gacha = s.Template(store, "m_ShopItemBuy", "UI_ShopItem_Buy", "UIEscUnit");
 				Opener(s, store, "BtnDraw", gacha);
 				GameObject draw = s.Child(gacha, "m_ResultEffect");
 				s.Set("UI_ShopItem_Buy", "m_ResultEffect", draw);
@@ -128,15 +128,16 @@ namespace Host
 				s.Set("UI_ShopItem_Buy", "m_UIBuyResult", s.Of(result, "UI_ShopItem_BuyResult"));
 				((UIButton)s.Of(s.Child(result, "BtnRetry", "UIButton"), "UIButton")).onClick.AddRange(new[] { new EventDelegate(() => result.SetActive(false)), new EventDelegate(((UI_ShopItem_BuyResult)s.Of(result, "UI_ShopItem_BuyResult")).RetryBuy) });
 				s.Set("UI_ShopItem_BookList", "m_Item_Panel", s.Child(books, "m_Item_Panel", "UIGrid"));
-				s.Set("UI_ShopItem_BookList", "m_Info_Panel", s.Template(root, "m_Info_Panel", "UI_ShopItem_BookInfo"));
-				GameObject cash = s.Template(root, "m_CashStore", "UICashShop");
+				s.Set("UI_ShopItem_BookList", "m_Info_Panel", s.Template(root, "m_Info_Panel", "UI_ShopItem_BookInfo", "UIEscUnit"));
+				GameObject cash = s.Template(root, "m_CashStore", "UICashShop", "UIEscUnit");
 				s.Set("UICashShop", "m_Template", s.Template(cash, "m_Template", "UICashShopUnit"));
 				// the cash shop's package and VIP special popups, one each, opened by a cell of their tab
-				s.Set("UICashShopUnit", "m_PackagePopup", s.Of(s.Template(cash, "m_PackagePopup", "UICashPackagePopup"), "UICashPackagePopup"));
-				s.Set("UICashShopUnit", "m_SpecialPopup", s.Of(s.Template(cash, "m_SpecialPopup", "UICashSpecialPopup"), "UICashSpecialPopup"));
+				s.Set("UICashShopUnit", "m_PackagePopup", s.Of(s.Template(cash, "m_PackagePopup", "UICashPackagePopup", "UIEscUnit"), "UICashPackagePopup"));
+				s.Set("UICashShopUnit", "m_SpecialPopup", s.Of(s.Template(cash, "m_SpecialPopup", "UICashSpecialPopup", "UIEscUnit"), "UICashSpecialPopup"));
 				// the booster store (StoreItem) the stage buttons open: a toggle, a count and a name a row of SuvivalItem.csv
-				GameObject boosters = s.Template(root, "StoreItem", "StoreItem");
+				GameObject boosters = s.Template(root, "StoreItem", "StoreItem", "UIEscUnit");
 				s.Set("UIManager", "m_Lobby_GameStore", boosters);
+				s.Set("UIManager", "m_Lobby_WorldMap", s.Template(root, "m_Lobby_WorldMap", "UIEscUnit"));	// the stage list the store opens from
 				int boosterCount = GameInfo.ReadRows("SuvivalItem").Count - 1;
 				s.Set("StoreItem", "m_BuyItemButton", Enumerable.Range(0, boosterCount).Select(i => s.Child(boosters, "m_BuyItemButton" + i, "UIToggle")).ToArray());
 				s.Set("StoreItem", "m_PlayerItemCount", s.Children(boosters, "m_PlayerItemCount", "UILabel", boosterCount));
@@ -160,7 +161,10 @@ namespace Host
 				GameObject levelReward = s.Child(resultControl, "m_ClearLevelReward", "UIPanel_Reward_ClearLevel");
 				s.Set("UIPanel_ResultControl", "m_ClearLevelReward", levelReward);
 				s.Set("UIPanel_Reward_ClearLevel", "LevelSlot", s.Children(levelReward, "LevelSlot", "UISlot", 3));
-				s.Set("UIManager", "m_Complete", s.Template(root, "m_Complete", "UI_Complete", "UIPanel", "UIButton"));
+				// the "complete" message closes by a tap on it
+				GameObject complete = s.Template(root, "m_Complete", "UI_Complete", "UIPanel", "UIButton", "UIEscUnit");
+				s.Set("UIManager", "m_Complete", complete);
+				complete.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => complete.SetActive(false)));
 				s.Set("UIManager", "m_EnemyPanelPrefab", s.Prefab("EnemyPanel", "UIPanel", "UIEnemyPanel"));
 				s.Set("UIMainLobbyBG", "m_StaminasSprite", s.Children(lobby, "Stamina", "UISprite", 5));
 				GameObject attend = s.Template(root, "m_AttendCheck", "UIAttendCheck");
@@ -184,13 +188,14 @@ namespace Host
 				GameObject debug = s.Child(lobby, "DebugModeBtn", "DebugModeBtn", "UIButton");
 				debug.GetComponent<UIButton>().onClick.Add(new EventDelegate(debug.GetComponent<DebugModeBtn>().SetBtn));
 				// present lottery: the lobby's present button opens it, its draw picks one of three boxes
-				GameObject present = s.Template(root, "m_UIPresent", "UI_Present");
+				GameObject present = s.Template(root, "m_UIPresent", "UI_Present", "UIEscUnit");
 				s.Set("UIManager", "m_UIPresent", present);
 				s.Set(s.Of(s.Child(lobby, "PresentBtn", "OpenUI"), "OpenUI"), "m_OpenUI", present);
 				GameObject presentDraw = s.Template(present, "m_PreasentDraw", "UI_Present_Draw");
 				s.Set("UI_Present", "m_PreasentDraw", presentDraw);
 				foreach (string box in new[] { "m_Item1", "m_Item2", "m_Item3" })
 					s.Set("UI_Present_Draw", box, s.Of(s.Child(presentDraw, box, "UI_Present_Result"), "UI_Present_Result"));
+				s.Set("UI_Present_Draw", "m_CloseBut", Button(s, presentDraw, "m_CloseBut", () => presentDraw.SetActive(false)));	// shown with the boxes' prizes
 				foreach (string pool in new[] { "Character", "Weapon", "Effect", "Item" })
 					s.Child(root, pool + "Pool", "PathologicalGames.SpawnPool");
 				// The tutorial: its 14 effects, its reward popup, and the lobby buttons its steps raise (a panel with its button)
@@ -205,7 +210,7 @@ namespace Host
 				s.Set("TutorialUICustom", "m_Tutorial_InGame_Obj", new[] { "InGame0", "StageBtn", "WorldMapStage", "ShopItem", "ShopBuyBtn", "InGame5", "InGame6", "InGame7" }.Select(n => s.Child(lobby, n, "UIPanel", "UIButton")).ToArray());
 				// The buttons the stance tutorial marks are the real ones: the stance store's info and exit, the info's enchant, the popup's
 				// OK and confirm; then the lobby's stage button, the world map's next stage and the booster store's first buy button
-				GameObject itemInfo = s.Template(root, "m_ItemPopup", "UIItemInfo");
+				GameObject itemInfo = s.Template(root, "m_ItemPopup", "UIItemInfo", "UIEscUnit");
 				UIItemInfo info = itemInfo.GetComponent<UIItemInfo>();
 				UI_FistStore fists = stance.GetComponent<UI_FistStore>();
 				UIManager ui = s.Get("UIManager").GetComponent<UIManager>();
@@ -237,6 +242,7 @@ namespace Host
 				s.Set("StreamManager", "m_Boss_Raid", s.Of(s.Template(s.Get("StreamManager").gameObject, "m_Boss_Raid", "InGameBoss"), "InGameBoss"));
 				s.Set("TimeScaleManager", "m_Camera", camera);
 				Fighter(s, s.Root("Hero", "Hero", "CharAnimationController", "UnityEngine.Rigidbody2D"), "Hero");
+				s.Root("Ground", "UnityEngine.BoxCollider2D").tag = "ground";	// where the fighters stand and a flung body lands
 
 				GameObject controller = s.Root("UIInGameController", "UIInGameController");
 				GameObject ui = s.Child(controller, "m_InGameUI");

@@ -152,6 +152,7 @@ namespace UnityEngine
 				Time.s_FixedTime += Time.fixedDeltaTime;
 				Time.s_InFixedStep = true;
 				Call("FixedUpdate");
+				Rigidbody2D.Simulate(Time.fixedDeltaTime);
 				Time.s_InFixedStep = false;
 				Scheduler.Resume(Phase.Fixed);
 			}

@@ -31,6 +31,7 @@ namespace Game.Tests
 				foreach (UISlot cell in cells)
 				{
 					cell.OnClickArtifactInvenSlot();
+					Assert.DoesNotContain(play.Host.Labels(), l => l.Contains("~"));	// no raw text key in the item's info (~HP)
 					play.Host.Run("call UIItemInfo.OnClickEquip");
 					Assert.Equal(Locale.Get("EquipOK"), UIManager.PopupDialog.textLabel.text);
 					Assert.Equal(cell.m_LableName.text, UI_SkillStore.Instance.m_Slots[0].m_LableName.text);
@@ -130,6 +131,15 @@ namespace Game.Tests
 				play.Host.Run("call UI_ShopItem_Buy.OpenBookObj");
 				Assert.Equal(Locale.Get("ArtifactBookList"), UI_ShopItem_BookList.Instance.m_TitleLable.text);
 				Assert.Equal(4, UI_ShopItem_BookList.Instance.m_Item_Panel.GetComponentsInChildren<UI_ShopItem_SelectAritifact>().Length);
+				// a book cell's info fills as it opens: Escape closes it, and the next cell shows its own item
+				UI_ShopItem_BookInfo info = UI_ShopItem_BookList.Instance.m_Info_Panel.GetComponent<UI_ShopItem_BookInfo>();
+				foreach (int cell in new[] { 1, 2 })
+				{
+					play.Host.Run("call UI_ShopItem_SelectAritifact[" + cell + "].OnClick");
+					Assert.Equal(Locale.Get(info.m_ItemInfo.name), info.m_NameLable.text);
+					play.Host.Run("esc");
+					Assert.False(info.gameObject.activeSelf);
+				}
 			}
 		}
 

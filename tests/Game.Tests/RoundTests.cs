@@ -80,6 +80,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BossRoundShowsTheBossBarsAndIsWonByStrikingTheBossDown()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, false, 10);
+				Assert.Equal(GameMode.eMode.BossRound, GameMode.m_Mode);
+				UIHUD hud = UIHUD.Instance;
+				Assert.True(hud.m_BossLifeBar.gameObject.activeInHierarchy && !hud.m_KillCount.gameObject.activeInHierarchy && !hud.m_LifeBar.gameObject.activeInHierarchy);
+				// each time the boss falls its bar loses a share of Stage.csv's bossLife; down for good, it gets up once more, and its last fall wins
+				float bar = 1f;
+				int drops = 0;
+				for (int i = 0; i < 600 && gm.m_IsGameStart && !gm.GameWin; i++)
+				{
+					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// the round's life drains; the test counts the boss's falls
+					TapOnce(play, gm);
+					if (hud.m_BossLifeBar.fillAmount < bar - 0.001f)
+						drops++;
+					bar = hud.m_BossLifeBar.fillAmount;
+				}
+				Assert.True(gm.GameWin, "the boss round was not won");
+				Assert.True(drops >= Config.m_CurInfo.bossLife - 3, "the bar fell " + drops + " times");
+				Assert.True(play.Host.WaitUntil(() => Result().m_FailStage.GetComponent<UIPanel_Result>().m_ClearTitle.activeSelf, Budget), "no clear");
+			}
+		}
+
+		[Fact]
 		public void WeaponRoundsArmTheHeroAndTheLightSwordCutsItsKills()
 		{
 			using (Play play = JoinedInLobby())

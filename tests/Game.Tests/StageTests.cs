@@ -178,6 +178,14 @@ namespace Game.Tests
 				Assert.True(UIManager.Instance.m_CashStore.gameObject.activeSelf);
 				Assert.True(revival.gameObject.activeSelf);
 				Assert.False(GameManager.Instance.m_IsGameStart);
+				// the message closes by a tap, the shop by Escape once the lobby's popups over it are closed, and the offer counts down
+				// again to its end
+				play.Host.Run("click m_Complete");
+				Assert.False(UIManager.Instance.m_Complete.activeSelf);
+				for (int i = 0; i < 5 && UIManager.Instance.m_CashStore.gameObject.activeSelf; i++)
+					play.Host.Run("esc");
+				Assert.False(UIManager.Instance.m_CashStore.gameObject.activeSelf);
+				Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, 15f), "the offer did not run out");
 			}
 		}
 
