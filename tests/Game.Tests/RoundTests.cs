@@ -121,10 +121,14 @@ namespace Game.Tests
 
 				StartStage(play, false, 16);
 				Assert.True(BonusManager.IsActive && gm.m_Hero.CurWeapon.WeaponType == Weapon.eWeaponType.LightSword);
-				for (int i = 0; i < 30 && gm.KillCount == 0; i++)
+				// a kill by the sword falls in two: the cut half shows its sprite (a kill by another hand does not)
+				System.Func<bool> cut = () => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Split>() != null && go.GetComponent<SpriteRenderer>().sprite != null);
+				for (int i = 0; i < 30 && !cut(); i++)
+				{
+					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// the round's life drains; the test counts cuts
 					TapOnce(play, gm);
-				// the kill falls in two: the cut half shows its sprite
-				Assert.True(play.Host.WaitUntil(() => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Split>() != null && go.GetComponent<SpriteRenderer>().sprite != null), 3f), "no cut body");
+				}
+				Assert.True(play.Host.WaitUntil(cut, 3f), "no cut body");
 				LoseAndLeave(play, gm);
 			}
 		}
@@ -154,9 +158,10 @@ namespace Game.Tests
 			}
 		}
 
+		// Taps the side an enemy stands on as soon as one is in range (the left one first, as the hero stands between two).
 		static bool TapOnce(Play play, GameManager gm)
 		{
-			if (!play.Host.WaitUntil(() => StreamManager.Instance.GetEnemyList().Count > 0 && gm.IsBlueOn != gm.IsRedOn && !gm.m_Hero.m_IsFatalityActive, 8f))
+			if (!play.Host.WaitUntil(() => (gm.IsBlueOn || gm.IsRedOn) && !gm.m_Hero.m_IsFatalityActive, 8f))
 				return false;
 			play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
 			play.Host.Wait(0.3f);
