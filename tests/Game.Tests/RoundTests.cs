@@ -123,12 +123,15 @@ namespace Game.Tests
 				Assert.True(BonusManager.IsActive && gm.m_Hero.CurWeapon.WeaponType == Weapon.eWeaponType.LightSword);
 				// a kill by the sword falls in two: the cut half shows its sprite (a kill by another hand does not)
 				System.Func<bool> cut = () => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Split>() != null && go.GetComponent<SpriteRenderer>().sprite != null);
+				float damage = gm.m_Hero.m_fHitDamageRate;
+				gm.m_Hero.m_fHitDamageRate = 0f;	// the hero holds out against the round's crowd: the test counts cuts
 				for (int i = 0; i < 30 && !cut(); i++)
 				{
-					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// the round's life drains; the test counts cuts
+					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// and the round's life drains
 					TapOnce(play, gm);
 				}
 				Assert.True(play.Host.WaitUntil(cut, 3f), "no cut body");
+				gm.m_Hero.m_fHitDamageRate = damage;	// the crowd's blows end the round (its life does not drain)
 				LoseAndLeave(play, gm);
 			}
 		}
