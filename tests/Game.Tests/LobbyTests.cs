@@ -120,6 +120,10 @@ namespace Game.Tests
 		{
 			using Play play = WithServerSetting("GAME_SERVER_MAINTENANCE", "600");
 			play.Host.Start();
+			// on the test clock the version check's answer can come before the localization is read, so that the first popup shows its key;
+			// its OK loads the scene again
+			Assert.True(play.Host.WaitUntil(() => Shows(play, "textLabel: "), 60f));
+			play.Host.Run("call UI_Popup.OnClickOk");
 			Assert.True(play.Host.WaitUntil(() => Shows(play, "Server maintenance: "), 60f));
 			Assert.False(UILogin.Instance.m_PanelLogin.activeSelf);
 		}

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using UnityEngine;
@@ -185,20 +184,10 @@ namespace Game.Tests
 			}
 		}
 
-		// The next start: the same saved game, a new run.
-		static void NextStart()
-		{
-			string prefs = PlayerPrefs.path;
-			Engine.Reset();
-			PlayerPrefs.path = prefs;
-			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			HttpNetwork.offlineMode = false;
-		}
-
 		// The lobby's new-mail mark after the saved account logs in again on the next start.
 		static bool MailMarkAtNextStart(Play play)
 		{
-			NextStart();
+			play.NextStart();
 			play.Host.Start();
 			Assert.True(play.Host.WaitUntil(() => UIManager.Instance != null && UIManager.Instance.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, Budget), "no login");
 			play.Host.Wait(0.1f);
@@ -231,7 +220,7 @@ namespace Game.Tests
 				long money = PlayerInfo.Instance.m_Money;
 				int exp = PlayerInfo.Instance.m_Exp;
 
-				NextStart();
+				play.NextStart();
 				Joined(play, "offline@test");
 				Assert.True(PlayerInfo.Instance.IsOnLine);
 				Assert.Equal(money + GameInfo.m_AttendTable[0].value, PlayerInfo.Instance.m_Money);	// with the first day's attendance

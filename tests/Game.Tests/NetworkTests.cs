@@ -68,7 +68,6 @@ namespace Game.Tests
 				List<HttpNetwork.Packet> answers = new List<HttpNetwork.Packet>();
 				PlayerInfo.Instance.BuyStance("2", (p, ok) => answers.Add(p));
 				play.Host.WaitUntil(() => answers.Count > 1, Budget);
-				PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Online;	// Play does not reset it
 				// the offline function answered (null) and queued the request; the network (unknown user -1 → -101) never did
 				Assert.Equal(new HttpNetwork.Packet[] { null }, answers);
 				HttpNetwork.Packet queued = Assert.Single(PlayerInfo.Instance.m_OfflinePackets);

@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -16,20 +19,47 @@ namespace Game.Tests
 
 		public Play()
 		{
-			Engine.Reset();
-			// a new start: the game's singletons (Instance) point at no object of the last run
-			foreach (FieldInfo field in typeof(PlayerInfo).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
-				if (!field.IsInitOnly && field.GetValue(null) is UnityEngine.Object o && o == null)
-					field.SetValue(null, null);
-			CharacterPool.Reset();	// nor does the characters' pool keep those of the last run
 			PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-			typeof(PlayerInfo).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			HttpNetwork.offlineMode = false;
-			GameMode.IsHard = GameMode.IsSuvival = false;	// a fresh start plays the normal stages, on the built-in data
-			WWWData.useResources = true;
 			Server.Start(0);
+			NextStart();
+		}
+
+		// A new start of the program, on the same saved game and server.
+		public void NextStart()
+		{
+			Engine.Reset();
+			NewProcess();
 			ServerManager.m_NewDomain = Server.Url;
 			ServerManager.ResetBaseUrl();
+		}
+
+		// The static fields of the game and its plug-ins as they were when this test assembly loaded, before the first test ran (the
+		// engine's own are reset by Engine.Reset); a readonly one keeps its object (PoolManager's pools, which each pool leaves as it goes).
+		static readonly Dictionary<FieldInfo, object> s_Start = new Dictionary<FieldInfo, object>();
+
+		[ModuleInitializer]
+		internal static void TakeTheStart()
+		{
+			foreach (Type type in typeof(PlayerInfo).Assembly.GetTypes().Concat(typeof(UILabel).Assembly.GetTypes()).Where(t => !t.IsGenericTypeDefinition))
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsInitOnly && !field.IsLiteral)
+						s_Start[field] = Copy(field.GetValue(null));
+		}
+
+		// A new process: each of those fields holds its start value again, in a collection of its own.
+		static void NewProcess()
+		{
+			foreach (KeyValuePair<FieldInfo, object> start in s_Start)
+				start.Key.SetValue(null, Copy(start.Value));
+		}
+
+		static object Copy(object value)
+		{
+			if (value is Array array)
+				return array.Clone();
+			if (value is IEnumerable && !(value is string))
+				return Activator.CreateInstance(value.GetType(), value);	// a list, queue or dictionary: a new one with the same items
+			return value;
 		}
 
 		// From the boot scene into the lobby as a guest, with GameScene01_test2 loaded.

@@ -17,7 +17,6 @@ namespace Game.Tests
 			using (Play play = new Play().Joined("shop@test"))
 			{
 				Assert.True(PlayerInfo.Instance.IsOnLine);
-				BillingStore.Paid = false;
 				UICashShopUnit unit = CashUnit("tier2");
 				long cash = PlayerInfo.Instance.m_Cash;
 				int count = unit.m_Info.count;
@@ -36,21 +35,14 @@ namespace Game.Tests
 			using (Play play = new Play().Joined("shop@test"))
 			{
 				BillingStore.Paid = true;
-				try
-				{
-					UICashShopUnit unit = CashUnit("tier2");
-					long cash = PlayerInfo.Instance.m_Cash;
-					int count = unit.m_Info.count;
-					unit.OnClick();
-					Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Cash != cash, 60f));
-					Assert.Equal(cash + 600, PlayerInfo.Instance.m_Cash);
-					Assert.Equal(count + 1, unit.m_Info.count);
-					Assert.Equal(Locale.Get("BuyOk"), UIManager.PopupDialog.textLabel.text);
-				}
-				finally
-				{
-					BillingStore.Paid = false;
-				}
+				UICashShopUnit unit = CashUnit("tier2");
+				long cash = PlayerInfo.Instance.m_Cash;
+				int count = unit.m_Info.count;
+				unit.OnClick();
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_Cash != cash, 60f));
+				Assert.Equal(cash + 600, PlayerInfo.Instance.m_Cash);
+				Assert.Equal(count + 1, unit.m_Info.count);
+				Assert.Equal(Locale.Get("BuyOk"), UIManager.PopupDialog.textLabel.text);
 			}
 		}
 
