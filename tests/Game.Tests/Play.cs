@@ -90,6 +90,39 @@ namespace Game.Tests
 			return this;
 		}
 
+		// Fights as a player does, at most that many taps, until done holds or the round ends; true when done held. Each time the hero can
+		// strike, after what each tap asks first (a test's heal), it taps the side of the nearest enemy in his reach, as the labels show
+		// them. A stalled round fails at once: the first wait that runs out ends the test and says what it waited for.
+		public bool Fight(Func<bool> done, int taps, Action first = null)
+		{
+			GameManager gm = GameManager.Instance;
+			Unit nearest = null;
+			Func<bool> canStrike = () => gm.m_Hero.m_Action == Character.eAction.Idle && !gm.m_Hero.m_IsFatalityActive
+				&& (nearest = StreamManager.Instance.GetEnemyList().Where(u => u != null && !u.IsDeath && gm.CheckInGuide(u)).OrderBy(u => Math.Abs(u.HeroDistance)).FirstOrDefault()) != null;
+			for (int i = 0; i < taps && !done() && gm.m_IsGameStart; i++)
+			{
+				if (first != null)
+					first();
+				if (!Host.WaitUntil(() => done() || !gm.m_IsGameStart || canStrike(), 8f))
+				{
+					string[] enemies = Host.Labels().Where(l => l.StartsWith("enemy: ")).ToArray();
+					Assert.Fail("in 8 s no enemy came in the hero's reach while he could strike; the hero: " + gm.m_Hero.m_Action + (gm.m_Hero.m_IsFatalityActive ? ", fatality" : "")
+						+ "; " + (enemies.Length > 0 ? string.Join(", ", enemies) : "no enemy standing"));
+				}
+				if (!done() && gm.m_IsGameStart)
+					Host.Run(nearest.HeroDistance > 0 ? "tap left" : "tap right");
+			}
+			return done();
+		}
+
+		// The hero holds out against the round's crowd, so that a test counts what his strokes do: a blow takes none of his life and
+		// does not stun him (an enemy that strikes again and again would hold him in its blows for good).
+		public static void HoldOut(Hero hero)
+		{
+			hero.m_fHitDamageRate = hero.m_fDotDamageRate = 0f;
+			hero.m_fHitStunTime = GameHost.Step;
+		}
+
 		public void Dispose()
 		{
 			Server.Stop();

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -91,14 +92,15 @@ namespace Game.Tests
 				// each time the boss falls its bar loses a share of Stage.csv's bossLife; down for good, it gets up once more, and its last fall wins
 				float bar = 1f;
 				int drops = 0;
-				for (int i = 0; i < 600 && gm.m_IsGameStart && !gm.GameWin; i++)
+				Action fall = () =>
 				{
-					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// the round's life drains; the test counts the boss's falls
-					TapOnce(play, gm);
 					if (hud.m_BossLifeBar.fillAmount < bar - 0.001f)
 						drops++;
 					bar = hud.m_BossLifeBar.fillAmount;
-				}
+				};
+				// the round's life drains; the test counts the boss's falls
+				play.Fight(() => gm.GameWin, 600, () => { gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false); fall(); });
+				fall();
 				Assert.True(gm.GameWin, "the boss round was not won");
 				Assert.True(drops >= Config.m_CurInfo.bossLife - 3, "the bar fell " + drops + " times");
 				Assert.True(play.Host.WaitUntil(() => Result().m_FailStage.GetComponent<UIPanel_Result>().m_ClearTitle.activeSelf, Budget), "no clear");
@@ -121,16 +123,13 @@ namespace Game.Tests
 
 				StartStage(play, false, 16);
 				Assert.True(BonusManager.IsActive && gm.m_Hero.CurWeapon.WeaponType == Weapon.eWeaponType.LightSword);
-				// a kill by the sword falls in two: the cut half shows its sprite (a kill by another hand does not)
-				System.Func<bool> cut = () => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Split>() != null && go.GetComponent<SpriteRenderer>().sprite != null);
+				// a kill by the sword falls in two, and the cut half shows its sprite (a kill by another hand does not). A one-blow enemy falls
+				// to one stroke, a colour or brawler enemy to as many as its lives, while the round's crowd beats the hero: he holds out
+				// and strikes until a cut body shows
+				Func<bool> cut = () => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Split>() != null && go.GetComponent<SpriteRenderer>().sprite != null);
 				float damage = gm.m_Hero.m_fHitDamageRate;
-				gm.m_Hero.m_fHitDamageRate = 0f;	// the hero holds out against the round's crowd: the test counts cuts
-				for (int i = 0; i < 30 && !cut(); i++)
-				{
-					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// and the round's life drains
-					TapOnce(play, gm);
-				}
-				Assert.True(play.Host.WaitUntil(cut, 3f), "no cut body");
+				Play.HoldOut(gm.m_Hero);
+				Assert.True(play.Fight(cut, 40, () => gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false)), "no cut body");	// and the round's life drains
 				gm.m_Hero.m_fHitDamageRate = damage;	// the crowd's blows end the round (its life does not drain)
 				LoseAndLeave(play, gm);
 			}
@@ -153,22 +152,10 @@ namespace Game.Tests
 				play.Host.Wait(0.2f);
 				UIHUD hud = UIHUD.Instance;
 				Assert.True(hud.m_FeverBar.fillAmount > 0.5f);
-				for (int i = 0; i < 40 && !BonusManager.IsActive; i++)
-					TapOnce(play, gm);
-				Assert.True(play.Host.WaitUntil(() => BonusManager.IsActive, 10f), "no bonus round");
+				Assert.True(play.Fight(() => BonusManager.IsActive, 40), "no bonus round");
 				Assert.True(play.Host.WaitUntil(() => !BonusManager.IsActive, 60f), "the bonus round did not end");
 				LoseAndLeave(play, gm);
 			}
-		}
-
-		// Taps the side an enemy stands on as soon as one is in range (the left one first, as the hero stands between two).
-		static bool TapOnce(Play play, GameManager gm)
-		{
-			if (!play.Host.WaitUntil(() => (gm.IsBlueOn || gm.IsRedOn) && !gm.m_Hero.m_IsFatalityActive, 8f))
-				return false;
-			play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
-			play.Host.Wait(0.3f);
-			return true;
 		}
 
 		[Fact]

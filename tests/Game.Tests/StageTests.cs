@@ -208,15 +208,6 @@ namespace Game.Tests
 			void LateUpdate() { Held |= Condition(); }
 		}
 
-		// Taps the side an enemy stands on as soon as one is in range and the hero can strike (the left one first, as the
-		// hero stands between two); an enemy left standing there strikes the hero again and again.
-		static void Strike(Play play, GameManager gm)
-		{
-			play.Host.WaitUntil(() => (gm.IsBlueOn || gm.IsRedOn) && gm.m_Hero.m_Action == Character.eAction.Idle && !gm.m_Hero.m_IsFatalityActive, 3f);
-			play.Host.Run(gm.IsBlueOn ? "tap left" : "tap right");
-			play.Host.Wait(0.2f);
-		}
-
 		[Fact]
 		public void EquippedMystiqueShowsInItsSlotAndFiresAfterItsTurns()
 		{
@@ -227,17 +218,13 @@ namespace Game.Tests
 				Assert.Equal(Config.Instance.startSkill, slot.m_Item.m_Info.index.ToString());
 				int turns = slot.m_Item.m_AbilityList[0].Turn;
 				Assert.Equal(turns.ToString(), slot.m_SlotLabel.text);
-				gm.m_Hero.m_fHitDamageRate = gm.m_Hero.m_fDotDamageRate = 0f;	// the hero holds out: the test counts the mystique's turns
+				Play.HoldOut(gm.m_Hero);	// the test counts the mystique's turns
 				// its first firing flies its name in; the slot's flash is missed when the turn's kill comes after the slot's frame
 				string name = Locale.Get(slot.m_Item.m_AbilityList[0].Info.name);
 				Seen fired = UIFlyIn.Instance.gameObject.AddComponent<Seen>();
 				fired.Condition = () => UIFlyIn.Instance.Front_Label.text == name;
-				for (int i = 0; i < 200 && gm.m_IsGameStart && !fired.Held; i++)
-				{
-					gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false);	// the stage's life drains; the test counts kills
-					Strike(play, gm);
-				}
-				Assert.True(fired.Held, "the mystique did not fire");
+				// the stage's life drains; the test counts kills
+				Assert.True(play.Fight(() => fired.Held, 200, () => gm.m_Hero.Heal(PlayerInfo.Instance.m_Stat.m_fLife, false)), "the mystique did not fire");
 				Assert.True(gm.KillCount >= turns);
 			}
 		}
@@ -248,8 +235,7 @@ namespace Game.Tests
 			using (Play play = InStage("gauge@test"))
 			{
 				GameManager gm = GameManager.Instance;
-				for (int i = 0; i < 30 && gm.KillCount == 0; i++)
-					Strike(play, gm);
+				Assert.True(play.Fight(() => gm.KillCount > 0, 30), "no kill");
 				Assert.True(UIUnitController.Instance.m_AniTheOneGage.fillAmount > 0f);
 			}
 		}
@@ -260,10 +246,8 @@ namespace Game.Tests
 			using (Play play = JoinedPastTutorial("theone@test"))
 			{
 				DebugMode.instance.isDebug = true; // the debug button: any stage
-				GameManager gm = EquippedInStage(play, 6); // stage 7, where the game hands over The One's gauge
-				for (int i = 0; i < 30 && gm.m_IsGameStart && !UIUnitController.Instance.m_TheOne_Touch.activeSelf; i++)
-					Strike(play, gm);
-				Assert.True(UIUnitController.Instance.m_TheOne_Touch.activeSelf, "The One is not ready");
+				EquippedInStage(play, 6); // stage 7, where the game hands over The One's gauge
+				Assert.True(play.Fight(() => UIUnitController.Instance.m_TheOne_Touch.activeSelf, 30), "The One is not ready");
 				play.Host.Run("flick");
 				Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
 			}
@@ -280,9 +264,7 @@ namespace Game.Tests
 				Assert.Equal(GameMode.eMode.SmashRound, GameMode.m_Mode);
 				play.Host.Run("call TutorialUICustom.SkipInGameStage"); // the smash round's tutorial
 				UIGuide_Smash guide = UIGuide_Smash.Instance;
-				for (int i = 0; i < 30 && gm.m_IsGameStart && !guide.m_TargetImg1.activeSelf; i++)
-					Strike(play, gm);
-				Assert.True(guide.m_TargetImg1.activeSelf, "no smash guide");
+				Assert.True(play.Fight(() => guide.m_TargetImg1.activeSelf, 30), "no smash guide");
 				play.Host.Run("call UIGuide_Smash.ClickSmash");
 				Assert.False(guide.m_TargetImg1.activeSelf);
 				Assert.NotEqual(string.Empty, guide.m_ClickLabel.text); // BAD ... PERFECT, by the target's scale
