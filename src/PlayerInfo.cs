@@ -804,7 +804,7 @@ public class PlayerInfo
         {
             m_ClearedStages = m_ClearedStages_Hard;
             stageInfo = Config.m_HardStages;
-            stageid += Config.m_HardStages.Count;
+            stageid += Config.m_Stages.Count;
         }
         else
         {
@@ -834,7 +834,7 @@ public class PlayerInfo
         {
             int newIndex = stageid + 1;
             if (GameMode.IsHard)
-                newIndex -= Config.m_HardStages.Count;
+                newIndex -= Config.m_Stages.Count;
             int mark = Mathf.Min(newIndex, stageInfo.Count);
             ClearStageInfo cinfo = new ClearStageInfo();
             cinfo.isClear = iLevel;

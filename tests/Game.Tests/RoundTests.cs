@@ -189,6 +189,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WonHardStageCountsAsClearedInHardMode()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, true, 1);
+				gm.StartCoroutine(gm.WinRoutine());
+				Assert.True(play.Host.WaitUntil(() => PlayerInfo.Instance.m_ClearedStages_Hard.Count > 0, Budget), "no hard clear kept");
+				Assert.True(PlayerInfo.Instance.IsClearedStage(1));	// hard stage 1, numbered after the normal stages as the server and lookups have it
+				Assert.Equal(1, PlayerInfo.Instance.GetClearStageInfo(1).clearCount);
+			}
+		}
+
+		[Fact]
 		public void WeaponLeftOnTheGroundIsClearedWithTheStageAndTheNextStageStarts()
 		{
 			using (Play play = JoinedInLobby())
