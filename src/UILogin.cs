@@ -105,6 +105,12 @@ public class UILogin : MonoBehaviour {
                     ServerManager.ResetBaseUrl(baseServerUrl);
                     result();
                 }
+                else
+                {
+                    m_LoadingIcon.SetActive(false);
+                    m_PanelLogin.SetActive(true);
+                    PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+                }
             }
 
         );
@@ -265,6 +271,11 @@ public class UILogin : MonoBehaviour {
 
                     StartCoroutine(PlatformProcess(datas));
                 }
+                else
+                {
+                    OnPlatformLoginFail();
+                    PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+                }
             });
             return true;
         });
@@ -309,6 +320,11 @@ public class UILogin : MonoBehaviour {
                 else if (p.ERROR == -101)
                 {
                     PlatformRegist(email, nickName);
+                }
+                else
+                {
+                    OnPlatformLoginFail();
+                    PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
                 }
             });
             return true;

@@ -77,6 +77,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void JoinWithTheServerOutOfReachShowsTheFailureAndTheLoginPanel()
+		{
+			using Play play = new Play();
+			play.Host.Start();
+			Assert.True(play.Host.WaitUntil(() => PlayerPrefs.GetInt("First_Access") == 1, 60f));	// the version is checked
+			play.Server.Stop();	// then the network fails
+			foreach (string line in new[] { "type m_JoinID lost@test", "type m_JoinPW pw1234", "type m_JoinConfirmPW pw1234", "call UILogin.Join" })
+				play.Host.Run(line);
+			Assert.True(play.Host.WaitUntil(() => Shows(play, "textLabel: "), 60f), "no failure shown");
+			Assert.False(UILogin.Instance.m_LoadingIcon.activeSelf);
+			Assert.True(UILogin.Instance.m_PanelLogin.activeSelf);
+		}
+
+		[Fact]
 		public void NicknameIsSetAndATakenOneRefused()
 		{
 			using Play play = Veteran();
