@@ -228,11 +228,10 @@ public class UIManager : MonoBehaviour {
 	float m_fCheckSignOutTime = 0;
 	IEnumerator CheckGoogleSignOut()
 	{
-		m_fCheckSignOutTime += Time.unscaledDeltaTime;
-		
 		while(m_fCheckSignOutTime < 1)
 		{
 			yield return new WaitForFixedUpdate();
+			m_fCheckSignOutTime += Time.unscaledDeltaTime;
 			
 			if(!Social.localUser.authenticated)
 			{
@@ -851,7 +850,6 @@ public class UIManager : MonoBehaviour {
 			ShowWaitMessage(true);
 			while (PlayerInfo.Instance.m_OfflinePackets.Count > 0) {
 				HttpNetwork.Packet p = PlayerInfo.Instance.m_OfflinePackets[0];
-				PlayerInfo.Instance.m_OfflinePackets.RemoveAt(0);
 				
 				string send = (string)p.GetSendingObject();
 				// userID를 세팅해준다.
@@ -863,6 +861,9 @@ public class UIManager : MonoBehaviour {
 				yield return www;
 				
 				Util.DebugLog("OfflineRequest - URL:" + www.url + " Error : " + www.error);
+				if (!string.IsNullOrEmpty(www.error))
+					break;	// 보내지 못한 패킷은 남겨 두고 다음 로그인에 다시 보낸다
+				PlayerInfo.Instance.m_OfflinePackets.RemoveAt(0);
 			}
 			
 			PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.Item);

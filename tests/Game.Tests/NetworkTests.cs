@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -72,6 +73,30 @@ namespace Game.Tests
 				Assert.Equal(new HttpNetwork.Packet[] { null }, answers);
 				HttpNetwork.Packet queued = Assert.Single(PlayerInfo.Instance.m_OfflinePackets);
 				Assert.Equal("BuyStance", queued.m_url);
+			}
+		}
+
+		[Fact]
+		public void QueuedOfflineRequestThatCannotBeSentStaysForTheNextLobby()
+		{
+			using (Play play = new Play().Joined("queue@test"))
+			{
+				PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Offline;
+				HttpNetwork.offlineMode = true;
+				PlayerInfo.Instance.BuyStance("2", null);	// queued while offline
+				PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Online;
+				HttpNetwork.offlineMode = false;
+				Func<bool> lobbyLoaded = () => UIManager.Instance != null && UIManager.Instance.m_SceneLoad && WWW.Pending == 0;
+				play.Server.Stop();	// the network fails while the lobby sends the queue
+				Application.LoadLevel("GameScene01_test1");
+				play.Host.Frame();
+				Assert.True(play.Host.WaitUntil(lobbyLoaded, Budget));
+				play.Host.Frame();
+				Assert.Equal("BuyStance", Assert.Single(PlayerInfo.Instance.m_OfflinePackets).m_url);
+				play.Server.Start(new Uri(play.Server.Url).Port);
+				Application.LoadLevel("GameScene01_test1");
+				play.Host.Frame();
+				Assert.True(play.Host.WaitUntil(() => lobbyLoaded() && PlayerInfo.Instance.m_OfflinePackets.Count == 0, Budget));
 			}
 		}
 	}
