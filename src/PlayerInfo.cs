@@ -656,7 +656,7 @@ public class PlayerInfo
             AddMoney(GameInfo.m_LevelTable[m_Level - 2].rewardValueMoney);
             AddCash(GameInfo.m_LevelTable[m_Level - 2].rewardValueCash);
             if (m_Stamina < m_StaminaMax)
-                AddStamina(m_StaminaMax);
+                AddStamina(m_StaminaMax - m_Stamina);
         }
     }
 #region Cash,Money,Heart
@@ -734,14 +734,14 @@ public class PlayerInfo
                 if (add > 0)
                 {
                     m_Stamina = Mathf.Min(m_StaminaMax, m_Stamina + add);
-                    m_StaminaGenTime = DateTime.Now;
+                    m_StaminaGenTime = m_StaminaGenTime.AddSeconds(add * staminaGenCycle);
 
                     UIMainLobbyBG.Instance.UpdateStaminaCount();
 
                     SyncPlayerInfo(false);
                 }
                 
-                str = Util.StaminaLabelToString(staminaGenCycle-diff);
+                str = Util.StaminaLabelToString(staminaGenCycle - diff % staminaGenCycle);
             }
             UIMainLobbyBG.Instance.UpdateStaminaLabel(str);
         }
@@ -2779,7 +2779,7 @@ public class PlayerInfo
                 var lp = p as CustomNetwork.ITEMLIST;
                 if (p.ERROR == 0)
                 {
-                    if (m_StanceInfos.Count < lp.list.Length)
+                    if (lp.list != null && m_StanceInfos.Count < lp.list.Length)
                         UI_OPMainLobby_Character.Instance.m_bNewStance = true;
                     if (lp.list != null)
                     {

@@ -181,7 +181,7 @@ public class Util
 			return null;
 		JsonObject wrapped = node as JsonObject;
 		if (wrapped != null && wrapped.ContainsKey("$t"))
-			return FromNode(wrapped["v"], Type.GetType((string)wrapped["$t"]));
+			return FromNode(wrapped["v"], Type.GetType((string)wrapped["$t"]), target);
 		if (t == typeof(string))
 			return (string)node;
 		if (t == typeof(DateTime))
