@@ -107,6 +107,7 @@ public class BackgroundManager : MonoBehaviour
 
 	public void SetBackground(int m_MapNum)
 	{
+		this.m_MapNum = m_MapNum;
 		//initial setting
 		temp_image_change = m_Backdrop;
 		temp_image_change.sprite = image_backdrop[m_MapNum];

@@ -18,6 +18,8 @@ public class Coin : MonoBehaviour {
 	void OnSpawned()
 	{
 		animation.Play("CoinIdle");
+		if(this.particle != null)
+			this.particle.loop = true;
 	}
 
 	public void SetType(TYPE t)

@@ -104,6 +104,7 @@ public class DropObjManager : MonoBehaviour {
 						if(count == 1) {
 							m_offsetX = 0f;
 							ran = 0;
+							SetObjectPosition(ran);
 						}
 						DropObject_List tmp = Pool.Instantiate(m_DropObject_Set[ran], new Vector2(m_offsetX, 4f), Quaternion.identity).GetComponent<DropObject_List>();					
 						
@@ -185,6 +186,7 @@ public class DropObjManager : MonoBehaviour {
 					if(temp_List.m_Style == DropObject_List.eType.DropObj) {
 						if(trans.position.x >= m_DropObject_List[i].transform.position.x - 0.2f) {
 							if(trans.position.x <= m_DropObject_List[i].transform.position.x + 0.2f) {
+								IsRandomDeath = true;
 								i = m_DropObject_List.Count;
 								break;
 							}

@@ -109,7 +109,7 @@ public class DropObject_HouseSupport : MonoBehaviour {
 		for(int i = 0; i < temp.Length; i++) {
 			temp[i].interpolation = RigidbodyInterpolation2D.Extrapolate;
 			temp[i].isKinematic = false;
-			temp[i].AddForceAtPosition(new Vector3(Random.Range(RigidbodyX_Min,RigidbodyX_Max) * iSignX, Random.Range(RigidbodyY_Min, RigidbodyY_Max), 0), Vector3.zero);
+			temp[i].AddForceAtPosition(new Vector3(Random.Range(RigidbodyX_Min,RigidbodyX_Max) * iSignX, Random.Range(RigidbodyY_Min, RigidbodyY_Max), 0), temp[i].transform.position);
 		}
 
 		Renderer[] item2 = temp_parent.GetComponentsInChildren<Renderer>();

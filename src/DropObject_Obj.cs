@@ -62,7 +62,7 @@ public class DropObject_Obj : MonoBehaviour {
     void Start() {
 
         m_BoxCollider = GetComponent<BoxCollider2D>();
-        m_BoxCollider.enabled = false;
+        m_BoxCollider.enabled = m_Chain == null;
     }
 
     // Update is called once per frame

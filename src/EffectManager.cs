@@ -632,6 +632,7 @@ public class EffectManager : MonoBehaviour
             if(Obj != null)
             { 
             Ghost g = Obj.GetComponent<Ghost>();
+            g.Init(Orign.sprite, color);
             if (fTime > 0)
             {
                 g.SetEndTime(fTime);
@@ -665,7 +666,7 @@ public class EffectManager : MonoBehaviour
     {
         GameObject effect = CreateEffect("Effect_Destroy_Hit", new Vector2(vPos.x, (vPos.y + 1.0f)), Quaternion.identity);
         Transform effecttrans = effect.transform;
-        effecttrans.rotation = Quaternion.Euler(effecttrans.rotation.x, effecttrans.rotation.y * irotation_y, effecttrans.rotation.z);
+        effecttrans.rotation = Quaternion.Euler(effecttrans.eulerAngles.x, effecttrans.eulerAngles.y + irotation_y, effecttrans.eulerAngles.z);
     }
 
     public void SetDeepImpactEffect(float fScale)

@@ -1892,7 +1892,7 @@ public class Enemy : Character
 					ThisTransform.rotation = Quaternion.Euler(ThisTransform.rotation.x, 0f, ThisTransform.rotation.x);
 				}
 
-				m_AttackPositionVector = new Vector3( ThisTransform.rotation.x, 5, 0 );
+				m_AttackPositionVector = new Vector3( ThisTransform.position.x, 5, 0 );
 			}
 
 			m_EnemyRigidbody.AddForceAtPosition( m_AttackForce, m_AttackPositionVector );
@@ -1962,7 +1962,7 @@ public class Enemy : Character
 		// position
 		Vector3 position = c.Position;
 		position.x += IsDirectionLeft ? -0.01f : 0.01f;
-		Position = c.Position;
+		Position = position;
 
 		m_fHitTimer = m_fHitTimerMax;
 
@@ -2674,7 +2674,7 @@ public class Enemy : Character
 	{
 		m_AniController.SetActiveAnimation( false );
 		m_DeathType = eDeathType.Frozen;
-		GetRenderer.color = new Color( 0, 204, 216 );
+		GetRenderer.color = new Color( 0, 204 / 255f, 216 / 255f );
 		fDeathAlpha = 1f;
 		GetRenderer.sortingLayerName = "Background";
 		GetRenderer.sortingOrder = 100;

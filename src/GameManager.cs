@@ -500,7 +500,7 @@ public class GameManager : MonoBehaviour
 			if(unit.IsWeapon)
 				thrown	= !(unit as Weapon).IsAttackNone;
 
-			if(BrawlController.Instance.Brawler != unit && !unit.IsDeath)
+			if(BrawlController.Instance.Brawler != unit && !unit.IsDeath && thrown)
 			{
 				fDistance = Util.Abs(m_Hero.Position.x - unit.Position.x);
 				if(fDistance < fMinDistance)

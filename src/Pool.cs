@@ -149,6 +149,8 @@ public class CharacterPool
 
 	public static GameObject Instantiate(GameObject original)
 	{
+		if (original != m_template)
+			Reset();
 		m_template = original;
 		if (m_pool.Count == 0)
 		{

@@ -93,12 +93,12 @@ public class RewardManager : MonoBehaviour
 
 	public void AddOriginScore (float points)
 	{
-		m_iCurScore = (int)(points * TotalBonusFactor);
+		m_iCurScore = (int)points;
         int score = this.RewardScore;
 
 		Util.DebugLog("AddOriginScore : " + m_iCurScore.ToString());
 
-		score += m_iCurScore;
+		score += (int)(points * TotalBonusFactor);
 		score = Mathf.Clamp(score, 0, 1000000000);
 
         this.RewardScore = score;

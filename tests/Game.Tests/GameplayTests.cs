@@ -1,3 +1,5 @@
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -73,6 +75,60 @@ namespace Game.Tests
 				// ProcessDeath's Die routine hands over to GameManager.GameEnd(false), which opens the result screen
 				Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, 5f), "no result screen");
 				Assert.False(gm.GameWin);
+			}
+		}
+
+		[Fact]
+		public void KillBonusIsScaledOnceByTheScoreFactor()
+		{
+			using (Play play = InStage())
+			{
+				RewardManager reward = RewardManager.Instance;
+				PlayerInfo.Instance.m_Stat.m_fPointFactor = 2f;	// a score bonus
+				int score = reward.RewardScore;
+				reward.AddOriginScore(100);	// a kill's points, then its bonus share, as Enemy's death adds them
+				reward.AddBonusFactor(0.5f);
+				Assert.Equal(score + (int)(100 * reward.TotalBonusFactor) + (int)(50 * reward.TotalBonusFactor), reward.RewardScore);
+			}
+		}
+
+		[Fact]
+		public void CharacterPoolGivesTheAskedTemplateWhileAnotherIsQueued()
+		{
+			using (Play play = InStage())
+			{
+				CharacterPool.Reset();
+				GameObject enemy = CharacterPool.Instantiate(StreamManager.Instance.m_EnemyPrefab);	// queues three more enemies
+				GameObject raid = CharacterPool.Instantiate(StreamManager.Instance.m_Boss_RaidPrefab);
+				Assert.NotNull(raid.GetComponent<InGameBoss>());
+				CharacterPool.Destroy(enemy);
+				CharacterPool.Destroy(raid);
+			}
+		}
+
+		[Fact]
+		public void DropObjectsMeetWhatComesOverThemAndTheHitEffectTurns()
+		{
+			using (Play play = InStage())
+			{
+				// the stage's drop object: a target over it is found, one beside it is not
+				DropObjManager drops = DropObjManager.Instance;
+				Transform target = new GameObject("target").transform;
+				target.position = drops.GetEffect_DropObj()[0].transform.position;
+				Assert.True(drops.IsDropObjDeath(target, true));
+				target.position += Vector3.right;
+				Assert.False(drops.IsDropObjDeath(target, true));
+
+				// a drop object with no chain stands on the ground from the start and meets the enemies
+				GameObject ground = new GameObject("ground object");
+				BoxCollider2D box = ground.AddComponent<BoxCollider2D>();
+				ground.AddComponent<DropObject_Obj>();
+				play.Host.Wait(0.1f);
+				Assert.True(box.enabled);
+
+				EffectManager.Instance.SetEffectDestroyHit(Vector3.zero, 90f);
+				GameObject hit = Engine.Objects.Last(go => go.activeInHierarchy && go.name.StartsWith("Effect_Destroy_Hit"));
+				Assert.True(hit.transform.rotation == Quaternion.Euler(0f, 90f, 0f));
 			}
 		}
 	}
