@@ -227,7 +227,7 @@ public class UIPanel_Result : MonoBehaviour {
 
 			CustomNetwork.GameResultGradeReward[]	packet	=	UIPanel_ResultControl.Instance.m_GameResultPacket.gradeReward;
 
-			for (int i = 0; i < packet.Length; i++) {
+			for (int i = 0; packet != null && i < packet.Length; i++) {
 				if (packet[i].type == 0)	value2	+=	packet[i].amount;
 				else if (packet[i].type == 7)	value1	+=	packet[i].amount;		
 			}

@@ -71,7 +71,7 @@ public class UIPanel_ResultControl : MonoBehaviour {
 
 		m_Selecttreasure.SetActive (false);
 
-		if (m_GameResultPacket != null && m_GameResultPacket.gradeReward.Length > 0) {
+		if (m_GameResultPacket != null && m_GameResultPacket.gradeReward != null && m_GameResultPacket.gradeReward.Length > 0) {
 			m_ClearLevelReward.SetActive (true);
 		} else {
 			m_FailStage.SetActive (true);
@@ -79,7 +79,7 @@ public class UIPanel_ResultControl : MonoBehaviour {
 	}
 	
 	public void LevelRewardResultOK() {
-		m_Selecttreasure.SetActive (false);
+		m_ClearLevelReward.SetActive (false);
 
 		m_FailStage.SetActive (true);
 	}

@@ -179,12 +179,30 @@ namespace Game.Tests
 				Assert.Equal(Config.m_Stages[0].gradeRewardValue1, grade.amount);
 				Assert.Equal(grade.amount.ToString(), result.m_ClearLevelReward.GetComponent<UIPanel_Reward_ClearLevel>().LevelSlot_Amount[0].text);
 				play.Host.Run("call UIPanel_ResultControl.LevelRewardResultOK");
+				Assert.False(result.m_ClearLevelReward.activeSelf);
 				Assert.True(play.Host.WaitUntil(() => Result().m_FailStage.GetComponent<UIPanel_Result>().m_ResultOKBtn.activeInHierarchy, 10f), "no result OK");
 				Assert.True(Result().m_FailStage.GetComponent<UIPanel_Result>().m_ClearTitle.activeSelf);
 				play.Host.Run("call UIPanel_Result.Result_OK");
 				Assert.True(UIManager.Instance.m_Lobby.activeSelf);
 				Assert.True(PlayerInfo.Instance.m_Money >= money + grade.amount + Config.m_Stages[0].rewardValue1);
 				Assert.Equal(1, PlayerInfo.Instance.GetClearStageInfo(1).isClear);	// the clear counts, so the next stage opens
+			}
+		}
+
+		[Fact]
+		public void WonStageWhoseResultHasNoGradeRewardArrayGoesOnToTheResult()
+		{
+			using (Play play = JoinedInLobby())
+			{
+				GameManager gm = StartStage(play, false, 1);
+				gm.StartCoroutine(gm.WinRoutine());
+				Assert.True(play.Host.WaitUntil(() => UIManager.Instance.m_UIResult.activeSelf, Budget), "no result");
+				UIPanel_ResultControl result = Result();
+				result.m_GameResultPacket.gradeReward = null;	// a result packet that carries no grade-reward array
+				Assert.True(play.Host.WaitUntil(() => result.m_Selecttreasure.GetComponent<UIPanel_RewardBox>().m_TouchText.activeSelf, 5f));
+				play.Host.Run("call UIPanel_ResultControl.RewardBoxResultOK");
+				Assert.False(result.m_ClearLevelReward.activeSelf);
+				Assert.True(play.Host.WaitUntil(() => result.m_FailStage.GetComponent<UIPanel_Result>().m_ResultOKBtn.activeInHierarchy, 10f), "no result OK");
 			}
 		}
 
