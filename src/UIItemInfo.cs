@@ -293,6 +293,9 @@ public class UIItemInfo : MonoBehaviour
 						//판매 완료창 띄우기
 						UIManager.Instance.OpenCompletePopUp(Locale.Get("SellOk"), true);
 					}
+					else {
+						UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
+					}
 				});
 			}
 		});

@@ -63,6 +63,9 @@ public class UIItemSubInfo : MonoBehaviour
 				
 			string	desc = string.Empty;
 
+			if( m_LabelStatValue != null )
+				m_LabelStatValue.text = hp_values;
+
 			bool	bFirst	= true;
 			foreach( Skill skill in m_Item.m_AbilityList )
 			{

@@ -140,7 +140,7 @@ public class UI_ShopItem_BookList : MonoBehaviour
 			if (GetGrade(item1.grade) > GetGrade(item2.grade)) {
 				return -1;
 			} else {
-				return 1;
+				return GetGrade(item1.grade) < GetGrade(item2.grade) ? 1 : 0;
 			}
 		} );
 

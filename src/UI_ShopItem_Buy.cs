@@ -340,6 +340,7 @@ public class UI_ShopItem_Buy : MonoBehaviour
 			} else {
 				UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
 				m_ResultEffect.SetActive(false);
+				StopAllCoroutines();
 			}
 		});
     }

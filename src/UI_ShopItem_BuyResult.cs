@@ -42,6 +42,7 @@ public class UI_ShopItem_BuyResult : MonoBehaviour
 	{
 		m_Info = info;
 		gameObject.SetActive(true);
+		SetResultItem();
 
 		m_Money_Draw.SetActive(iBuyId != 0);
 		m_Coupon_Draw.SetActive(iBuyId == 0);

@@ -1,5 +1,6 @@
 
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -109,17 +110,24 @@ namespace Game.Tests
 			}
 		}
 
+		// The item store's gacha, its advanced draw confirmed; waits for the result.
+		static UI_ShopItem_BuyResult AdvancedDraw(Play play)
+		{
+			play.Host.Run("call UIManager.UISet_ArtifactStore");
+			play.Host.Run("click BtnDraw");
+			play.Host.Run("call UI_ShopItem_Buy.RareBuyItem");
+			play.Host.Run("call UI_Popup.OnClickOk");
+			UI_ShopItem_BuyResult result = UI_ShopItem_Buy.Instance.m_UIBuyResult;
+			Assert.True(play.Host.WaitUntil(() => result.gameObject.activeSelf, 60f));
+			return result;
+		}
+
 		[Fact]
 		public void GachaDrawAndItsRetryGiveTheDrawnItemAndTheBookOpens()
 		{
 			using (Play play = new Play().Joined("gacha@test"))
 			{
-				play.Host.Run("call UIManager.UISet_ArtifactStore");
-				play.Host.Run("click BtnDraw");
-				play.Host.Run("call UI_ShopItem_Buy.RareBuyItem");
-				play.Host.Run("call UI_Popup.OnClickOk");
-				UI_ShopItem_BuyResult result = UI_ShopItem_Buy.Instance.m_UIBuyResult;
-				Assert.True(play.Host.WaitUntil(() => result.gameObject.activeSelf, 60f));
+				UI_ShopItem_BuyResult result = AdvancedDraw(play);
 				Assert.Equal(50, PlayerInfo.Instance.m_Cash);	// 100 less the advanced draw's 50
 				Assert.Contains(result.m_ItemName.text, new[] { "Physical 102", "Illusion 103", "Magic 104", "Artifact 202", "Artifact 203", "Artifact 204" });
 
@@ -140,6 +148,24 @@ namespace Game.Tests
 					play.Host.Run("esc");
 					Assert.False(info.gameObject.activeSelf);
 				}
+			}
+		}
+
+		[Fact]
+		public void GachaRetryWithTheResultStillOpenShowsTheNewItem()
+		{
+			using (Play play = new Play().Joined("retry@test"))
+			{
+				// the server's draws from here on, seeded: two different items
+				typeof(GameServer.Server).GetField("m_Random", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(play.Server, new System.Random(1));
+				UI_ShopItem_BuyResult result = AdvancedDraw(play);
+				string first = result.m_ItemName.text;
+				play.Host.Run("call UI_ShopItem_BuyResult.RetryBuy");	// the result stays open
+				play.Host.Run("call UI_Popup.OnClickOk");
+				UILabel drawn = UI_ShopItem_Buy.Instance.m_RareEffectSlot.m_LableName;
+				Assert.True(play.Host.WaitUntil(() => drawn.text != first, 60f), "the same item drawn again");
+				play.Host.Wait(2.5f);	// the result follows the drawn item's box by 2 s
+				Assert.Equal(drawn.text, result.m_ItemName.text);
 			}
 		}
 
