@@ -143,7 +143,7 @@ public class UIHUD_RankScore : MonoBehaviour {
 	public void SetScore () {
 	    int p = RewardManager.Instance.RewardScore;
 		int score = 0;
-		int rank = 0;
+		int rank = m_iRankNum;
 		if (GameMode.IsSuvival) {
 			if (m_Rank_Show.activeInHierarchy) {
 				int i = -2;

@@ -22,6 +22,7 @@ public class UIScore : MonoBehaviour {
         if(_AddScore != "0" && _AddScore != string.Empty)
         {
             Tot_Score.text = _TotScore;                 
+            Add_Score.text = _AddScore;
             
             //애니메이션 중지 시키기
             if (Ani_AddScore.IsPlaying("add_score"))

@@ -54,7 +54,7 @@ public class UITheOne : MonoBehaviour {
         m_TheOneArrow.SetActive(true);
 
         float x = (bRight) ? 150f : -150f;
-        m_TheOneArrow.transform.localPosition = new Vector2(x, m_TheOneArrow.transform.position.y);
+        m_TheOneArrow.transform.localPosition = new Vector2(x, m_TheOneArrow.transform.localPosition.y);
 
         float y = (bRight) ? 0f : 180f;
         m_TheOneArrow.transform.rotation = Quaternion.Euler(0f, y, 0f);
@@ -83,6 +83,7 @@ public class UITheOne : MonoBehaviour {
     {
         Init_Bar();
 
+        m_Skill = null;
         m_fSkillTime = fTime;
         m_fSkillStartTime = fTime;
     }

@@ -248,8 +248,15 @@ namespace Game.Tests
 				DebugMode.instance.isDebug = true; // the debug button: any stage
 				EquippedInStage(play, 6); // stage 7, where the game hands over The One's gauge
 				Assert.True(play.Fight(() => UIUnitController.Instance.m_TheOne_Touch.activeSelf, 30), "The One is not ready");
+				// the One's arrow, at its height in the HUD, scaled as NGUI's UI root scales the screen
+				Transform arrow = UITheOne.Instance.m_TheOneArrow.transform;
+				UITheOne.Instance.transform.localScale = Vector3.one * (2f / 720f);
+				arrow.localPosition = new Vector3(0f, 100f, 0f);
 				play.Host.Run("flick");
 				Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
+				// it points at the nearest enemy's side and keeps its height
+				Assert.Equal(150f, Math.Abs(arrow.localPosition.x));
+				Assert.Equal(100f, arrow.localPosition.y, 3);
 			}
 		}
 
