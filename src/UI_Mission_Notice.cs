@@ -23,7 +23,7 @@ public class UI_Mission_Notice : MonoBehaviour {
 	}
 
 	public void Show_MissionNotice(string Icon , string Desc){
-		m_Icon.name = Icon;
+		m_Icon.spriteName = Icon;
 		m_Text.text = Desc;
 
 		

@@ -67,6 +67,7 @@ namespace Game.Tests
 				for (int i = 0; i < 3; i++)
 					MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Clear);
 				Assert.Equal("Clear 3", UI_Mission_Notice.Instance.m_Text.text);
+				Assert.Equal("Mission_Icon", UI_Mission_Notice.Instance.m_Icon.spriteName);
 				play.Host.Run("click MissionButton");
 				play.Host.Run("click m_MissionToggle");
 				long money = PlayerInfo.Instance.m_Money;
@@ -124,6 +125,7 @@ namespace Game.Tests
 				AchieveManager.Reset();	// no send of an earlier run in this process still awaited
 				AchieveManager.SetAchievementStep(AchieveManager.eType.Mystique, 3);	// ach_mystique: three mystiques owned, Cash 10
 				Assert.Equal("Mystique 3", UI_Mission_Notice.Instance.m_Text.text);
+				Assert.Equal("Achieve_Icon", UI_Mission_Notice.Instance.m_Icon.spriteName);
 				object[] row = { new { index = 11, type = "Mystique" } };
 				Assert.True(play.Host.WaitUntil(() => Post(play, "Achievement", new { userID = PlayerInfo.Instance.m_PlayerID, table = row })
 					.GetProperty("achievements")[0].GetProperty("p").GetInt32() == 3, Budget), "the progress did not reach the server");
