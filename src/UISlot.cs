@@ -168,7 +168,7 @@ public class UISlot : MonoBehaviour
 
             if (m_EquipMark != null)
             {
-                m_EquipMark.SetActive((m_Item != null) && PlayerInfo.Instance.m_EquipedArtifacts.Contains(m_ItemUserInfo.id));
+                m_EquipMark.SetActive((m_ItemUserInfo != null) && PlayerInfo.Instance.m_EquipedArtifacts.Contains(m_ItemUserInfo.id));
             }
 
             if (m_LevelBar != null)
