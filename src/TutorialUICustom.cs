@@ -610,7 +610,7 @@ public class TutorialUICustom : TutorialUISet
 			m_bInGame = false;
 			
 			SetEffect(TutorialUICustom.eStepEffect.InGame_RightClick, false, 0f, 0f);
-			SetEffect(TutorialUICustom.eStepEffect.InGame_RightClick, false, 0f, 0f);
+			SetEffect(TutorialUICustom.eStepEffect.InGame_LeftClick, false, 0f, 0f);
 		    SetActive_EscBtnObj(false);
 			InGameReward(1, false);
 			

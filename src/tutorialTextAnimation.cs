@@ -73,6 +73,7 @@ public class TutorialTextAnimation : MonoBehaviour
         {
             m_TutorialLabel = _Label;
             m_TutorialText = Text;
+            StopCoroutine("AnimateTextTayping");
             StartCoroutine("AnimateTextTayping");
         }
     }
