@@ -140,31 +140,31 @@ public class UIItemInfo : MonoBehaviour
 			m_SpriteFistIcon.spriteName		= "Fist_" + m_Item.m_Info.classType;
 			m_SpriteFistSimbol.spriteName	= m_Item.m_Info.icon;
 
-			int	values	= (int)m_Item.GetSkillValue("HP");
-			int	values2	= (int)m_Item.GetSkillValue("DEF");
+			int	hp		= (int)m_Item.GetSkillValue("HP");
+			int	def		= (int)m_Item.GetSkillValue("DEF");
 
-			m_LabelHP.text	= values.ToString();
-			m_LabelDef.text	= values2.ToString();
+			m_LabelHP.text	= hp.ToString();
+			m_LabelDef.text	= def.ToString();
 
 			m_LabelNextHP.gameObject.SetActive(false);
 			m_LabelNextDef.gameObject.SetActive(false);
 
 			if( !m_Item.IsFullEnchant )
 			{
-				Skill	skill	= m_Item.GetPassiveSkill("HP");
-				if( skill != null && skill.Info.enchantValue > 0 )
+				Skill	hpSkill	= m_Item.GetPassiveSkill("HP");
+				if( hpSkill != null && hpSkill.Info.enchantValue > 0 )
 				{
 					m_LabelNextHP.gameObject.SetActive(true);
 
-					m_LabelNextHP.text	= skill.GetValue(Skill.eEnchantType.Value1, m_Item.m_UserInfo.level + 1).ToString();
+					m_LabelNextHP.text	= hpSkill.GetValue(Skill.eEnchantType.Value1, m_Item.m_UserInfo.level + 1).ToString();
 				}
 
-				Skill	skill2	= m_Item.GetPassiveSkill("DEF");
-				if( skill2 != null && skill2.Info.enchantValue > 0 )
+				Skill	defSkill	= m_Item.GetPassiveSkill("DEF");
+				if( defSkill != null && defSkill.Info.enchantValue > 0 )
 				{
 					m_LabelNextDef.gameObject.SetActive(true);
 
-					m_LabelNextDef.text	= skill2.GetValue(Skill.eEnchantType.Value1, m_Item.m_UserInfo.level + 1).ToString();
+					m_LabelNextDef.text	= defSkill.GetValue(Skill.eEnchantType.Value1, m_Item.m_UserInfo.level + 1).ToString();
 				}
 			}
 

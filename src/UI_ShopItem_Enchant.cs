@@ -75,7 +75,7 @@ public class UI_ShopItem_Enchant : MonoBehaviour
 		m_EnchantWait.SetActive(true);
 
 		float	fFactor	= DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.EnchantProbabilityUp) ? 1f + DaliyEventManager.Instance.GetFactor() : 1f;
-		int		iPrice	= (int)GameInfo.PriceType.Money;
+		int		iPriceType	= (int)GameInfo.PriceType.Money;
 
 		PlayerInfo.OnResult result = (p, success) => {
 			if( success )
@@ -97,9 +97,9 @@ public class UI_ShopItem_Enchant : MonoBehaviour
 		};
 
 		if( m_Item.m_ItemType == eItemType.Mystique )
-			PlayerInfo.Instance.UpgradeMyticqe(m_Item.m_UserInfo.id, iPrice, fFactor, result);
+			PlayerInfo.Instance.UpgradeMyticqe(m_Item.m_UserInfo.id, iPriceType, fFactor, result);
 		else
-			PlayerInfo.Instance.UpgradeArtifact(m_Item.m_UserInfo.id, iPrice, fFactor, result);
+			PlayerInfo.Instance.UpgradeArtifact(m_Item.m_UserInfo.id, iPriceType, fFactor, result);
 	}
 
 	// the wait effect has closed
