@@ -49,7 +49,7 @@ public class UI_Present : MonoBehaviour {
 		m_PreasentDrawCount.text = iDivide.ToString();
 
 		if (iRemainder > 0) {
-			m_Preasentgage.fillAmount = (float)iRemainder / 100.0f;
+			m_Preasentgage.fillAmount = iRemainder / 100.0f;
 			m_PreasentPercent.text = (PlayerInfo.Instance.m_lotteryPoint % Config.Instance.usePresentPoint).ToString()  + "/100";
 		}
 		else {
@@ -66,8 +66,7 @@ public class UI_Present : MonoBehaviour {
 	{
 		if (iDivide>0)
 		{
-			string str = Locale.Get("PresentPointUse");
-			UIManager.PopupDialog.OpenTwoBtnPopup(str, (bool CheckOk) => {
+			UIManager.PopupDialog.OpenTwoBtnPopup(Locale.Get("PresentPointUse"), (bool CheckOk) => {
 				if (CheckOk)
 				{
 					m_PreasentDraw.SetActive(true);
@@ -75,8 +74,7 @@ public class UI_Present : MonoBehaviour {
 		}
 		else
 		{
-			string str = Locale.Get("PresentPointCaution");
-			UIManager.PopupDialog.OpenOneBtnPopup(str, null);
+			UIManager.PopupDialog.OpenOneBtnPopup(Locale.Get("PresentPointCaution"), null);
 		}
 	}
 

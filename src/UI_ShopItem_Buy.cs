@@ -320,11 +320,11 @@ public class UI_ShopItem_Buy : MonoBehaviour
 					Debug.Log(key + "_" + 1 + "_" + iPrice);
 					AnalyticsManager.instace.Buy(key, 1, iPrice);
 				}
-				CustomNetwork.GATCHA g = (CustomNetwork.GATCHA)p;
-				PlayerInfo.Instance.BuyID	    = g.buyID;
-				m_ResultItemInfo			    = GameInfo.m_ItemTable[g.itemOriginalID.ToString()];
+				CustomNetwork.GATCHA recvPacket = (CustomNetwork.GATCHA)p;
+				PlayerInfo.Instance.BuyID	    = recvPacket.buyID;
+				m_ResultItemInfo			    = GameInfo.m_ItemTable[recvPacket.itemOriginalID.ToString()];
 				m_bResultOK = true;
-				if ( g.itemID == 0)
+				if ( recvPacket.itemID == 0)
 				{
 					m_bSkillExisted = true;
 				}
@@ -407,7 +407,7 @@ public class UI_ShopItem_Buy : MonoBehaviour
 					}
 					else
 					{
-						UIManager.Instance.Open_GoldShop((GameInfo.PriceType)(iGrade == 1 ? GameInfo.PriceType.Gold : GameInfo.PriceType.Dia));
+						UIManager.Instance.Open_GoldShop(iGrade == 1 ? GameInfo.PriceType.Gold : GameInfo.PriceType.Dia);
 					}
 
 					SetGiftBtn();
