@@ -140,8 +140,8 @@ public class UICashPackagePopup : MonoBehaviour
 
 
 					PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.Item);
-					PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.temp1);
-					PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.temp2);
+					PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.Stance);
+					PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.Artifact);
 					SoundManager.Instance.SoundPlay("Money_Get", -1);
 					UIManager.PopupDialog.OpenOneBtnPopup(Locale.Get("BuyOk"), null);
 					base.gameObject.SetActive(false);

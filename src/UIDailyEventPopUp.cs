@@ -29,16 +29,16 @@ public class UIDailyEventPopUp : MonoBehaviour {
 		SetLabel ();
 		m_EventMark [GetToDay ()].SetActive (true);
 		
-		bool _FirstEvent = false;
+		bool bDontWatch = false;
 		System.DateTime now = System.DateTime.Now;
 		_Date = now.ToString("yyyy") + "/" + now.ToString ("MM") + "/" + now.ToString ("dd");
 		if(PlayerInfo.Instance.m_DailyEventRemainTime == _Date)
 		{
-			_FirstEvent = true;
+			bDontWatch = true;
 		}
 		
 		System.TimeSpan timeSpan = new System.TimeSpan (0, 0, PlayerInfo.Instance.m_iVipRemainSeconds);
-		if( !_FirstEvent && PlayerInfo.Instance.m_bShowDailyEvent &&  PlayerInfo.Instance.m_DaliyEventActive)
+		if( !bDontWatch && PlayerInfo.Instance.m_bShowDailyEvent &&  PlayerInfo.Instance.m_DaliyEventActive)
 		{
 			PlayerInfo.Instance.m_bShowDailyEvent = false;
 		}
@@ -107,7 +107,6 @@ public class UIDailyEventPopUp : MonoBehaviour {
 	
 	float GetFactor(float fNum)
 	{
-		float _factor = 1f;
 		return (fNum < 1f)? fNum * 100f : fNum;
 	}
 }

@@ -105,19 +105,19 @@ public class UIMainLobbyBG : MonoBehaviour
 		m_StaminaTimeLabel.text = PlayerInfo.Instance.isStaminaFree ? "∞" : str;
 	}
 
-	public void UpdateLevel (string le)
+	public void UpdateLevel (string level)
 	{
-		m_LevelLabel.text = le;
+		m_LevelLabel.text = level;
 	}
 
-	public void UpdateMoney (string mo)
+	public void UpdateMoney (string money)
 	{
-		m_MoneyLabel.text = mo;
+		m_MoneyLabel.text = money;
 	}
 
-	public void UpdateCash (string ca)
+	public void UpdateCash (string cash)
 	{
-		m_CashLabel.text = ca;
+		m_CashLabel.text = cash;
 	}
 
 	public void UpdateStaminaCount ()
@@ -157,15 +157,13 @@ public class UIMainLobbyBG : MonoBehaviour
 
 	public void Cheat_Money()
 	{
-		string gemspopup = Locale.Get ("BuyMoney", 10000);
-		UIManager.PopupDialog.OpenTwoBtnPopup(gemspopup,
+		UIManager.PopupDialog.OpenTwoBtnPopup(Locale.Get ("BuyMoney", 10000),
 	        (isOk) =>
 	        {
 	            if (isOk)
 	            {
 	                PlayerInfo.Instance.AddMoney(10000);
-					string bmRM_str = Locale.Get ("BuyMoneySuccess", 10000);
-					UIManager.PopupDialog.OpenOneBtnPopup (bmRM_str);
+					UIManager.PopupDialog.OpenOneBtnPopup (Locale.Get ("BuyMoneySuccess", 10000));
 	            }
 	        });
 	}
@@ -189,15 +187,13 @@ public class UIMainLobbyBG : MonoBehaviour
 
 	public void Cheat_Stamina()
 	{
-		string bsiStr = Locale.Get ("BuyStamina", 1);
-		UIManager.PopupDialog.OpenTwoBtnPopup(bsiStr,
+		UIManager.PopupDialog.OpenTwoBtnPopup(Locale.Get ("BuyStamina", 1),
 		    (isOk) =>
 		    {
 		        if (isOk)
 		        {
 		            PlayerInfo.Instance.AddStamina(1);
-					string bs_str = Locale.Get ("BuyStaminaSuccess", 1);
-					UIManager.PopupDialog.OpenOneBtnPopup (bs_str);
+					UIManager.PopupDialog.OpenOneBtnPopup (Locale.Get ("BuyStaminaSuccess", 1));
 		        }
 		    });
 	}
