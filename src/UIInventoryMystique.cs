@@ -40,7 +40,6 @@ public class UIInventoryMystique : MonoBehaviour
 	
 	public	void	SetGridClear()
 	{
-		UIGrid	grid	=	gameObject.GetComponentInChildren<UIGrid>();
 		if( m_Item_Panel.transform.childCount > 0 )
 			GridClear();
 	}
@@ -55,14 +54,14 @@ public class UIInventoryMystique : MonoBehaviour
 		int	aGrade	=	GameInfo.m_ItemTable[a].grade == "S" ? 64 : GameInfo.m_ItemTable[a].grade[0];
 		int	bGrade	=	GameInfo.m_ItemTable[b].grade == "S" ? 64 : GameInfo.m_ItemTable[b].grade[0];
 
-		int[]	objs	=	new int[]{
+		int[]	comparisons	=	new int[]{
 			(userInfos.Find(element => element.itemIndex == a) == null ? 1 : -1).CompareTo(userInfos.Find(element => element.itemIndex == b) == null ? 1 : -1),
 			GameInfo.m_MystiqueLimitTable[a].limitValue							.CompareTo(GameInfo.m_MystiqueLimitTable[b].limitValue),
 			aGrade																.CompareTo(bGrade),
 			int.Parse(a)														.CompareTo(int.Parse(b))
 		};
 
-		foreach( int i in objs )
+		foreach( int i in comparisons )
 		{
 			if( i != 0 )
 				return i;

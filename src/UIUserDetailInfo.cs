@@ -54,17 +54,17 @@ public class UIUserDetailInfo : MonoBehaviour
             }
         }
 
-        Item slot = new Item(new PlayerInfo.ItemUserInfo(userInfo.character));
-        m_StanceInfo.Set(slot);
+        Item stance = new Item(new PlayerInfo.ItemUserInfo(userInfo.character));
+        m_StanceInfo.Set(stance);
 
-        foreach (var item in m_MystiqueInfos)
+        foreach (var slot in m_MystiqueInfos)
         {
-            item.Clear();
+            slot.Clear();
         }
 
-        foreach (var item in m_ArtifactInfos)
+        foreach (var slot in m_ArtifactInfos)
         {
-            item.Clear();
+            slot.Clear();
         }
 
         int uiSlotIdx = 0;

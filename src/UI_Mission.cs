@@ -63,12 +63,12 @@ public class UI_Mission : MonoBehaviour {
 		{
 			SetGridClear();
 			m_Item.SetActive(true);
-			bool bBool = true;
+			bool bSuccess = true;
 			for(int i = 0 ; i < 2 ; i++)
 			{
 				for(int j = 0 ; j < MissionManager.Instance.m_MissionList.Count;j++)
 				{
-					if(MissionManager.Instance.m_MissionList[j].m_bSuccess == bBool)
+					if(MissionManager.Instance.m_MissionList[j].m_bSuccess == bSuccess)
 					{
 						GameObject insItem = Instantiate(m_Item) as GameObject;
 						insItem.transform.parent = m_Grid.transform;
@@ -79,7 +79,7 @@ public class UI_Mission : MonoBehaviour {
 					}
 				}
 
-				bBool = false;
+				bSuccess = false;
 			}
 
 			m_Item.SetActive(false);

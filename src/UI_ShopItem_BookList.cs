@@ -39,7 +39,6 @@ public class UI_ShopItem_BookList : MonoBehaviour
 
 	void OnDisable()
 	{
-		UIGrid grid = this.gameObject.GetComponentInChildren<UIGrid>();
 		if (m_Item_Panel.transform.childCount > 0)
 		{
 			GridClear();
@@ -76,8 +75,8 @@ public class UI_ShopItem_BookList : MonoBehaviour
 				}
 			}
 
-			GameObject tmpResult = NGUITools.AddChild(m_Item_Panel, m_Item);
-			UI_ShopItem_SelectAritifact item = tmpResult.GetComponent<UI_ShopItem_SelectAritifact>();
+			GameObject cell = NGUITools.AddChild(m_Item_Panel, m_Item);
+			UI_ShopItem_SelectAritifact item = cell.GetComponent<UI_ShopItem_SelectAritifact>();
 
 			item.m_ItemInfo = info;
 			item.bEquipIcon = bEquip;
