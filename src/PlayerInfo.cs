@@ -461,7 +461,7 @@ public class PlayerInfo
 #endregion
 
     [DoNotSerialize]
-    public int m_bLoginType = 2;
+    public int m_LoginType = (int)eLoginType.Online;
     
     [DoNotSerialize]
     public bool m_DaliyEventActive = false;
@@ -589,16 +589,16 @@ public class PlayerInfo
 
     public bool IsGuest
     {
-        get { return (m_bLoginType == (int)eLoginType.Guest); }
+        get { return (m_LoginType == (int)eLoginType.Guest); }
     }
   public bool IsOffLine
   {
-    get { return m_bLoginType == (int) eLoginType.Offline; }
+    get { return m_LoginType == (int) eLoginType.Offline; }
   }
 
   public bool IsOnLine
     {
-        get { return m_bLoginType == (int)eLoginType.Online;}
+        get { return m_LoginType == (int)eLoginType.Online;}
     }
     
     public Character.eStyle CurStyle
@@ -1412,7 +1412,7 @@ public class PlayerInfo
 
         if (IsGuest)
         {
-            m_bLoginType = (int)eLoginType.Offline;
+            m_LoginType = (int)eLoginType.Offline;
             HttpNetwork.offlineMode = true;
         }
 

@@ -50,7 +50,7 @@ public class UILogin : MonoBehaviour {
     private void Start()
     {
         Instance = this;
-        PlayerInfo.Instance.m_bLoginType = (int)XJ_Define_Util.LoginType.LOGINED;
+        PlayerInfo.Instance.m_LoginType = (int)XJ_Define_Util.LoginType.LOGINED;
         m_DevLoginGroup.SetActive(true);
         m_LoginGroup.SetActive(false);
         
@@ -287,7 +287,7 @@ public class UILogin : MonoBehaviour {
         string email = datas[0];
         string nickName = datas[1];
 
-        PlayerInfo.Instance.m_bLoginType = (int)XJ_Define_Util.LoginType.LOGINED;
+        PlayerInfo.Instance.m_LoginType = (int)XJ_Define_Util.LoginType.LOGINED;
         WWWData.useResources = false;
         ClientDataSave.Account = email;
         ClientDataSave.Password = password;
@@ -435,7 +435,7 @@ public class UILogin : MonoBehaviour {
         m_LoadingIcon.SetActive(true);
         m_PanelLogin.SetActive(false);
 
-        PlayerInfo.Instance.m_bLoginType = (int)XJ_Define_Util.LoginType.LOGINED;
+        PlayerInfo.Instance.m_LoginType = (int)XJ_Define_Util.LoginType.LOGINED;
         WWWData.useResources = isOffline;
 
         if (isOffline)
@@ -452,12 +452,12 @@ public class UILogin : MonoBehaviour {
         {
             if (PlayerInfo.Instance.m_PlayerID != -1 || PlayerInfo.Instance.m_bGusestStart)
             {
-                PlayerInfo.Instance.m_bLoginType = (int)XJ_Define_Util.LoginType.OFFLINE;
+                PlayerInfo.Instance.m_LoginType = (int)XJ_Define_Util.LoginType.OFFLINE;
                 HttpNetwork.offlineMode = true;
             }
             else
             {
-                PlayerInfo.Instance.m_bLoginType = (int)XJ_Define_Util.LoginType.NOT_LOGIN;
+                PlayerInfo.Instance.m_LoginType = (int)XJ_Define_Util.LoginType.NOT_LOGIN;
             }
 
             Config.Load();

@@ -19,7 +19,7 @@ namespace Game.Tests
 		// Joins then logs in as the game does; returns what the login answer gave the caller.
 		static HttpNetwork.Packet JoinAndLogin(Play play, string pw)
 		{
-			PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Online;
+			PlayerInfo.Instance.m_LoginType = (int)PlayerInfo.eLoginType.Online;
 			HttpNetwork.Packet answer = null;
 			bool joined = false;
 			PlayerInfo.Instance.Join("net@test", "pw", (p, ok) => joined = ok);
@@ -64,7 +64,7 @@ namespace Game.Tests
 			using (Play play = new Play())
 			{
 				LoadData();
-				PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Offline;
+				PlayerInfo.Instance.m_LoginType = (int)PlayerInfo.eLoginType.Offline;
 				HttpNetwork.offlineMode = true;
 				List<HttpNetwork.Packet> answers = new List<HttpNetwork.Packet>();
 				PlayerInfo.Instance.BuyStance("2", (p, ok) => answers.Add(p));
@@ -81,10 +81,10 @@ namespace Game.Tests
 		{
 			using (Play play = new Play().Joined("queue@test"))
 			{
-				PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Offline;
+				PlayerInfo.Instance.m_LoginType = (int)PlayerInfo.eLoginType.Offline;
 				HttpNetwork.offlineMode = true;
 				PlayerInfo.Instance.BuyStance("2", null);	// queued while offline
-				PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Online;
+				PlayerInfo.Instance.m_LoginType = (int)PlayerInfo.eLoginType.Online;
 				HttpNetwork.offlineMode = false;
 				Func<bool> lobbyLoaded = () => UIManager.Instance != null && UIManager.Instance.m_SceneLoad && WWW.Pending == 0;
 				play.Server.Stop();	// the network fails while the lobby sends the queue
