@@ -1640,16 +1640,16 @@ public class PlayerInfo
             {
                 srvMissionList.Add(it.m);
             }
-            List<int> m_MissionInfosKeys = new List<int>();
+            List<int> removeKeys = new List<int>();
             foreach (var it in m_MissionInfos.Keys)
             {
                 if (srvMissionList.Contains(it) == false)
                 {
-                    m_MissionInfosKeys.Add(it);
+                    removeKeys.Add(it);
                 }
             }
 
-            foreach (var iterate in m_MissionInfosKeys)
+            foreach (var iterate in removeKeys)
             {
                 m_MissionInfos.Remove(iterate);
             }
@@ -1704,17 +1704,17 @@ public class PlayerInfo
 
     public void AddBoosterItem(int id, int iCount)
     {
-        bool flag = false;
+        bool bExist = false;
         foreach (var item in m_BoosterItemInventory)
         {
             if (item.instantItemID == id)
             {
                 item.amount += iCount;
-                flag = true;
+                bExist = true;
             }
         }
 
-        if (!flag)
+        if (!bExist)
         {
             m_BoosterItemInventory.Add(new BoosterItemInfo(id, iCount));
         }
@@ -2350,14 +2350,14 @@ public class PlayerInfo
         int endMoney = RewardManager.Instance.RewardMoney;
         int endExp = RewardManager.Instance.RewardExp;
                 
-        foreach (var itInt in offlineRsult.gradeReward)
+        foreach (var reward in offlineRsult.gradeReward)
         {
-            if (itInt.type == (int)UIAtlasManager.eType.Money)
-                endMoney += itInt.amount;
-            else if (itInt.type == (int)UIAtlasManager.eType.Exp)
-                endExp += itInt.amount;
-            else if (itInt.type == (int)UIAtlasManager.eType.Item)
-                ItemManager.AddItem(Instance.NewItem(itInt.itemID.ToString()));
+            if (reward.type == (int)UIAtlasManager.eType.Money)
+                endMoney += reward.amount;
+            else if (reward.type == (int)UIAtlasManager.eType.Exp)
+                endExp += reward.amount;
+            else if (reward.type == (int)UIAtlasManager.eType.Item)
+                ItemManager.AddItem(Instance.NewItem(reward.itemID.ToString()));
         }
 
         //If player lose, gettable money and exp will be half.
