@@ -605,8 +605,7 @@ public class PlayerInfo
     {
         get {
             string stanceString = ItemManager.m_Stances[Instance.m_EquipedStance].m_Info.classType;
-            Character.eStyle curStyle = (Character.eStyle)Enum.Parse(typeof(Character.eStyle), stanceString);
-            return curStyle;
+            return (Character.eStyle)Enum.Parse(typeof(Character.eStyle), stanceString);
         }
     }
 
@@ -914,8 +913,7 @@ public class PlayerInfo
 
     public void CalculateCharacterStat()
     {
-        StatInfo orignStat = SkillManager.Instance.CalculatePassiveStat();
-        m_Stat = orignStat;
+        m_Stat = SkillManager.Instance.CalculatePassiveStat();
 
         m_Stat.m_fLife += StoreItemManager.Instance.GetItemValue(StoreItemManager.eItemType.HPUp);
         m_Stat.m_fDef += StoreItemManager.Instance.GetItemValue(StoreItemManager.eItemType.ArmorUp);
@@ -2262,7 +2260,7 @@ public class PlayerInfo
 
         ServerManager.Network.GameResult(m_PlayerID, m_PlayCode,
             exp,
-            (int)RewardManager.Instance.RewardMoney,
+            RewardManager.Instance.RewardMoney,
             RewardManager.Instance.RewardScore,
             GameManager.Instance.m_iMaxComboCount,
             iLevel,
@@ -2503,8 +2501,7 @@ public class PlayerInfo
         
         foreach (var info in infos)
         {
-            UserSimpleInfo newInfo = new UserSimpleInfo(info);
-            dest.Add(newInfo);
+            dest.Add(new UserSimpleInfo(info));
         }
     }
 
