@@ -862,9 +862,9 @@ public class Skill
                             m_fActiveTime += Time.deltaTime;
                             if (m_fActiveTime > 1.0f)
                             {
-                                int iTempTime = (int)m_fActiveTime;
-                                m_fActiveTime -= iTempTime;
-                                m_Hero.Heal((float)iTempTime * Value1, true);
+                                int iSeconds = (int)m_fActiveTime;
+                                m_fActiveTime -= iSeconds;
+                                m_Hero.Heal(iSeconds * Value1, true);
                                 isApply = true;
                             }
                         }                        
