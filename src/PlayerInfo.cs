@@ -461,7 +461,7 @@ public class PlayerInfo
 #endregion
 
     [DoNotSerialize]
-    public int m_bLoginType = 2;
+    public int m_LoginType = (int)eLoginType.Online;
     
     [DoNotSerialize]
     public bool m_DaliyEventActive = false;
@@ -589,24 +589,23 @@ public class PlayerInfo
 
     public bool IsGuest
     {
-        get { return (m_bLoginType == (int)eLoginType.Guest); }
+        get { return (m_LoginType == (int)eLoginType.Guest); }
     }
   public bool IsOffLine
   {
-    get { return m_bLoginType == (int) eLoginType.Offline; }
+    get { return m_LoginType == (int) eLoginType.Offline; }
   }
 
   public bool IsOnLine
     {
-        get { return m_bLoginType == (int)eLoginType.Online;}
+        get { return m_LoginType == (int)eLoginType.Online;}
     }
     
     public Character.eStyle CurStyle
     {
         get {
             string stanceString = ItemManager.m_Stances[Instance.m_EquipedStance].m_Info.classType;
-            Character.eStyle curStyle = (Character.eStyle)Enum.Parse(typeof(Character.eStyle), stanceString);
-            return curStyle;
+            return (Character.eStyle)Enum.Parse(typeof(Character.eStyle), stanceString);
         }
     }
 
@@ -914,8 +913,7 @@ public class PlayerInfo
 
     public void CalculateCharacterStat()
     {
-        StatInfo orignStat = SkillManager.Instance.CalculatePassiveStat();
-        m_Stat = orignStat;
+        m_Stat = SkillManager.Instance.CalculatePassiveStat();
 
         m_Stat.m_fLife += StoreItemManager.Instance.GetItemValue(StoreItemManager.eItemType.HPUp);
         m_Stat.m_fDef += StoreItemManager.Instance.GetItemValue(StoreItemManager.eItemType.ArmorUp);
@@ -1412,7 +1410,7 @@ public class PlayerInfo
 
         if (IsGuest)
         {
-            m_bLoginType = (int)eLoginType.Offline;
+            m_LoginType = (int)eLoginType.Offline;
             HttpNetwork.offlineMode = true;
         }
 
@@ -1640,16 +1638,16 @@ public class PlayerInfo
             {
                 srvMissionList.Add(it.m);
             }
-            List<int> m_MissionInfosKeys = new List<int>();
+            List<int> removeKeys = new List<int>();
             foreach (var it in m_MissionInfos.Keys)
             {
                 if (srvMissionList.Contains(it) == false)
                 {
-                    m_MissionInfosKeys.Add(it);
+                    removeKeys.Add(it);
                 }
             }
 
-            foreach (var iterate in m_MissionInfosKeys)
+            foreach (var iterate in removeKeys)
             {
                 m_MissionInfos.Remove(iterate);
             }
@@ -1704,17 +1702,17 @@ public class PlayerInfo
 
     public void AddBoosterItem(int id, int iCount)
     {
-        bool flag = false;
+        bool bExist = false;
         foreach (var item in m_BoosterItemInventory)
         {
             if (item.instantItemID == id)
             {
                 item.amount += iCount;
-                flag = true;
+                bExist = true;
             }
         }
 
-        if (!flag)
+        if (!bExist)
         {
             m_BoosterItemInventory.Add(new BoosterItemInfo(id, iCount));
         }
@@ -2262,7 +2260,7 @@ public class PlayerInfo
 
         ServerManager.Network.GameResult(m_PlayerID, m_PlayCode,
             exp,
-            (int)RewardManager.Instance.RewardMoney,
+            RewardManager.Instance.RewardMoney,
             RewardManager.Instance.RewardScore,
             GameManager.Instance.m_iMaxComboCount,
             iLevel,
@@ -2350,14 +2348,14 @@ public class PlayerInfo
         int endMoney = RewardManager.Instance.RewardMoney;
         int endExp = RewardManager.Instance.RewardExp;
                 
-        foreach (var itInt in offlineRsult.gradeReward)
+        foreach (var reward in offlineRsult.gradeReward)
         {
-            if (itInt.type == (int)UIAtlasManager.eType.Money)
-                endMoney += itInt.amount;
-            else if (itInt.type == (int)UIAtlasManager.eType.Exp)
-                endExp += itInt.amount;
-            else if (itInt.type == (int)UIAtlasManager.eType.Item)
-                ItemManager.AddItem(Instance.NewItem(itInt.itemID.ToString()));
+            if (reward.type == (int)UIAtlasManager.eType.Money)
+                endMoney += reward.amount;
+            else if (reward.type == (int)UIAtlasManager.eType.Exp)
+                endExp += reward.amount;
+            else if (reward.type == (int)UIAtlasManager.eType.Item)
+                ItemManager.AddItem(Instance.NewItem(reward.itemID.ToString()));
         }
 
         //If player lose, gettable money and exp will be half.
@@ -2503,8 +2501,7 @@ public class PlayerInfo
         
         foreach (var info in infos)
         {
-            UserSimpleInfo newInfo = new UserSimpleInfo(info);
-            dest.Add(newInfo);
+            dest.Add(new UserSimpleInfo(info));
         }
     }
 
