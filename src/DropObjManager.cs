@@ -13,7 +13,7 @@ public class DropObjManager : MonoBehaviour {
 
 	public GameObject  m_DropObject_Shrub_Obj;
 	
-	private GameObject[] Temp;
+	private GameObject[] m_DropObject_CurMap;
 	public GameObject[] m_DropObject_Ground_Public;
 	public GameObject[] m_DropObject_Map1;
 	public GameObject[] m_DropObject_Map2;
@@ -106,12 +106,12 @@ public class DropObjManager : MonoBehaviour {
 							ran = 0;
 							SetObjectPosition(ran);
 						}
-						DropObject_List tmp = Pool.Instantiate(m_DropObject_Set[ran], new Vector2(m_offsetX, 4f), Quaternion.identity).GetComponent<DropObject_List>();					
+						DropObject_List dropObject = Pool.Instantiate(m_DropObject_Set[ran], new Vector2(m_offsetX, 4f), Quaternion.identity).GetComponent<DropObject_List>();					
 						
-						m_DropObject_List.Add(tmp);
+						m_DropObject_List.Add(dropObject);
 						
 						if(m_Style == eType.House) {
-							DropObject_HouseSupportList[] childHouseList = tmp.GetComponentsInChildren<DropObject_HouseSupportList>();
+							DropObject_HouseSupportList[] childHouseList = dropObject.GetComponentsInChildren<DropObject_HouseSupportList>();
 							foreach(var item in childHouseList)	{
 								m_DropObject_HouseSupportList.Add(item);
 							}
@@ -128,28 +128,28 @@ public class DropObjManager : MonoBehaviour {
 	}
 	public void SetObjectArraylist(bool bpublic)
 	{
-		Temp = null;
+		m_DropObject_CurMap = null;
 		m_DropObject_Set.Clear();
 
 		switch(BackgroundManager.Instance.m_MapNum)
 		{
-		case 0:		Temp = m_DropObject_Map1;		break;
-		case 1:		Temp = m_DropObject_Map2;		break;
-		case 2:		Temp = m_DropObject_Map3;		break;
-		case 3:		Temp = m_DropObject_Map4;		break;
-		case 4:		Temp = m_DropObject_Map5;		break;
-		case 5:		Temp = m_DropObject_Map6;		break;
-		case 6:		Temp = m_DropObject_Map7;		break;
+		case 0:		m_DropObject_CurMap = m_DropObject_Map1;		break;
+		case 1:		m_DropObject_CurMap = m_DropObject_Map2;		break;
+		case 2:		m_DropObject_CurMap = m_DropObject_Map3;		break;
+		case 3:		m_DropObject_CurMap = m_DropObject_Map4;		break;
+		case 4:		m_DropObject_CurMap = m_DropObject_Map5;		break;
+		case 5:		m_DropObject_CurMap = m_DropObject_Map6;		break;
+		case 6:		m_DropObject_CurMap = m_DropObject_Map7;		break;
 
 
 		}
 		//だ蜚 嶸盪
 		if (bpublic) {
-			m_DropObject_Set.Add(Temp[0]);
+			m_DropObject_Set.Add(m_DropObject_CurMap[0]);
 		}else {
-			if(Temp.Length > 1) {
-				for(int j = 1; j < Temp.Length;j++){
-					m_DropObject_Set.Add(Temp[j]);
+			if(m_DropObject_CurMap.Length > 1) {
+				for(int j = 1; j < m_DropObject_CurMap.Length;j++){
+					m_DropObject_Set.Add(m_DropObject_CurMap[j]);
 				}
 			}
 		}
@@ -163,8 +163,7 @@ public class DropObjManager : MonoBehaviour {
 
 	public void SetObjectPosition(int iRanNum)
 	{
-		DropObject_List temp = m_DropObject_Set[iRanNum].GetComponent<DropObject_List>();
-		if(temp.m_Style == DropObject_List.eType.DropObj) {
+		if(m_DropObject_Set[iRanNum].GetComponent<DropObject_List>().m_Style == DropObject_List.eType.DropObj) {
 			m_Style = eType.DropObj;
 			m_offsetX_Range = 5.5f;
 			m_LastDropOffSet = 2f;
@@ -182,8 +181,7 @@ public class DropObjManager : MonoBehaviour {
 			for(int i =0; i < m_DropObject_List.Count; i++) {
 				if(m_DropObject_List[i] != null && trans != null)
 				{
-					DropObject_List temp_List = m_DropObject_List[i].GetComponent<DropObject_List>();
-					if(temp_List.m_Style == DropObject_List.eType.DropObj) {
+					if(m_DropObject_List[i].GetComponent<DropObject_List>().m_Style == DropObject_List.eType.DropObj) {
 						if(trans.position.x >= m_DropObject_List[i].transform.position.x - 0.2f) {
 							if(trans.position.x <= m_DropObject_List[i].transform.position.x + 0.2f) {
 								IsRandomDeath = true;
@@ -220,25 +218,23 @@ public class DropObjManager : MonoBehaviour {
 
 	public GameObject SetShrub_Obj(Vector2 _v2)
 	{
-		GameObject tmp;
-		tmp = Pool.Instantiate(m_DropObject_Shrub_Obj, _v2, Quaternion.identity);
-		return tmp;
+		return Pool.Instantiate(m_DropObject_Shrub_Obj, _v2, Quaternion.identity);
 	}
 
 	public void Clear_DropObj()
 	{
 		for(int i =0; i < m_DropObject_List.Count; i++) {
-			DropObject_List temp = m_DropObject_List[i].GetComponent<DropObject_List>();
+			DropObject_List dropObject = m_DropObject_List[i].GetComponent<DropObject_List>();
 
-			Enemy[] temp_enemy = temp.GetComponentsInChildren<Enemy>();
-			for(int j =0; j < temp_enemy.Length; j++) {
-				if(temp_enemy[j] != null) {
-					temp_enemy[j].transform.parent = null;
-					temp_enemy[j].DeathPin();
+			Enemy[] enemies = dropObject.GetComponentsInChildren<Enemy>();
+			for(int j =0; j < enemies.Length; j++) {
+				if(enemies[j] != null) {
+					enemies[j].transform.parent = null;
+					enemies[j].DeathPin();
 					break;
 				}
 			}
-			temp.Destroy();
+			dropObject.Destroy();
 		}
 		m_DropObject_List.Clear();
 		m_DropObject_HouseSupportList.Clear();
@@ -263,8 +259,7 @@ public class DropObjManager : MonoBehaviour {
 	{
 		if(m_FreezDeathList!=null && m_FreezDeathList.Count > 0) {
 			for(int i=0; i <m_FreezDeathList.Count; i++) {
-				Enemy temp = m_FreezDeathList[i] as Enemy;
-				temp.Frozen_destroy();
+				(m_FreezDeathList[i] as Enemy).Frozen_destroy();
 			}
 		}
 		m_FreezDeathList.Clear();

@@ -38,8 +38,8 @@ public class DropObject_BigHouse : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(IsMove) {
-			float temp = transform.position.y - Time.deltaTime*m_MoveDownSpeed;
-			transform.position = new Vector2(transform.position.x, temp);
+			float fPosY = transform.position.y - Time.deltaTime*m_MoveDownSpeed;
+			transform.position = new Vector2(transform.position.x, fPosY);
 			if(transform.position.y < 0f) {
 				IsMove = false;
 				transform.position = new Vector2(transform.position.x, 0f);
@@ -53,8 +53,8 @@ public class DropObject_BigHouse : MonoBehaviour {
 
 		if(IsMoveChain) {
 			for(int i = 0; i < m_ArrChain.Length; i++) {
-				float temp = m_ArrChain[i].transform.position.y + (Time.deltaTime*m_MoveUpSpeed);
-				m_ArrChain[i].transform.position = new Vector2(m_ArrChain[i].transform.position.x, temp);
+				float fPosY = m_ArrChain[i].transform.position.y + (Time.deltaTime*m_MoveUpSpeed);
+				m_ArrChain[i].transform.position = new Vector2(m_ArrChain[i].transform.position.x, fPosY);
 			}
 			if(m_ArrChain[m_ArrChain.Length - 1].transform.position.y > 6f) {
 				IsMoveChain = false;
@@ -92,8 +92,7 @@ public class DropObject_BigHouse : MonoBehaviour {
 	{
 		EffectManager.Instance.SetEffectHousedestroy(new Vector2(m_03_House_Wall.transform.position.x,0f));
 
-		DropObject_List temp = m_BigHouse.GetComponent<DropObject_List>();
-		DropObjManager.Instance.GetEffect_DropObj().Remove(temp);
+		DropObjManager.Instance.GetEffect_DropObj().Remove(m_BigHouse.GetComponent<DropObject_List>());
 
 		Animator m_Animator = m_03_House_Wall.GetComponent<Animator>();
 		m_Animator.SetTrigger("House_Wall");

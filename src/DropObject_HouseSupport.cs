@@ -62,13 +62,13 @@ public class DropObject_HouseSupport : MonoBehaviour {
 			if(col.rigidbody2D.velocity.magnitude >= 5f) {
 				if(BonusManager.IsSetup == false && BonusManager.IsActive == false) {
 					if(SpecialAttackManager.Instance.IsTheOneActive == false) {
-						Enemy temp = col.GetComponent<Enemy>();
-						if(temp.m_DeathType == Character.eDeathType.Type1 && temp.IsWeapon == false){
+						Enemy enemy = col.GetComponent<Enemy>();
+						if(enemy.m_DeathType == Character.eDeathType.Type1 && enemy.IsWeapon == false){
 							int ran = Random.Range(0,6);
 							if(ran == 0){
 								IsDestory_obj = true;
 							}
-						}else if(temp.m_DeathType == Character.eDeathType.Pin || temp.m_DeathType == Character.eDeathType.XY4) {
+						}else if(enemy.m_DeathType == Character.eDeathType.Pin || enemy.m_DeathType == Character.eDeathType.XY4) {
 							IsDestory_obj = false;
 						}else{
 							int ran = Random.Range(0,3);
@@ -80,18 +80,17 @@ public class DropObject_HouseSupport : MonoBehaviour {
 						if(IsDestory_obj) {
 							m_BoxCollider.enabled = false;
 							
-							Enemy[] childmabel = gameObject.GetComponentsInChildren<Enemy>();
-							for(int i = 0; i < childmabel.Length; i++) {
-								if(childmabel[i] != null) {
-									childmabel[i].ThisTransform.parent = null;
-									childmabel[i].DeathPin();
+							Enemy[] childEnemies = gameObject.GetComponentsInChildren<Enemy>();
+							for(int i = 0; i < childEnemies.Length; i++) {
+								if(childEnemies[i] != null) {
+									childEnemies[i].ThisTransform.parent = null;
+									childEnemies[i].DeathPin();
 									break;
 								}
 							}
 							SoundManager.Instance.SoundPlay("EffectFatality", 1);
 							
-							DropObject_HouseSupportList temp_List = gameObject.GetComponent<DropObject_HouseSupportList>();
-							DropObjManager.Instance.GetEffect_DropObj_HouseSupport().Remove(temp_List);
+							DropObjManager.Instance.GetEffect_DropObj_HouseSupport().Remove(gameObject.GetComponent<DropObject_HouseSupportList>());
 							EffectRigidbody2D();
 						}
 					}
@@ -102,22 +101,21 @@ public class DropObject_HouseSupport : MonoBehaviour {
 
 	public void EffectRigidbody2D()
 	{
-		GameObject temp_parent  = gameObject;
-		Rigidbody2D[] temp = temp_parent.GetComponentsInChildren<Rigidbody2D>();
+		Rigidbody2D[] rigidbodies = gameObject.GetComponentsInChildren<Rigidbody2D>();
 		iSignX = ((m_Hero.IsDirectionLeft == true) ? -1 : 1);
 
-		for(int i = 0; i < temp.Length; i++) {
-			temp[i].interpolation = RigidbodyInterpolation2D.Extrapolate;
-			temp[i].isKinematic = false;
-			temp[i].AddForceAtPosition(new Vector3(Random.Range(RigidbodyX_Min,RigidbodyX_Max) * iSignX, Random.Range(RigidbodyY_Min, RigidbodyY_Max), 0), temp[i].transform.position);
+		for(int i = 0; i < rigidbodies.Length; i++) {
+			rigidbodies[i].interpolation = RigidbodyInterpolation2D.Extrapolate;
+			rigidbodies[i].isKinematic = false;
+			rigidbodies[i].AddForceAtPosition(new Vector3(Random.Range(RigidbodyX_Min,RigidbodyX_Max) * iSignX, Random.Range(RigidbodyY_Min, RigidbodyY_Max), 0), rigidbodies[i].transform.position);
 		}
 
-		Renderer[] item2 = temp_parent.GetComponentsInChildren<Renderer>();
-		for(int i=0;i<item2.Length;i++){
-			item2[i].sortingLayerName = "Character";
-			item2[i].sortingOrder = Random.Range(-1,5);
+		Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+		for(int i=0;i<renderers.Length;i++){
+			renderers[i].sortingLayerName = "Character";
+			renderers[i].sortingOrder = Random.Range(-1,5);
 		}
-		Pool.DestroyObject(temp_parent, 3f);
+		Pool.DestroyObject(gameObject, 3f);
 	}
 
 	public Hero m_Hero{

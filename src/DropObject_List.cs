@@ -24,8 +24,7 @@ public class DropObject_List : MonoBehaviour {
 						distance *= (-1);
 					}
 					if(distance >= 12f) {
-						DropObject_List temp = gameObject.GetComponent<DropObject_List>();
-						DropObjManager.Instance.GetEffect_DropObj().Remove(temp);
+						DropObjManager.Instance.GetEffect_DropObj().Remove(gameObject.GetComponent<DropObject_List>());
 
 						Destroy();
 					}

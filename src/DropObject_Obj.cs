@@ -42,7 +42,7 @@ public class DropObject_Obj : MonoBehaviour {
     }
     public eType m_Style;
 
-    DropObject_List        m_Temp;
+    DropObject_List        m_DropObjectList;
     SpriteRenderer         m_SR;
     Rigidbody2D            m_rigidbody;
     BoxCollider2D          m_BoxCollider;
@@ -185,8 +185,8 @@ public class DropObject_Obj : MonoBehaviour {
 
                     this.m_BoxCollider.enabled = false;
 
-                    m_Temp = gameObject.GetComponent<DropObject_List>();
-                    DropObjManager.Instance.GetEffect_DropObj().Remove(m_Temp);
+                    m_DropObjectList = gameObject.GetComponent<DropObject_List>();
+                    DropObjManager.Instance.GetEffect_DropObj().Remove(m_DropObjectList);
 
                     GameObject effect = this.gameObject;
                     if (m_Style == eType.Shrub || m_Style == eType.Glass) {
@@ -205,15 +205,15 @@ public class DropObject_Obj : MonoBehaviour {
                         Pool.DestroyObject(this.gameObject , 3.0f);
                     }
 
-                    Rigidbody2D[] temp = effect.GetComponentsInChildren<Rigidbody2D>();
+                    Rigidbody2D[] rigidbodies = effect.GetComponentsInChildren<Rigidbody2D>();
                     iSignX = GameManager.Instance.m_Hero.IsDirectionLeft ? -1 : 1;
-                    for (int i = 0; i < temp.Length; i++) {
-                        temp[i].interpolation = RigidbodyInterpolation2D.Extrapolate;
-                        temp[i].isKinematic = false;
+                    for (int i = 0; i < rigidbodies.Length; i++) {
+                        rigidbodies[i].interpolation = RigidbodyInterpolation2D.Extrapolate;
+                        rigidbodies[i].isKinematic = false;
 
-                        Transform trans = temp[i].transform;
+                        Transform trans = rigidbodies[i].transform;
 
-                        temp[i].AddForceAtPosition(new Vector3(Random.Range(RigidbodyX_Min, RigidbodyX_Max) * iSignX, Random.Range(RigidbodyY_Min, RigidbodyY_Max), 0.0f), trans.position + Random.insideUnitSphere * 0.1f);
+                        rigidbodies[i].AddForceAtPosition(new Vector3(Random.Range(RigidbodyX_Min, RigidbodyX_Max) * iSignX, Random.Range(RigidbodyY_Min, RigidbodyY_Max), 0.0f), trans.position + Random.insideUnitSphere * 0.1f);
 
                         
                     }

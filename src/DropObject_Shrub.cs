@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class DropObject_Shrub : MonoBehaviour {
 
-    GameObject   m_temp;
+    GameObject   m_ShrubEffect;
 
 
     public GameObject StreamManager ;
@@ -44,18 +44,17 @@ public class DropObject_Shrub : MonoBehaviour {
             if ( m_Style == eType.Shrub )
             {
                 SoundManager.Instance.SoundPlay("EffectFatality", 0);
-                DropObject_List temp = this.StreamManager.GetComponent<DropObject_List>();
-                DropObjManager.Instance.GetEffect_DropObj().Remove(temp);
+                DropObjManager.Instance.GetEffect_DropObj().Remove(this.StreamManager.GetComponent<DropObject_List>());
                 SpriteRenderer sr = gameObject.GetComponent<SpriteRenderer>();
                 sr.enabled = false;
 
 
-                m_temp = EffectManager.Instance.CreateEffect("Effect_Shrub_Obj", this.transform.position, Quaternion.identity);
+                m_ShrubEffect = EffectManager.Instance.CreateEffect("Effect_Shrub_Obj", this.transform.position, Quaternion.identity);
 
-                boxColl = m_temp.GetComponent<BoxCollider2D>();
+                boxColl = m_ShrubEffect.GetComponent<BoxCollider2D>();
                 boxColl.enabled = false;
 
-                Rigidbody m_Rigidbody = m_temp.GetComponent<Rigidbody>();
+                Rigidbody m_Rigidbody = m_ShrubEffect.GetComponent<Rigidbody>();
                 int signX = GameManager.Instance.m_Hero.IsDirectionLeft ? -1 : 1;
                 m_Rigidbody.AddForce(new Vector3(100 * signX, 200, 0));
 
