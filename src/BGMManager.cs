@@ -36,9 +36,7 @@ public class BGMManager : MonoBehaviour {
             return;
         }
 
-        float setVol = (fvolume == 1) ? m_fBGMInitVol : fvolume;
-        
-        m_BGMAudioSource.volume = setVol;
+        m_BGMAudioSource.volume = (fvolume == 1) ? m_fBGMInitVol : fvolume;
     }
 
     public void SetBGM(string name, bool restartBGM = false)

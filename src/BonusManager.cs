@@ -202,7 +202,7 @@ public class BonusManager : MonoBehaviour
 
             m_bBonus = false;
 
-            m_BonusType = (Weapon.eWeaponType)(m_BonusType == Weapon.eWeaponType.LightSword ? Weapon.eWeaponType.Nunchaku : Weapon.eWeaponType.LightSword);
+            m_BonusType = m_BonusType == Weapon.eWeaponType.LightSword ? Weapon.eWeaponType.Nunchaku : Weapon.eWeaponType.LightSword;
 
             if (m_EffectFire != null) { EffectManager.Instance.DestroyEffect(m_EffectFire, 0f); m_EffectFire = null; }
 

@@ -109,20 +109,17 @@ public class EffectManager : MonoBehaviour
 
     public GameObject CreateEffect(string name, Vector3 vPos, Quaternion rotate)
     {
-        GameObject Obj = EffectPool.Instantiate(m_DicEffectPrefebs[name], vPos, rotate);
-        return Obj;
+        return EffectPool.Instantiate(m_DicEffectPrefebs[name], vPos, rotate);
     }
 
     public GameObject CreateEffect(string name, Vector3 vPos)
     {
-        Quaternion quaternion = Quaternion.identity;
-        return CreateEffect(name, vPos, quaternion);
+        return CreateEffect(name, vPos, Quaternion.identity);
     }
 
     public GameObject CreateEffect(string name)
     {
-        Vector3 vec = Vector3.zero;
-        return CreateEffect(name, vec);
+        return CreateEffect(name, Vector3.zero);
     }
 
     public void DestroyEffect(GameObject effect, float ftime = 0)
@@ -322,10 +319,10 @@ public class EffectManager : MonoBehaviour
             CreateEffect("Effect_Blood_HeartEnd", new Vector2(Set_position.position.x + fpos_x, fpos_y), Quaternion.Euler(0, fpos_z, 0));
         else if (FatalityType == Character.eFatalityType.Impale)
         {
-            GameObject temp = CreateEffect("Effect_Blood_Impale", new Vector2(Set_position.position.x, Set_position.position.y), Quaternion.identity);
+            GameObject effect = CreateEffect("Effect_Blood_Impale", new Vector2(Set_position.position.x, Set_position.position.y), Quaternion.identity);
             Set_position.rotation = Quaternion.identity;
-            temp.transform.parent = Set_position;
-            temp.transform.Rotate(0, 90, 0);
+            effect.transform.parent = Set_position;
+            effect.transform.Rotate(0, 90, 0);
         }
     }
 
@@ -727,7 +724,7 @@ public class EffectManager : MonoBehaviour
 
     public void SetEffectDaggerHit(Vector2 vPos)
     {
-        GameObject Obj = CreateEffect("Effect_Dagger_Hit", vPos);
+        CreateEffect("Effect_Dagger_Hit", vPos);
     }
 
     public void SetEffectEnemydash(Vector2 vPos)

@@ -391,9 +391,7 @@ public class GameManager : MonoBehaviour
 			enemy.m_fRibbonWait	= 1.0f;
 			enemy.m_bRibbonHold	= true;
 
-			Vector2	a			= new Vector2(enemy.Position.x, enemy.Position.y + 0.7f);
-			
-			EffectManager.Instance.SetEffectEnemydash(a);
+			EffectManager.Instance.SetEffectEnemydash(new Vector2(enemy.Position.x, enemy.Position.y + 0.7f));
 		}	else {
 			enemy.DropHat();
 		}
@@ -1077,7 +1075,7 @@ public class GameManager : MonoBehaviour
 		Vector3	vWeaponPos	= m_Hero.Position;
 		vWeaponPos.y		+= 4.0f;
 
-		GameObject	objWeapon	= EffectPool.Instantiate(m_WeaponObject, vWeaponPos, Quaternion.identity) as GameObject;
+		GameObject	objWeapon	= EffectPool.Instantiate(m_WeaponObject, vWeaponPos, Quaternion.identity);
 		m_GloryWeapon			= objWeapon.GetComponent<Weapon>();
 
 		m_GloryWeapon.SetWeapon(Weapon.eWeaponType.Sword, 4);
@@ -1116,7 +1114,7 @@ public class GameManager : MonoBehaviour
 		
 		if(BonusManager.IsActive)
 		{
-			GameObject	objWeapon	= EffectPool.Instantiate(Instance.m_WeaponObject) as GameObject;
+			GameObject	objWeapon	= EffectPool.Instantiate(Instance.m_WeaponObject);
 			Weapon		weapon		= objWeapon.GetComponent<Weapon>();
 			weapon.SetWeapon(BonusManager.Instance.m_BonusType,0);
 			
@@ -1142,7 +1140,7 @@ public class GameManager : MonoBehaviour
 			Vector3	vWeaponPos	= m_Hero.Position;
 			vWeaponPos.y		+= 4.0f;
 		
-			GameObject	objWeapon	= EffectPool.Instantiate(m_WeaponObject, vWeaponPos, Quaternion.identity) as GameObject;
+			GameObject	objWeapon	= EffectPool.Instantiate(m_WeaponObject, vWeaponPos, Quaternion.identity);
 			Weapon		weapon		= objWeapon.GetComponent<Weapon>();
 		
 			if(GameMode.m_Mode == GameMode.eMode.DefenderRound)

@@ -124,9 +124,7 @@ public class StreamManager : MonoBehaviour
 
     Enemy.eEnemyType GetCurrentEnemyType()
     {
-        Enemy.eEnemyType enemyType = DequeueEnemey();
-
-        return enemyType;
+        return DequeueEnemey();
     }
 
     // 몬스터 생성 시키기
@@ -177,7 +175,7 @@ public class StreamManager : MonoBehaviour
                     rweapon.SetWeapon(Weapon.eWeaponType.Cannon_ball, 0 );
                     if (rweapon != null)
                     {
-                        Unit.eDirection dir = ((int)iDir == 1) ? Unit.eDirection.Right : Unit.eDirection.Left;
+                        Unit.eDirection dir = (iDir == 1) ? Unit.eDirection.Right : Unit.eDirection.Left;
                         rweapon.Throw(dir, Instance.Speed+ 1);
                         rweapon.SetThrowAttack(Weapon.eAttackType.AttackHero);
                         Instance.InsertUnit(rweapon);
@@ -574,7 +572,7 @@ public class StreamManager : MonoBehaviour
 
     public void NudgeEnemy(List<Unit> list)
     {
-        Enemy enemyTmp = null as Enemy;
+        Enemy enemyTmp = null;
         bool bCheck = false;
         for( int i = 0; i < list.Count - 1; i++ )
         {
@@ -586,11 +584,11 @@ public class StreamManager : MonoBehaviour
 
             if( ( list[i].IsDeath == false ) && (bCheck == true) )
             {
-                Unit next = null as Unit;
-                Enemy enemyTmp2 = null as Enemy;
+                Unit next = null;
+                Enemy enemyTmp2 = null;
                 for( int j = i + 1; j < m_EnemyList.Count; j++ )
                 {
-                    next = null as Unit;
+                    next = null;
                     enemyTmp2 = list[j] as Enemy;
 
                     if( list[j].IsWeapon ) bCheck = ((list[j] as Weapon).IsAttackHero);
