@@ -274,12 +274,12 @@ public class BackgroundManager : MonoBehaviour
 		{
 			while (true)
 			{
-				int m_int_num = UnityEngine.Random.Range(0, 7);
+				int iNewMapNum = UnityEngine.Random.Range(0, 7);
 
-				if (m_int_num != m_MapNum)
+				if (iNewMapNum != m_MapNum)
 				{
 					SetBackGroundObject(m_MapNum, false);
-					m_MapNum = m_int_num;
+					m_MapNum = iNewMapNum;
 
 					break;
 				}

@@ -771,16 +771,16 @@ public class StreamManager : MonoBehaviour
         m_iDropObjMax = iNum;
     }
 
-    public void SetStreamAttackDelay(float iNum)
+    public void SetStreamAttackDelay(float fDelay)
     {
-        fAttackDelay = iNum;
+        fAttackDelay = fDelay;
     }
     public bool GetStreamAttackDelay()
     {
-        bool _BOOL = false;
+        bool bDelay = false;
         if( fAttackDelay > 0 )
-            _BOOL = true;
-        return _BOOL;
+            bDelay = true;
+        return bDelay;
     }
     public void SetStreamEnemyIdle(Character.eIdleType _Type)
     {
@@ -788,9 +788,9 @@ public class StreamManager : MonoBehaviour
         {
             if (!enemy.IsDeath)
             {
-                Enemy temp = enemy as Enemy;
-                if (temp != null)
-                    temp.m_AniController.SetIdleAnimation(_Type);
+                Enemy e = enemy as Enemy;
+                if (e != null)
+                    e.m_AniController.SetIdleAnimation(_Type);
             }
         }
     }
@@ -803,11 +803,11 @@ public class StreamManager : MonoBehaviour
         {
             if ( !enemy.IsDeath && enemy.IsWeapon )
             {
-                Weapon temp = enemy as Weapon;
+                Weapon weapon = enemy as Weapon;
 
-                if (temp != null)
+                if (weapon != null)
                 {
-                    weaponListTemp.Add(temp);
+                    weaponListTemp.Add(weapon);
                 }
             }
         }
@@ -824,9 +824,9 @@ public class StreamManager : MonoBehaviour
 
         foreach (Unit enemy in m_EnemyList)
         {
-            Enemy temp = enemy as Enemy; 
+            Enemy e = enemy as Enemy; 
 
-            if ( temp != null && !temp.IsDeath )
+            if ( e != null && !e.IsDeath )
             {
                 ++iCount;
             }
@@ -843,9 +843,9 @@ public class StreamManager : MonoBehaviour
         {
             if ( !enemy.IsDeath && enemy.IsWeapon )
             {
-                Weapon temp = enemy as Weapon;
+                Weapon weapon = enemy as Weapon;
 
-                if (temp != null)
+                if (weapon != null)
                 {
                     ++iCount;
                 }
