@@ -15,8 +15,8 @@ public class InGameBoss_Hand : MonoBehaviour
 
     public void SetDir(int iDir)
     {
-        float fScale = iDir == 1 ? 0.0f : 180.0f;
-        transform.eulerAngles = new Vector3(0, fScale, 0.0f);
+        float fAngle = iDir == 1 ? 0.0f : 180.0f;
+        transform.eulerAngles = new Vector3(0, fAngle, 0.0f);
 
     }
 }

@@ -2213,7 +2213,7 @@ public class PlayerInfo
                 else if (clearCount >= stageInfo.gradeReward1Count) iLevel = 1;
 
                 //before showing clear reward result screen, decide stage reward level
-                RewardManager.Instance.GetStageReward = iLevel;
+                RewardManager.Instance.StageRewardLevel = iLevel;
 
 
                 float lifefactor = 1.0f;
@@ -2302,7 +2302,7 @@ public class PlayerInfo
         if (GameMode.IsSuvival == false)
         {
             if (GameManager.Instance.GameWin == true)
-                Instance.AddClearedStage(Config.Instance.wave + 1, RewardManager.Instance.GetStageReward, RewardManager.Instance.RewardScore, perfectCnt);
+                Instance.AddClearedStage(Config.Instance.wave + 1, RewardManager.Instance.StageRewardLevel, RewardManager.Instance.RewardScore, perfectCnt);
         }
 
         AchieveManager.AddAchievementStep(AchieveManager.eType.Kill, AchieveManager.KillCount);
@@ -2387,7 +2387,7 @@ public class PlayerInfo
             int curStage = Config.Instance.wave + 1;
             ClearStageInfo curStageInfo = GetClearStageInfo(curStage);
             StageInfo info = GameMode.IsHard ? Config.m_HardStages[curStage-1] : Config.m_Stages[curStage - 1];
-            int curRewardLvl = RewardManager.Instance.GetStageReward;
+            int curRewardLvl = RewardManager.Instance.StageRewardLevel;
 
             if (curStageInfo == null || curStageInfo.isClear != curRewardLvl)
             {

@@ -126,7 +126,7 @@ public class RewardManager : MonoBehaviour
 		m_iRewardExp = PlayerInfo.Instance.AddEncryptionValue(m_iRewardExp, iExp);
 	}
 
-	public int GetStageReward
+	public int StageRewardLevel
 	{
 		get
 		{

@@ -69,7 +69,7 @@ public class TimeScaleManager : MonoBehaviour
 		get	{	return m_fSlowDodgeTime > 0f;	}
 	}
 
-    public float    IsCameraSizeChange
+    public float    CameraSize
     {
         get { return m_CameraSize; }
     }

@@ -48,7 +48,7 @@ public class UIFlyIn : MonoBehaviour
     {
         if (GameManager.Instance != null)
         {
-            if (GameManager.Instance.m_Hero.m_IsFatalityActive == true && TimeScaleManager.Instance.IsCameraSizeChange < 2.5f || SpecialAttackManager.Instance.IsTheOneActive)
+            if (GameManager.Instance.m_Hero.m_IsFatalityActive == true && TimeScaleManager.Instance.CameraSize < 2.5f || SpecialAttackManager.Instance.IsTheOneActive)
             {
                 StopFlyIn();
             }
