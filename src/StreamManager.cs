@@ -124,9 +124,7 @@ public class StreamManager : MonoBehaviour
 
     Enemy.eEnemyType GetCurrentEnemyType()
     {
-        Enemy.eEnemyType enemyType = DequeueEnemey();
-
-        return enemyType;
+        return DequeueEnemey();
     }
 
     // 몬스터 생성 시키기
@@ -177,7 +175,7 @@ public class StreamManager : MonoBehaviour
                     rweapon.SetWeapon(Weapon.eWeaponType.Cannon_ball, 0 );
                     if (rweapon != null)
                     {
-                        Unit.eDirection dir = ((int)iDir == 1) ? Unit.eDirection.Right : Unit.eDirection.Left;
+                        Unit.eDirection dir = (iDir == 1) ? Unit.eDirection.Right : Unit.eDirection.Left;
                         rweapon.Throw(dir, Instance.Speed+ 1);
                         rweapon.SetThrowAttack(Weapon.eAttackType.AttackHero);
                         Instance.InsertUnit(rweapon);
@@ -574,7 +572,7 @@ public class StreamManager : MonoBehaviour
 
     public void NudgeEnemy(List<Unit> list)
     {
-        Enemy enemyTmp = null as Enemy;
+        Enemy enemyTmp = null;
         bool bCheck = false;
         for( int i = 0; i < list.Count - 1; i++ )
         {
@@ -586,11 +584,11 @@ public class StreamManager : MonoBehaviour
 
             if( ( list[i].IsDeath == false ) && (bCheck == true) )
             {
-                Unit next = null as Unit;
-                Enemy enemyTmp2 = null as Enemy;
+                Unit next = null;
+                Enemy enemyTmp2 = null;
                 for( int j = i + 1; j < m_EnemyList.Count; j++ )
                 {
-                    next = null as Unit;
+                    next = null;
                     enemyTmp2 = list[j] as Enemy;
 
                     if( list[j].IsWeapon ) bCheck = ((list[j] as Weapon).IsAttackHero);
@@ -773,16 +771,16 @@ public class StreamManager : MonoBehaviour
         m_iDropObjMax = iNum;
     }
 
-    public void SetStreamAttackDelay(float iNum)
+    public void SetStreamAttackDelay(float fDelay)
     {
-        fAttackDelay = iNum;
+        fAttackDelay = fDelay;
     }
     public bool GetStreamAttackDelay()
     {
-        bool _BOOL = false;
+        bool bDelay = false;
         if( fAttackDelay > 0 )
-            _BOOL = true;
-        return _BOOL;
+            bDelay = true;
+        return bDelay;
     }
     public void SetStreamEnemyIdle(Character.eIdleType _Type)
     {
@@ -790,9 +788,9 @@ public class StreamManager : MonoBehaviour
         {
             if (!enemy.IsDeath)
             {
-                Enemy temp = enemy as Enemy;
-                if (temp != null)
-                    temp.m_AniController.SetIdleAnimation(_Type);
+                Enemy e = enemy as Enemy;
+                if (e != null)
+                    e.m_AniController.SetIdleAnimation(_Type);
             }
         }
     }
@@ -805,11 +803,11 @@ public class StreamManager : MonoBehaviour
         {
             if ( !enemy.IsDeath && enemy.IsWeapon )
             {
-                Weapon temp = enemy as Weapon;
+                Weapon weapon = enemy as Weapon;
 
-                if (temp != null)
+                if (weapon != null)
                 {
-                    weaponListTemp.Add(temp);
+                    weaponListTemp.Add(weapon);
                 }
             }
         }
@@ -826,9 +824,9 @@ public class StreamManager : MonoBehaviour
 
         foreach (Unit enemy in m_EnemyList)
         {
-            Enemy temp = enemy as Enemy; 
+            Enemy e = enemy as Enemy; 
 
-            if ( temp != null && !temp.IsDeath )
+            if ( e != null && !e.IsDeath )
             {
                 ++iCount;
             }
@@ -845,9 +843,9 @@ public class StreamManager : MonoBehaviour
         {
             if ( !enemy.IsDeath && enemy.IsWeapon )
             {
-                Weapon temp = enemy as Weapon;
+                Weapon weapon = enemy as Weapon;
 
-                if (temp != null)
+                if (weapon != null)
                 {
                     ++iCount;
                 }
