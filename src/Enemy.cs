@@ -955,12 +955,12 @@ public class Enemy : Character
 
 			// valid
 			float fRange = ( m_Hero.Position.x - Position.x );
-			int i = fRange > 0 ? -1 : 1;
+			int iSign = fRange > 0 ? -1 : 1;
 			if( Util.Abs( fRange ) < fValid )
 			{
 				// hero effect
 				Vector3 destination = m_Hero.Position;
-				destination.x += fValid * i;
+				destination.x += fValid * iSign;
 				SetPosition( destination, m_Direction );
 
 				m_fSpeed = 0;
@@ -1097,8 +1097,8 @@ public class Enemy : Character
 					if( m_Life > 0 )
 					{
 						// using brawl count
-						int t = (int)( BrawlController.IsBrawling ? m_Life : m_Life - fDamage );
-						ProcessCommand( m_Command[t], pcCharacter );
+						int iCommand = (int)( BrawlController.IsBrawling ? m_Life : m_Life - fDamage );
+						ProcessCommand( m_Command[iCommand], pcCharacter );
 
 						if( TutorialUICustom.Instance.m_InGameActive && !IsBrawler )
 							TutorialUICustom.Instance.NextStep();
@@ -2078,7 +2078,7 @@ public class Enemy : Character
 
 	//
 
-	public IEnumerator Die( float m_DieWait)
+	public IEnumerator Die( float fDieWait)
 	{
 		if( m_DeathType != eDeathType.Frozen )
 		{
@@ -2087,7 +2087,7 @@ public class Enemy : Character
 					m_DeathType != eDeathType.Split &&
 					!m_IsEnemyAssaultDeath )
 			{
-				yield return new WaitForSeconds( m_DieWait );
+				yield return new WaitForSeconds( fDieWait );
 				m_EnemyRigidbody.isKinematic = true;
 			}
 			else if( m_DeathType == eDeathType.Flip )
@@ -2124,7 +2124,7 @@ public class Enemy : Character
 			}
 			else if( m_bAssaultDeath && m_IsEnemyAssaultDeath )
 			{
-				yield return new WaitForSeconds( m_DieWait );
+				yield return new WaitForSeconds( fDieWait );
 
 				m_CircleCollider.center = new Vector2( 0.2f, 0.9f );
 				ThisTransform.position = new Vector2( ThisTransform.position.x, 0 );
@@ -2261,12 +2261,12 @@ public class Enemy : Character
 		// block
 		else if( command == 'B' )
 		{
-			int iTemp = Random.Range( 0, 8 );
+			int iBlock = Random.Range( 0, 8 );
 
-			m_AniController.SetBlockAnimation( Character.m_AttackTable[c.AttackTotalIndex], iTemp);
+			m_AniController.SetBlockAnimation( Character.m_AttackTable[c.AttackTotalIndex], iBlock);
 
 			// enemy guard success
-			if( iTemp < 6 )
+			if( iBlock < 6 )
 			{
 				float fForceValue = ( BossManager.IsActive ) ? 0.2f : 0.15f;
 				m_vForceMove.x = IsDirectionLeft ? fForceValue : -fForceValue;		
@@ -2332,11 +2332,11 @@ public class Enemy : Character
 	{
 		SetDeathType( eDeathType.Split );
 
-		int iTemp = Random.Range( 0, 4 );
+		int iSplit = Random.Range( 0, 4 );
 
-		EffectManager.Instance.SetEffect_Split( Attacker, ThisTransform, iTemp, iDeathSign, BaseColor);
+		EffectManager.Instance.SetEffect_Split( Attacker, ThisTransform, iSplit, iDeathSign, BaseColor);
 
-		m_AniController.SetSplitAnimation( iTemp );
+		m_AniController.SetSplitAnimation( iSplit );
 
 		m_EnemyRigidbody.fixedAngle = false;
 		m_EnemyRigidbody.isKinematic = false;
