@@ -472,9 +472,7 @@ public class Enemy : Character
 		m_bRibbonHold = false;
 		m_bRibbonActive = false;
 
-		Transform childTrans = ThisTransform.FindChild( "Character" );
-		GameObject characterObj = childTrans.gameObject;
-		characterObj.transform.localRotation = Quaternion.identity;
+		ThisTransform.FindChild( "Character" ).localRotation = Quaternion.identity;
 
 		//Fatality_Die Bind
 		m_bFatality_DieMove = false;
@@ -1663,8 +1661,7 @@ public class Enemy : Character
 		}
 		Rigidbody_effect(c, m_iDeathNum);
 
-		int iMax = 1;
-		StartCoroutine( Die( iMax ) );
+		StartCoroutine( Die( 1f ) );
 	}
 
 	//
@@ -2580,7 +2577,7 @@ public class Enemy : Character
 		{
 			iStyle = Attacker.AttackStyle;
 			attackIndex = Attacker.AttackIndex;
-			m_iDeathNum = (int)( Character.m_AttackTable[attackIndex] * 3 + Random.Range( 0, 3 ) );
+			m_iDeathNum = Character.m_AttackTable[attackIndex] * 3 + Random.Range( 0, 3 );
 		}
 		else
 		{
