@@ -13,7 +13,6 @@ public class Character : Unit
 	public enum eFatalityType { None, Skull_Smash, Rib_Crush, Eyeball, Heart, Assault, FaceSlice, StaffImpale, ClubCrush, Impale, Impale_Bounce, SpecialAttackSmash }
 	public enum eXYType { XY0, XY1, XY2, XY3, XY4 }
 	public enum eAction { Idle, Attack, Get_Hit, Death }
-	// XY0 must stay 7 : Enemy plays "YX" + ((int)m_DeathType - 7)
 	public enum eDeathType { Normal, Type1, Fly, Faceplant, Flip, Splat, Split, XY0, XY1, XY2, XY3, XY4, Fatality, Pin, Bounce, Headless, ArrowDeath, BombDeath, DaggerDeath, Frozen, DelayStrike, FaceSlice, StaffImpale, ClubCrush, Impale }
 
 	public const int ATTACK_COUNT = 12;
@@ -97,7 +96,7 @@ public class Character : Unit
 	public void InitStyle(eStyle style)
 	{
 		m_OrignStyle = style;
-		SetStyle(m_CurWeapon != null && !m_CurWeapon.IsThrowWeapon ? (eStyle)(6 + (int)m_CurWeapon.WeaponType) : style);
+		SetStyle(m_CurWeapon != null && !m_CurWeapon.IsThrowWeapon ? (eStyle)((int)eStyle.Staff + (int)m_CurWeapon.WeaponType) : style);
 		m_AniController.SetStyleIdleAnimation(m_Style, IsEnemy);
 	}
 
@@ -136,7 +135,7 @@ public class Character : Unit
 		weapon.ThisTransform.localRotation = Quaternion.identity;
 		weapon.ThisTransform.localScale = Vector3.one;
 		if ((int)weapon.WeaponType < 5)
-			SetStyle((eStyle)(6 + (int)weapon.WeaponType));
+			SetStyle((eStyle)((int)eStyle.Staff + (int)weapon.WeaponType));
 	}
 
 	public virtual void AddNormalWeapon(Weapon weapon)

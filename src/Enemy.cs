@@ -2283,7 +2283,7 @@ public class Enemy : Character
 		// attack
 		else if( command == 'A' )
 		{
-			m_iAttack = Random.Range( 0, 12 );
+			m_iAttack = Random.Range( 0, ATTACK_COUNT );
 			m_AniController.SetAttackAnimation( m_Style, m_iAttack );
 			m_Hero.SetBlock( this, false );
 
@@ -2379,7 +2379,7 @@ public class Enemy : Character
 				break;
 		}
 
-		m_AniController.SetXYAnimation( (int)m_DeathType - 7, false );
+		m_AniController.SetXYAnimation( (int)m_DeathType - (int)eDeathType.XY0, false );
 		StartCoroutine( Die( 2f ) );
 	}
 
@@ -2651,7 +2651,7 @@ public class Enemy : Character
 				}
 				else if( m_CurWeapon != null )
 				{
-					SetStyle( (eStyle)( 6 + (int)m_CurWeapon.WeaponType ) );
+					SetStyle( (eStyle)( (int)eStyle.Staff + (int)m_CurWeapon.WeaponType ) );
 					m_AniController.SetIdleAnimation( eIdleType.Walk );
 				}
 			}
