@@ -316,13 +316,13 @@ public class Weapon : Unit {
     {
         float fDistance = Util.Abs(enemy.Position.x - Position.x);
 
-        bool clubType = true;
+        bool bInHeight = true;
         if (WeaponType == eWeaponType.Club)
         {
-            clubType = (Position.y - 1.4f) < enemy.Position.y;
+            bInHeight = (Position.y - 1.4f) < enemy.Position.y;
         }
 
-        return clubType && !enemy.IsDeath && fDistance < 0.64f;
+        return bInHeight && !enemy.IsDeath && fDistance < 0.64f;
     }
 
     private void Attack(Unit c)
@@ -388,9 +388,9 @@ public class Weapon : Unit {
         EffectManager.Instance.SetEffectLightning(pos);
         pos.y += 4f;
 
-        int iStatus = Random.Range(0, 3);
+        int iType = Random.Range(0, 3);
         int iNumber = Random.Range(0, 3);
-        SetWeapon((Weapon.eWeaponType)iStatus, iNumber);
+        SetWeapon((Weapon.eWeaponType)iType, iNumber);
         Position = pos;
         Drop(new Vector3(Random.Range(-20f, 20f), -30, 0));
     }
@@ -645,11 +645,7 @@ public class Weapon : Unit {
 
     public bool CheckSpinSound(float fAngle)
     {
-        bool bPlay = false;
-
-        bPlay = ThisTransform.eulerAngles.z <= fAngle && m_SpinSoundAngle > fAngle;
-
-        return bPlay;
+        return ThisTransform.eulerAngles.z <= fAngle && m_SpinSoundAngle > fAngle;
     }
 
     public void PlaySpinSound()
@@ -839,9 +835,9 @@ public class Weapon : Unit {
             AddPosY(moveY);
         }
 
-        float distance2 = Vector2.Distance(new Vector2(StreamManager.Instance.m_Boss_Raid.transform.position.x, 0),
+        float bossDistance = Vector2.Distance(new Vector2(StreamManager.Instance.m_Boss_Raid.transform.position.x, 0),
                                             new Vector2(Position.x, 0));
-        if(distance2 < 1.5f)
+        if(bossDistance < 1.5f)
         {
             m_IsCounter = false;
             RemoveCounterUnit();
