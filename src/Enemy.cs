@@ -472,9 +472,7 @@ public class Enemy : Character
 		m_bRibbonHold = false;
 		m_bRibbonActive = false;
 
-		Transform childTrans = ThisTransform.FindChild( "Character" );
-		GameObject characterObj = childTrans.gameObject;
-		characterObj.transform.localRotation = Quaternion.identity;
+		ThisTransform.FindChild( "Character" ).localRotation = Quaternion.identity;
 
 		//Fatality_Die Bind
 		m_bFatality_DieMove = false;
@@ -955,12 +953,12 @@ public class Enemy : Character
 
 			// valid
 			float fRange = ( m_Hero.Position.x - Position.x );
-			int i = fRange > 0 ? -1 : 1;
+			int iSign = fRange > 0 ? -1 : 1;
 			if( Util.Abs( fRange ) < fValid )
 			{
 				// hero effect
 				Vector3 destination = m_Hero.Position;
-				destination.x += fValid * i;
+				destination.x += fValid * iSign;
 				SetPosition( destination, m_Direction );
 
 				m_fSpeed = 0;
@@ -1097,8 +1095,8 @@ public class Enemy : Character
 					if( m_Life > 0 )
 					{
 						// using brawl count
-						int t = (int)( BrawlController.IsBrawling ? m_Life : m_Life - fDamage );
-						ProcessCommand( m_Command[t], pcCharacter );
+						int iCommand = (int)( BrawlController.IsBrawling ? m_Life : m_Life - fDamage );
+						ProcessCommand( m_Command[iCommand], pcCharacter );
 
 						if( TutorialUICustom.Instance.m_InGameActive && !IsBrawler )
 							TutorialUICustom.Instance.NextStep();
@@ -1663,8 +1661,7 @@ public class Enemy : Character
 		}
 		Rigidbody_effect(c, m_iDeathNum);
 
-		int iMax = 1;
-		StartCoroutine( Die( iMax ) );
+		StartCoroutine( Die( 1f ) );
 	}
 
 	//
@@ -2078,7 +2075,7 @@ public class Enemy : Character
 
 	//
 
-	public IEnumerator Die( float m_DieWait)
+	public IEnumerator Die( float fDieWait)
 	{
 		if( m_DeathType != eDeathType.Frozen )
 		{
@@ -2087,7 +2084,7 @@ public class Enemy : Character
 					m_DeathType != eDeathType.Split &&
 					!m_IsEnemyAssaultDeath )
 			{
-				yield return new WaitForSeconds( m_DieWait );
+				yield return new WaitForSeconds( fDieWait );
 				m_EnemyRigidbody.isKinematic = true;
 			}
 			else if( m_DeathType == eDeathType.Flip )
@@ -2124,7 +2121,7 @@ public class Enemy : Character
 			}
 			else if( m_bAssaultDeath && m_IsEnemyAssaultDeath )
 			{
-				yield return new WaitForSeconds( m_DieWait );
+				yield return new WaitForSeconds( fDieWait );
 
 				m_CircleCollider.center = new Vector2( 0.2f, 0.9f );
 				ThisTransform.position = new Vector2( ThisTransform.position.x, 0 );
@@ -2261,12 +2258,12 @@ public class Enemy : Character
 		// block
 		else if( command == 'B' )
 		{
-			int iTemp = Random.Range( 0, 8 );
+			int iBlock = Random.Range( 0, 8 );
 
-			m_AniController.SetBlockAnimation( Character.m_AttackTable[c.AttackTotalIndex], iTemp);
+			m_AniController.SetBlockAnimation( Character.m_AttackTable[c.AttackTotalIndex], iBlock);
 
 			// enemy guard success
-			if( iTemp < 6 )
+			if( iBlock < 6 )
 			{
 				float fForceValue = ( BossManager.IsActive ) ? 0.2f : 0.15f;
 				m_vForceMove.x = IsDirectionLeft ? fForceValue : -fForceValue;		
@@ -2286,7 +2283,7 @@ public class Enemy : Character
 		// attack
 		else if( command == 'A' )
 		{
-			m_iAttack = Random.Range( 0, 12 );
+			m_iAttack = Random.Range( 0, ATTACK_COUNT );
 			m_AniController.SetAttackAnimation( m_Style, m_iAttack );
 			m_Hero.SetBlock( this, false );
 
@@ -2332,11 +2329,11 @@ public class Enemy : Character
 	{
 		SetDeathType( eDeathType.Split );
 
-		int iTemp = Random.Range( 0, 4 );
+		int iSplit = Random.Range( 0, 4 );
 
-		EffectManager.Instance.SetEffect_Split( Attacker, ThisTransform, iTemp, iDeathSign, BaseColor);
+		EffectManager.Instance.SetEffect_Split( Attacker, ThisTransform, iSplit, iDeathSign, BaseColor);
 
-		m_AniController.SetSplitAnimation( iTemp );
+		m_AniController.SetSplitAnimation( iSplit );
 
 		m_EnemyRigidbody.fixedAngle = false;
 		m_EnemyRigidbody.isKinematic = false;
@@ -2382,7 +2379,7 @@ public class Enemy : Character
 				break;
 		}
 
-		m_AniController.SetXYAnimation( (int)m_DeathType - 7, false );
+		m_AniController.SetXYAnimation( (int)m_DeathType - (int)eDeathType.XY0, false );
 		StartCoroutine( Die( 2f ) );
 	}
 
@@ -2580,7 +2577,7 @@ public class Enemy : Character
 		{
 			iStyle = Attacker.AttackStyle;
 			attackIndex = Attacker.AttackIndex;
-			m_iDeathNum = (int)( Character.m_AttackTable[attackIndex] * 3 + Random.Range( 0, 3 ) );
+			m_iDeathNum = Character.m_AttackTable[attackIndex] * 3 + Random.Range( 0, 3 );
 		}
 		else
 		{
@@ -2654,7 +2651,7 @@ public class Enemy : Character
 				}
 				else if( m_CurWeapon != null )
 				{
-					SetStyle( (eStyle)( 6 + (int)m_CurWeapon.WeaponType ) );
+					SetStyle( (eStyle)( (int)eStyle.Staff + (int)m_CurWeapon.WeaponType ) );
 					m_AniController.SetIdleAnimation( eIdleType.Walk );
 				}
 			}
