@@ -4,7 +4,7 @@ public class TutorialButtonClick : MonoBehaviour
 {
     public void OnClick()
     {
-        if (TutorialUICustom.Instance.m_TutorialStep == 0)
+        if (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.TutorialStart)
         {
             TutorialUICustom.Instance.NextStep();
         }

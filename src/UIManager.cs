@@ -337,7 +337,7 @@ public class UIManager : MonoBehaviour {
 		m_UIResult.SetActive(false);
 		m_UIStartBtn.SetActive(true);
 
-		if( PlayerInfo.Instance.m_TutorialState < 2 && (int)TutorialUICustom.Instance.m_TutorialStep == 0 )
+		if( PlayerInfo.Instance.m_TutorialState < 2 && TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.TutorialStart )
 		{
 			m_Lobby_WorldMap.SetActive(false);
 			TutorialUICustom.Instance.NextStep();
