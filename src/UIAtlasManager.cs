@@ -28,10 +28,7 @@ public class UIAtlasManager : MonoBehaviour
 
 	public UIAtlas GetAtlas()
 	{
-		UIAtlas _atlas = null;
-			_atlas = m_06_Icon;
-		
-		return _atlas;
+		return m_06_Icon;
 	}
 
 	public string SetIconName(UISprite _sprite , eType _Type ,int iItemId = 0 )
@@ -39,7 +36,7 @@ public class UIAtlasManager : MonoBehaviour
 		string retname = string.Empty;
 		_sprite.atlas = m_06_Icon;
 
-		if ( _Type == eType.temp1 || _Type == eType.temp2)
+		if ( _Type == eType.Stance || _Type == eType.Artifact)
 			_Type = eType.Item;
 
 		switch( _Type)
@@ -107,11 +104,11 @@ public class UIAtlasManager : MonoBehaviour
 	
 	public void SetBoosterIcon(UISprite _sprite , int iNum)
 	{
-		if(iNum == 4)
+		if(iNum == (int)StoreItemManager.eItemType.ExpUp)
 		{
 			SetIconName(_sprite , UIAtlasManager.eType.ExpPoint , 0);
 		}
-		else if ( iNum == 6 )
+		else if ( iNum == (int)StoreItemManager.eItemType.MoneyUp )
 		{
 			SetIconName(_sprite , UIAtlasManager.eType.Money , 0);
 		}

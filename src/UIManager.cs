@@ -867,7 +867,7 @@ public class UIManager : MonoBehaviour {
 			}
 			
 			PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.Item);
-			PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.temp1);
+			PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.Stance);
 			
 			PlayerInfo.Save(); // 새로 스폐셜팝업이 오기 때문에 여기서 저장
 			ShowWaitMessage(false);
