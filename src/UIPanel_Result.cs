@@ -185,10 +185,10 @@ public class UIPanel_Result : MonoBehaviour {
 	public void SetBoxMoney() {
 				int type	=	UIPanel_ResultControl.Instance.m_GameResultPacket.reward.type;
 
-				if (type == 0) {
+				if (type == (int)UIAtlasManager.eType.Money) {
 					m_fAddMoneyStage	+=	UIPanel_ResultControl.Instance.m_GameResultPacket.reward.amount;
 				}
-				else if (type == 7) {
+				else if (type == (int)UIAtlasManager.eType.ExpPoint) {
 					m_BoxExp.SetActive(true);
 					m_BoxExp_Label.text	=	UIPanel_ResultControl.Instance.m_GameResultPacket.reward.amount.ToString();
 
@@ -222,32 +222,32 @@ public class UIPanel_Result : MonoBehaviour {
 		SetMoneyResult();
 
 		if (GameManager.Instance.GameWin) {
-			int	value1	=	0;
-			int	value2	=	0;
+			int	gradeExp	=	0;
+			int	gradeMoney	=	0;
 
 			CustomNetwork.GameResultGradeReward[]	packet	=	UIPanel_ResultControl.Instance.m_GameResultPacket.gradeReward;
 
 			for (int i = 0; packet != null && i < packet.Length; i++) {
-				if (packet[i].type == 0)	value2	+=	packet[i].amount;
-				else if (packet[i].type == 7)	value1	+=	packet[i].amount;		
+				if (packet[i].type == (int)UIAtlasManager.eType.Money)	gradeMoney	+=	packet[i].amount;
+				else if (packet[i].type == (int)UIAtlasManager.eType.ExpPoint)	gradeExp	+=	packet[i].amount;		
 			}
 
-			if (value2 != 0) {
-				m_fAddMoneyStage	+=	value2;
+			if (gradeMoney != 0) {
+				m_fAddMoneyStage	+=	gradeMoney;
 			}
 
-			if (value1 != 0) {
+			if (gradeExp != 0) {
 				m_LevelExp.SetActive(true);
-				m_LevelExp_Label.text	=	value1.ToString();
+				m_LevelExp_Label.text	=	gradeExp.ToString();
 
-				m_fAddExpStage		+=	value1;
+				m_fAddExpStage		+=	gradeExp;
 			}
 		}
 
 		if (!GameMode.IsSuvival) {
-			int	value1	=	1;
+			int	divisor	=	1;
 			if (!GameManager.Instance.GameWin) {
-				value1	=	2;
+				divisor	=	2;
 			}
 
 			List<StageInfo>	list	=	null;
@@ -258,8 +258,8 @@ public class UIPanel_Result : MonoBehaviour {
 				list	=	Config.m_Stages;
 			}
 
-			m_fAddMoneyStage	+=	list[Config.Instance.wave].rewardValue1 / value1;
-			m_fAddExpStage		+=	list[Config.Instance.wave].rewardValue2 / value1;
+			m_fAddMoneyStage	+=	list[Config.Instance.wave].rewardValue1 / divisor;
+			m_fAddExpStage		+=	list[Config.Instance.wave].rewardValue2 / divisor;
 		}
 	}
 
