@@ -141,46 +141,46 @@ public class UIHUD_RankScore : MonoBehaviour {
 	}
 
 	public void SetScore () {
-	    int p = RewardManager.Instance.RewardScore;
+	    int curScore = RewardManager.Instance.RewardScore;
 		int score = 0;
 		int rank = m_iRankNum;
 		if (GameMode.IsSuvival) {
 			if (m_Rank_Show.activeInHierarchy) {
-				int i = -2;
+				int offset = -2;
 
 				score = m_iRankScore;
-				if (m_iStartRank + i >= 0) {
-					if (PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_iScore >= p) {
-						SetLable (PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_iRank
-						, PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_iScore - p
-						, PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_NickName);
+				if (m_iStartRank + offset >= 0) {
+					if (PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_iScore >= curScore) {
+						SetLable (PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_iRank
+						, PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_iScore - curScore
+						, PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_NickName);
 					} else {
-						if (m_iStartRank + i == 0) {
+						if (m_iStartRank + offset == 0) {
 							SetRankObj (true);
 						} else {
-							bool ifinish = true;
+							bool bSearching = true;
 							int tempScore = 0;
-							while (ifinish) {
-								tempScore = PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_iScore - p;
+							while (bSearching) {
+								tempScore = PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_iScore - curScore;
 								if (tempScore < 0) {
 									m_iStartRank = m_iStartRank - 1;
 								} else {
-									ifinish = false;
-									SetLable (PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_iRank
+									bSearching = false;
+									SetLable (PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_iRank
 										, tempScore
-										, PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_NickName);
+										, PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_NickName);
 									break;
 								}
-								if(m_iStartRank + i < 0) {
-									ifinish = false;
+								if(m_iStartRank + offset < 0) {
+									bSearching = false;
 									SetRankObj (true);
 									break;
 								}
 							}
 						}
 					}
-					if (m_iStartRank + i >= 0) {
-						if (rank != PlayerInfo.Instance.m_RankingList[m_iStartRank + i].m_iRank) {
+					if (m_iStartRank + offset >= 0) {
+						if (rank != PlayerInfo.Instance.m_RankingList[m_iStartRank + offset].m_iRank) {
 							m_bRankBGUP = true;
 							m_fRankBGUPTime = 1.0f;
 						}
@@ -189,9 +189,9 @@ public class UIHUD_RankScore : MonoBehaviour {
 			}
 
 		}else {
-			if (m_iStageScore >= p) {
+			if (m_iStageScore >= curScore) {
 				
-				m_StageScore.text = string.Format ("{0:#,##0}", m_iStageScore - p);
+				m_StageScore.text = string.Format ("{0:#,##0}", m_iStageScore - curScore);
 			} else {
 				if (m_iStartRank == 1) {
 					SetRankObj (true);
