@@ -73,30 +73,30 @@ public class UIFlyIn : MonoBehaviour
         Right_Label.text = text;
         Front_Label.text = text;
 
-        Color fColor = new Color();
-        Color Color = new Color();
+        Color topColor = new Color();
+        Color bottomColor = new Color();
 
         switch (Type)
         {
             case eLabelType.Nomal:
-                fColor = Color.yellow;
-                Color = Color.red;
+                topColor = Color.yellow;
+                bottomColor = Color.red;
                 break;
 
             case eLabelType.Skill:
-                fColor = Color.green;
-                Color = Color.black;
+                topColor = Color.green;
+                bottomColor = Color.black;
                 break;
         }
 
-        Left_Label.gradientTop = fColor;
-        Left_Label.gradientBottom = Color;
+        Left_Label.gradientTop = topColor;
+        Left_Label.gradientBottom = bottomColor;
 
-        Right_Label.gradientTop = fColor;
-        Right_Label.gradientBottom = Color;
+        Right_Label.gradientTop = topColor;
+        Right_Label.gradientBottom = bottomColor;
 
-        Front_Label.gradientTop = fColor;
-        Front_Label.gradientBottom = Color;
+        Front_Label.gradientTop = topColor;
+        Front_Label.gradientBottom = bottomColor;
     }
 
     public void Fly_In_Skills(string text)
