@@ -126,14 +126,14 @@ public class UIHUD : MonoBehaviour
             SetLifeBar();
             SetLifeBarEffect();
 
-            int iTemp = 0;
+            int iRemainCount = 0;
             if (GameMode.m_Mode == GameMode.eMode.SmashRound) {
-                iTemp = StreamManager.Instance.DropObjMax - GameManager.Instance.KillCount;
+                iRemainCount = StreamManager.Instance.DropObjMax - GameManager.Instance.KillCount;
             } else {
-                iTemp = StreamManager.Instance.EnemyMax - GameManager.Instance.KillCount;
+                iRemainCount = StreamManager.Instance.EnemyMax - GameManager.Instance.KillCount;
             }
-            if( iTemp < 0 ) {
-                iTemp = 0;
+            if( iRemainCount < 0 ) {
+                iRemainCount = 0;
             }
             if (BonusManager.IsActive == false && GameMode.IsSuvival)
             {
@@ -150,9 +150,9 @@ public class UIHUD : MonoBehaviour
                 
             }
 
-            if (prevActivePoint != iTemp)
+            if (prevActivePoint != iRemainCount)
             {
-                prevActivePoint = iTemp;
+                prevActivePoint = iRemainCount;
             }
         }
         else
@@ -284,7 +284,6 @@ public class UIHUD : MonoBehaviour
         if (GameMode.IsSuvival) {
             m_KillCount.text = GameManager.Instance.TotalKillCount.ToString();
         } else {
-            int killTemp = 0;
             int TargetCount = 0;
             TargetCount = StreamManager.Instance.EnemyMax;
             if (GameMode.m_Mode == GameMode.eMode.SmashRound) {
@@ -368,31 +367,31 @@ public class UIHUD : MonoBehaviour
     const float fHP1Size = 0.7f;
     public void SetLifeBarEffect()
     {
-        float fTemp = 0;
+        float fEffectPos = 0;
         if (GameManager.Instance.m_Hero.Life <= 0)
         {
-            fTemp = 0;
+            fEffectPos = 0;
             m_LifeBarEffect.SetActive(false);
         }
         else
         {
             if (StoreItemManager.Instance.m_bHpUpItemUse)
             {
-                fTemp = (iTotal_LifeSize - iHPItemsize) * m_LifeBar.fillAmount + iHPItemsize * m_LifeBarItem.fillAmount;
+                fEffectPos = (iTotal_LifeSize - iHPItemsize) * m_LifeBar.fillAmount + iHPItemsize * m_LifeBarItem.fillAmount;
             }
             else
             {
-                fTemp = iTotal_LifeSize * m_LifeBar.fillAmount;
+                fEffectPos = iTotal_LifeSize * m_LifeBar.fillAmount;
             }
 
-            if( fTemp > 420)
+            if( fEffectPos > 420)
             {
 
-                fTemp = 420; 
+                fEffectPos = 420; 
             }
 
             m_LifeBarEffect.SetActive(true);
-            m_LifeBarEffect.transform.localPosition = new Vector2(fTemp, 0f);
+            m_LifeBarEffect.transform.localPosition = new Vector2(fEffectPos, 0f);
         }
     }
 
