@@ -201,8 +201,7 @@ public class UIManager : MonoBehaviour {
 	{
 		if(UIEscUnit.ListEscControll.Count > 0)
 		{
-			UIEscUnit tempUIEscUnit = UIEscUnit.ListEscControll[UIEscUnit.ListEscControll.Count - 1];
-			tempUIEscUnit.Use();
+			UIEscUnit.ListEscControll[UIEscUnit.ListEscControll.Count - 1].Use();
 			return true;
 		}
 		return false;
@@ -559,8 +558,8 @@ public class UIManager : MonoBehaviour {
 		SetUIobj("EndGame");
 	}
 
-	public void SetUIobj(string m_string) {
-		switch(m_string) {
+	public void SetUIobj(string state) {
+		switch(state) {
 		case "GameStart":
 			ShowInGameUI(false);
 
@@ -575,8 +574,7 @@ public class UIManager : MonoBehaviour {
 						m_UIResult.SetActive(true);
 						CustomNetwork.GAMERESULT gr = (CustomNetwork.GAMERESULT)p;
 
-						UIPanel_ResultControl temp = m_UIResult.GetComponentInChildren<UIPanel_ResultControl>();
-						temp.m_GameResultPacket = gr;
+						m_UIResult.GetComponentInChildren<UIPanel_ResultControl>().m_GameResultPacket = gr;
 						ShowInGameUI(false);
 					}else{
 						PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, (CheckOk) => {
@@ -683,14 +681,14 @@ public class UIManager : MonoBehaviour {
 	public void OpenCompletePopUp(string _Word, bool _Icon = true)
 	{
 		m_Complete.SetActive (true);
-		UI_Complete temp = m_Complete.GetComponent<UI_Complete>();
-		temp.m_Word = _Word;
-		temp.m_IconType = UI_Complete.eIconType.Check;
+		UI_Complete complete = m_Complete.GetComponent<UI_Complete>();
+		complete.m_Word = _Word;
+		complete.m_IconType = UI_Complete.eIconType.Check;
 
 		if( !_Icon )
-			temp.m_IconType = UI_Complete.eIconType.Alert;
+			complete.m_IconType = UI_Complete.eIconType.Alert;
 		
-		temp.SetLable();
+		complete.SetLable();
 	}
 
 	public bool blindMode = false;
@@ -826,10 +824,10 @@ public class UIManager : MonoBehaviour {
 	
 	public void UIGridResetPosition(UIGrid _Grid)
 	{
-		UIScrollView temp = _Grid.GetComponentInParent<UIScrollView>();
-		if( temp != null)
+		UIScrollView scrollView = _Grid.GetComponentInParent<UIScrollView>();
+		if( scrollView != null)
 		{
-			temp.ResetPosition();
+			scrollView.ResetPosition();
 		}
 	}
 	
