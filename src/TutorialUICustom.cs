@@ -158,13 +158,13 @@ public class TutorialUICustom : TutorialUISet
 	
 	public bool IsDone()
 	{
-		bool bBool = true;
+		bool bDone = true;
 		if( PlayerInfo.Instance.m_TutorialState <= 1 || m_bInGameStage == true || m_bStance == true || m_bBrawler == true || m_bMystique == true || m_bArtifact == true || m_bSuvival == true || m_bTheOne == true || m_bSmashRound == true || m_bEtc == true || m_bInGame == true )
 		{
-			bBool = false;
+			bDone = false;
 		}
 		
-		return bBool;
+		return bDone;
 	}
 	
 	void Update()
@@ -272,8 +272,8 @@ public class TutorialUICustom : TutorialUISet
 		{
 			PlayerInfo.Instance.m_Tutorial_Angel = true;
 		}
-		StageInfo Infoper = Config.m_Stages.Find( x => x.gameMode == GameMode.eMode.SmashRound.ToString());
-		if( PlayerInfo.Instance.m_ClearedStages_Nomal.Count >= Infoper.index )
+		StageInfo smashStage = Config.m_Stages.Find( x => x.gameMode == GameMode.eMode.SmashRound.ToString());
+		if( PlayerInfo.Instance.m_ClearedStages_Nomal.Count >= smashStage.index )
 		{
 			PlayerInfo.Instance.m_Tutorial_SmashRound = true;
 		}

@@ -136,9 +136,7 @@ public class TutorialUISet : MonoBehaviour
 		if( bSet == true )
 		{
 			UIButton button = _Target.GetComponentInChildren<UIButton>();
-			GameObject obj = button.gameObject;
-
-			obj.AddComponent<TutorialButtonClick>();
+			button.gameObject.AddComponent<TutorialButtonClick>();
 		}
 		else
 		{

@@ -11,7 +11,7 @@ public class TutorialTextAnimation : MonoBehaviour
 
     private bool m_LabelAni = false;
     private UILabel m_TutorialLabel = null;
-    private float CharPerSecond = 0.1f;
+    private float SecondsPerChar = 0.1f;
     private string m_TutorialText = string.Empty;
 
     void Start()
@@ -56,7 +56,7 @@ public class TutorialTextAnimation : MonoBehaviour
                 break;
             }
 
-            yield return new WaitForSeconds(CharPerSecond);
+            yield return new WaitForSeconds(SecondsPerChar);
         }
     }
 
