@@ -76,9 +76,9 @@ public class UILogin : MonoBehaviour {
         }
 
         if(ClientDataSave.Password != "密码")
-            m_LabelPW.GetComponent<UIInput>().inputType = UIInput.InputType.Password;
+            m_LabelPW.inputType = UIInput.InputType.Password;
 
-        m_LabelPW.GetComponent<UIInput>().value = ClientDataSave.Password;
+        m_LabelPW.value = ClientDataSave.Password;
 
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {

@@ -21,8 +21,7 @@ public class UINickName : MonoBehaviour
     {
         if (string.IsNullOrEmpty(m_Nick.text))
         {
-			string noc = Locale.Get ("~NickNameEmpty");
-			UIManager.PopupDialog.OpenOneBtnPopup(noc);
+			UIManager.PopupDialog.OpenOneBtnPopup(Locale.Get ("~NickNameEmpty"));
         }
         else
         {
