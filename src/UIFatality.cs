@@ -38,12 +38,12 @@ public class UIFatality : MonoBehaviour
         }
     }
 
-    public void SetAssaultUI(bool m_set)
+    public void SetAssaultUI(bool bSet)
     {
-        m_Overkill_top_obj.SetActive(m_set);
-        m_StartBar = m_set;
+        m_Overkill_top_obj.SetActive(bSet);
+        m_StartBar = bSet;
 
-        if (m_set == true)
+        if (bSet == true)
         {
             m_Overkill_Button_Right.SetActive(!GameManager.Instance.m_Hero.IsDirectionLeft);
             m_Overkill_Button_Left.SetActive(GameManager.Instance.m_Hero.IsDirectionLeft);
@@ -53,8 +53,8 @@ public class UIFatality : MonoBehaviour
         }
         else
         {
-            m_Overkill_Button_Right.SetActive(m_set);
-            m_Overkill_Button_Left.SetActive(m_set);
+            m_Overkill_Button_Right.SetActive(bSet);
+            m_Overkill_Button_Left.SetActive(bSet);
             AssaultCounter_Label.text = string.Empty;
         }
     }

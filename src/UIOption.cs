@@ -38,9 +38,9 @@ public class UIOption : MonoBehaviour {
 		staminaPushLabel.text = GetText(staminaPushToggle.value);
     }
 
-	string GetText(bool bo)
+	string GetText(bool bOn)
 	{
-		if(bo)
+		if(bOn)
 			return onStr;
 		return offStr;
 	}

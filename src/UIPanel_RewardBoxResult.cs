@@ -43,15 +43,15 @@ public class UIPanel_RewardBoxResult : MonoBehaviour {
 			if (rewardList[0].type == (int)UIAtlasManager.eType.Mystique
 				|| rewardList[0].type == (int)UIAtlasManager.eType.Stance
 				|| rewardList[0].type == (int)UIAtlasManager.eType.Artifact) {
-				GameInfo.ItemInfo m_ItemInfo	=	GameInfo.m_ItemTable[rewardList[0].itemID.ToString()];
+				GameInfo.ItemInfo itemInfo	=	GameInfo.m_ItemTable[rewardList[0].itemID.ToString()];
 
 				int type	=	0;
 
 				//현재 타입
 
-				if (m_ItemInfo.itemType == "Mystique")	type	=	(int)UIAtlasManager.eType.Mystique;
-				else if (m_ItemInfo.itemType == "Stance")	type	=	(int)UIAtlasManager.eType.Stance;
-				else if (m_ItemInfo.itemType == "Artifact")	type	=	(int)UIAtlasManager.eType.Artifact;
+				if (itemInfo.itemType == "Mystique")	type	=	(int)UIAtlasManager.eType.Mystique;
+				else if (itemInfo.itemType == "Stance")	type	=	(int)UIAtlasManager.eType.Stance;
+				else if (itemInfo.itemType == "Artifact")	type	=	(int)UIAtlasManager.eType.Artifact;
 
 
 				PlayerInfo.Instance.RefreshInfo((UIAtlasManager.eType)type);

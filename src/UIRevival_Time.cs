@@ -6,7 +6,7 @@ public class UIRevival_Time : MonoBehaviour
     public UILabel m_Time_Lable;                        //시간
 
     private bool m_bTimeCheck = false;                      //시간 체크
-    private float m_fMaxTime = 10.0f;                       //카운트 시작
+    private float m_fRemainTime = 10.0f;                    //카운트 시작
     private bool m_bOnce = true;                            //한번만
 
 
@@ -19,10 +19,10 @@ public class UIRevival_Time : MonoBehaviour
     {
         if (m_bTimeCheck)
         {
-            m_fMaxTime -= Time.deltaTime;
-            if (m_fMaxTime > 0)
+            m_fRemainTime -= Time.deltaTime;
+            if (m_fRemainTime > 0)
             {
-                m_Time_Lable.text = ((int)m_fMaxTime).ToString();
+                m_Time_Lable.text = ((int)m_fRemainTime).ToString();
             }
             else
             {
@@ -42,10 +42,10 @@ public class UIRevival_Time : MonoBehaviour
     public void Continue()
     {
         m_bOnce = true;
-        m_fMaxTime = 10.0f;
+        m_fRemainTime = 10.0f;
         m_bTimeCheck = true;
 
-        m_Time_Lable.text = Locale.Get("~RevivalRemainTime", m_fMaxTime);
+        m_Time_Lable.text = Locale.Get("~RevivalRemainTime", m_fRemainTime);
     }
 
     //초기화
@@ -55,7 +55,7 @@ public class UIRevival_Time : MonoBehaviour
         {            
             m_bOnce = false;
             m_bTimeCheck = true;
-            m_fMaxTime = 10f;
+            m_fRemainTime = 10f;
         }
     }
 
