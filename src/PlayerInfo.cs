@@ -1208,10 +1208,10 @@ public class PlayerInfo
             case UIAtlasManager.eType.Item:
                 SkillList((p, success) => { });
                 break;
-            case UIAtlasManager.eType.temp1:
+            case UIAtlasManager.eType.Stance:
                 CharacterList((p, success) => { });
                 break;
-            case UIAtlasManager.eType.temp2:
+            case UIAtlasManager.eType.Artifact:
                 TreasureList((p, success) => { });
                 break;
         }
@@ -1897,7 +1897,7 @@ public class PlayerInfo
                     if (iteminfo.itemType == "Mystique")
                         localCategoryType = UIAtlasManager.eType.Item;
                     else if (iteminfo.itemType == "Artifact")
-                        localCategoryType = UIAtlasManager.eType.temp2;
+                        localCategoryType = UIAtlasManager.eType.Artifact;
 
                     RefreshInfo(localCategoryType);
                 }

@@ -11,8 +11,8 @@ public class UIAtlasManager : MonoBehaviour
 	public string m_ResultInfoCount;
 	public enum eType
 	{
-		Money, Cash,Stamina,Item,temp1,temp2,PresentPoint,ExpPoint,InstantItem,HighTicket,Ticket,GMText,
-		Mystique = Item, Stance = temp1, Artifact = temp2, Exp = ExpPoint
+		Money, Cash,Stamina,Item,Stance,Artifact,PresentPoint,ExpPoint,InstantItem,HighTicket,Ticket,GMText,
+		Mystique = Item, Exp = ExpPoint
 	}
 	public eType m_Type;
 
